@@ -1,0 +1,52 @@
+using System;
+using UnityEngine;
+
+
+public class CurrentPackTimeController : MonoBehaviour
+{
+	private DateTime now;
+	private PackName currentPack;
+	private DateTime[] packDates = new DateTime[]
+	{
+		new DateTime(2015, 10, 10),
+		new DateTime(2015, 11, 1),
+		new DateTime(2015, 12, 1),
+		new DateTime(2016, 1, 1)
+	};
+
+	private void Start()
+	{
+		this.now = DateTime.Now;
+		this.currentPack = this.SetCurrentPack(this.now);
+	}
+
+	public PackName GetCurrentPack()
+	{
+		return this.currentPack;
+	}
+
+	/// <summary>
+	/// Picks the index of the nearest pack date that is still in the future. If all dates have
+	/// passed, index 0 is returned.
+	/// </summary>
+	private PackName SetCurrentPack(DateTime now)
+	{
+		int num = 0;
+		int num2 = 2147483647;
+		for (int i = 0; i < this.packDates.Length; i++)
+		{
+			TimeSpan timeSpan = this.packDates[i] - now;
+			// Seconds are cast to int, so a date more than about 68 years away would overflow.
+			int num3 = (int)timeSpan.TotalSeconds;
+			if (num3 >= 0)
+			{
+				if (num3 < num2)
+				{
+					num = i;
+					num2 = (int)timeSpan.TotalSeconds;
+				}
+			}
+		}
+		return (PackName)num;
+	}
+}

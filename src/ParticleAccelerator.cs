@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Scales every live particle's velocity each fixed step.
+/// </summary>
+public class ParticleAccelerator : MonoBehaviour
+{
+	public float ParticleAcceleration;
+	private ParticleSystem m_particleSystem;
+	private ParticleSystem.Particle[] particles;
+
+	void FixedUpdate()
+	{
+		int count = 0;
+
+		if (m_particleSystem == null) {
+			m_particleSystem = GetComponent<ParticleSystem>();
+
+
+			ParticleSystem.MainModule main = m_particleSystem.main;
+			// The buffer is sized from maxParticles when the system is first looked up.
+			particles = new ParticleSystem.Particle[main.maxParticles];
+		}
+					
+		count = m_particleSystem.GetParticles(particles);
+		
+		for (int i = 0; i < count; i++)
+		{
+			// This multiplies by acceleration times deltaTime, so a product below 1 slows
+			// particles and a product above 1 speeds them up.
+			particles[i].velocity *= ParticleAcceleration * Time.deltaTime;
+		}
+		
+		m_particleSystem.SetParticles(particles, count);
+	}
+}

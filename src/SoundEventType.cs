@@ -1,0 +1,98 @@
+/// <summary>
+/// Members take implicit ordinals from none = 0, and the group comments don't affect numbering.
+/// Adding an event mid-list shifts every later value, so anything stored or serialized by integer
+/// would point at a different sound; append new events after bigMissiles.
+/// </summary>
+public enum SoundEventType
+{
+    none,
+    
+    // enemy death events
+    explosionSmall,
+    explosionMedium,
+    explosionBig,
+    explosionPlayer,
+    
+    bulletHit,
+    missileLaunch,
+    coinPickup,
+    buttonClickPositive,
+    buttonClickNegative,
+    gunLoopTier1,
+    gunLoopTier2,
+    gunLoopTier3,
+    gunLoopTier4,
+    defaultEngineLoop,
+    chargeUpLoop,
+    weaponsPickup,
+    wingcatPickup,
+    panelSlideIn,
+    panelSlideOut,
+    engineStart,
+    chargeUpStart,
+    playerMissileHit,
+    enemyCustomShootSound,
+    
+    // mystery box events
+    mysteryBoxMove,
+    mysteryBoxClawClick,
+    mysteryBoxDown,
+    mysteryBoxActivate,
+    mysteryBoxGrab,
+    mysteryBoxRattle,
+    mysteryBoxExpand,
+    mysteryBoxExplode,
+    
+    cameraSnap,
+    
+    // free gift events
+    freeGiftActivateEvent,
+    freeGiftExpandEvent,
+    freeGiftShakeEvent,
+    freeGiftExplodeEvent,
+    freeGiftBannerSound,
+    
+    newCharacterUnlockSound,
+    sameCharacterUnlockSound,
+    questBoxComplete,
+    unlockSecretCharacterEvent,
+    individualCoinSound,
+    countdownNumberChange,
+    countdownComplete,
+    playerRevive,
+    highScoreBanner,
+    carouselScrollTick,
+    reviveCountDownNumberChange,
+    reviveCountdownComplete,
+    questBoxAnimation,
+    chainsaw,
+    chainsawHit,
+    badgerLaunch,
+    rareCoinDrop,
+    characterPackUnlockSound,
+    missileTowTruckLaunch,
+    missileTowTruckHook,
+    collectablePickup,
+    missileFireworksLaunch,
+    missileFireworksHit,
+    bite,
+    pirateCannonBlast,
+    hyperRayFire,
+    ufoBossBeam,
+    zappulation,
+    bunnyblaster,
+    rainbowVomit,
+    cnyBossIceBullet,
+    explosionFireworks,
+    critterMorph,
+    necroSkeletonGun,
+    heavyMetalBurst,
+    heavyMetalSkull,
+    heavyMetalSkullHoming,
+    explosionHeavyMetal,
+    ticketReward,
+    missionComplete,
+    missionFail,
+    goldenCharacterUnlockSound,
+    bigMissiles
+}

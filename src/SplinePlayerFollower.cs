@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no behaviour.
+/// </summary>
+public class SplinePlayerFollower : MonoBehaviour 
+{
+
+
+}
