@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+// The start: registers the scene builders, boots scene 0 and runs the frame loop, fed by options or input lines.
+public static class Program
+{
+	// --set KEY=VALUE options: the environment keys the game reads (EnvironmentController).
+	public static readonly Dictionary<string, string> settings = new Dictionary<string, string>();
+	public static int frames = -1;
+
+	public static int Main(string[] args)
+	{
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--frames" && i + 1 < args.Length) frames = int.Parse(args[++i], CultureInfo.InvariantCulture);
+			else if (args[i] == "--set" && i + 1 < args.Length)
+			{
+				string[] kv = args[++i].Split('=', 2);
+				settings[kv[0]] = kv.Length > 1 ? kv[1] : "true";
+			}
+			else { Console.Error.WriteLine("usage: Host [--frames N] [--set KEY=VALUE]..."); return 2; }
+		}
+		Boot();
+		if (frames >= 0) EngineLoop.RunFrames(frames);
+		else
+		{
+			string line;
+			while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
+				if (!HostInput.Run(line)) break;
+		}
+		Shutdown();
+		return 0;
+	}
+
+	// Registers the scenes and runs the first frame of scene 0 (tests call it too).
+	public static void Boot()
+	{
+		Scenes.Register();
+		EngineLoop.LoadScene(0);
+		EngineLoop.Step();
+	}
+
+	public static void Shutdown()
+	{
+		EngineLoop.ApplicationQuit();
+		PlayerPrefs.Save();
+	}
+}
+
+// Input lines of the host: press NAME, touch X Y, drag X Y, release, key NAME, wait SECONDS, quit.
+public static class HostInput
+{
+	// Screen size in pixels for touch coordinates.
+	public static float screenWidth = 1080f, screenHeight = 1920f;
+
+	// Returns false when input should end.
+	public static bool Run(string line)
+	{
+		string[] p = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (p.Length == 0) return true;
+		switch (p[0])
+		{
+			case "press": press(string.Join(" ", p, 1, p.Length - 1)); EngineLoop.Step(); break;
+			case "touch":
+			case "drag":
+				Input.HostTouch(new Vector2(F(p[1]) * screenWidth, F(p[2]) * screenHeight));
+				EngineLoop.Step();
+				break;
+			case "release": Input.HostRelease(); EngineLoop.Step(); break;
+			case "key": Input.HostKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true)); EngineLoop.Step(); break;
+			case "wait": EngineLoop.RunSeconds(F(p[1])); break;
+			case "quit": return false;
+			default: Console.Error.WriteLine("unknown input: " + line); break;
+		}
+		return true;
+	}
+
+	static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+	// A submit on the Button of the active GameObject named NAME.
+	public static void press(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null) { Console.Error.WriteLine("press: no active object named " + name); return; }
+		Console.Error.WriteLine("press not wired yet: " + name);
+	}
+}
