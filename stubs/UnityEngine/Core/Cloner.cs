@@ -81,7 +81,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(Flags))
 				{
 					if (f.IsDefined(typeof(NoCloneAttribute)) || f.IsInitOnly && t.Assembly != stubs) continue;
-					if (t.Assembly == stubs || ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && Serializable(f.FieldType)))
+					if (t.Assembly == stubs || ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && Serializable(f.FieldType)))
 						list.Add(f);
 				}
 			return fieldCache[type] = list;

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild => true;
 
 		static void Write(string prefix, object message, LogType type, string trace = "")
 		{
@@ -16,7 +15,6 @@ namespace UnityEngine
 
 		public static void Log(object message) => Write("", message, LogType.Log);
 		public static void Log(object message, Object context) => Write("", message, LogType.Log);
-		public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args), LogType.Log);
 		public static void LogWarning(object message) => Write("Warning: ", message, LogType.Warning);
 		public static void LogWarning(object message, Object context) => Write("Warning: ", message, LogType.Warning);
 		public static void LogError(object message) => Write("Error: ", message, LogType.Error);
@@ -24,8 +22,5 @@ namespace UnityEngine
 		public static void LogException(Exception exception) => Write("Exception: ", exception, LogType.Exception, exception.StackTrace ?? "");
 		public static void LogException(Exception exception, Object context) => LogException(exception);
 		public static void Break() { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 	}
 }

@@ -128,7 +128,6 @@ namespace UnityEngine
 			foreach (InvokeEntry i in invokes)
 				if (i.target == (object)target && (method == null || i.method == method)) i.cancelled = true;
 		}
-		internal static bool IsInvoking(MonoBehaviour target, string method) => invokes.Exists(i => !i.cancelled && i.target == (object)target && i.method == method);
 
 		static void RunInvokes()
 		{
