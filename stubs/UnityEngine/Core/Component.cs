@@ -46,6 +46,7 @@ namespace UnityEngine
 	{
 		internal bool enabledValue = true;
 		[NoClone] internal bool awoken, live, started;
+		[NoClone] internal Action[] frameCalls;
 
 		public bool enabled
 		{

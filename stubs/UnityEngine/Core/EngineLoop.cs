@@ -60,18 +60,18 @@ namespace UnityEngine
 					Messages.Lifecycle(b, "Start");
 				}
 			phase = Phase.FixedUpdate;
-			CallAll("FixedUpdate");
+			CallAll(0);
 			phase = Phase.Triggers;
 			Physics.StepTriggers();
 			try { OnBeforeUpdate?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
 			phase = Phase.Update;
-			CallAll("Update");
+			CallAll(1);
 			phase = Phase.Coroutines;
 			RunCoroutines(false);
 			phase = Phase.Invokes;
 			RunInvokes();
 			phase = Phase.LateUpdate;
-			CallAll("LateUpdate");
+			CallAll(2);
 			phase = Phase.EndOfFrame;
 			RunCoroutines(true);
 			phase = Phase.Destroy;
@@ -87,11 +87,16 @@ namespace UnityEngine
 			phase = Phase.Idle;
 		}
 
-		static void CallAll(string message)
+		static void CallAll(int message)
 		{
 			foreach (Behaviour b in behaviours.ToArray())
-				if (b.live && b.started && !b.destroyed && Messages.Has(b.GetType(), message))
-					Messages.Lifecycle(b, message);
+			{
+				if (!b.live || !b.started || b.destroyed) continue;
+				Action a = (b.frameCalls ??= Messages.Bind(b))[message];
+				if (a == null) continue;
+				try { a(); }
+				catch (Exception e) { Debug.LogException(e, b); }
+			}
 		}
 
 		static void Compact()
@@ -101,6 +106,7 @@ namespace UnityEngine
 			colliders.RemoveAll(c => c.destroyed);
 			coroutines.RemoveAll(c => c.done);
 			invokes.RemoveAll(i => i.cancelled);
+			foreach (var list in byType.Values) list.RemoveAll(c => c.destroyed);
 		}
 
 		static void RunCoroutines(bool endOfFrame)
@@ -142,8 +148,22 @@ namespace UnityEngine
 		}
 
 		internal static void Register(GameObject go) { gameObjects.Add(go); }
+		// Components by type, for FindObjectOfType; a type's list is made on first use and kept up to date.
+		static readonly Dictionary<Type, List<Component>> byType = new Dictionary<Type, List<Component>>();
+		internal static List<Component> OfType(Type t)
+		{
+			if (byType.TryGetValue(t, out var list)) return list;
+			list = new List<Component>();
+			foreach (GameObject go in gameObjects)
+				foreach (Component c in go.components)
+					if (!c.destroyed && t.IsInstanceOfType(c)) list.Add(c);
+			return byType[t] = list;
+		}
+
 		internal static void Register(Component c)
 		{
+			foreach (var kv in byType)
+				if (kv.Key.IsInstanceOfType(c)) kv.Value.Add(c);
 			if (c is Behaviour b) behaviours.Add(b);
 			if (c is Collider col) colliders.Add(col);
 		}
@@ -253,6 +273,7 @@ namespace UnityEngine
 			foreach (GameObject go in gameObjects.ToArray())
 				if (!go.destroyed && go.transform.parentValue == null) DestroyNow(go);
 			gameObjects.Clear();
+			byType.Clear();
 			behaviours.Clear();
 			colliders.Clear();
 			coroutines.Clear();

@@ -17,6 +17,7 @@ namespace UnityEngine
 			SetName(name);
 			this.components.Add(new Transform { gameObjectValue = this });
 			EngineLoop.Register(this);
+			EngineLoop.Register(transform);
 			foreach (Type t in components) AddComponent(t);
 		}
 

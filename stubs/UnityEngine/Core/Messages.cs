@@ -22,7 +22,21 @@ namespace UnityEngine
 			return cache[(type, name)] = list.ToArray();
 		}
 
-		internal static bool Has(Type type, string name) => Methods(type, name).Length > 0;
+		// The per-frame messages (FixedUpdate, Update, LateUpdate), bound once per behaviour as delegates.
+		internal static readonly string[] frameMessages = { "FixedUpdate", "Update", "LateUpdate" };
+		internal static Action[] Bind(Behaviour b)
+		{
+			Action[] r = new Action[frameMessages.Length];
+			for (int i = 0; i < r.Length; i++)
+				foreach (MethodInfo m in Methods(b.GetType(), frameMessages[i]))
+					if (m.GetParameters().Length == 0)
+					{
+						string name = frameMessages[i];
+						r[i] = m.ReturnType == typeof(void) ? (Action)m.CreateDelegate(typeof(Action), b) : () => Lifecycle(b, name);
+						break;
+					}
+			return r;
+		}
 
 		static MethodInfo Pick(MethodInfo[] ms, object arg, bool hasArg)
 		{
@@ -73,6 +87,7 @@ namespace UnityEngine
 		{
 			if (go == null || !go.activeInHierarchy) return false;
 			bool any = false;
+			if (!go.components.Exists(c => c is MonoBehaviour && Methods(c.GetType(), name).Length > 0)) return false;
 			foreach (Component c in go.components.ToArray())
 			{
 				if (!(c is MonoBehaviour) || c.destroyed) continue;

@@ -55,6 +55,12 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static Object FindObjectOfType(Type type)
 		{
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				foreach (Component c in EngineLoop.OfType(type))
+					if (!c.destroyed && c.gameObjectValue.activeInHierarchy) return c;
+				return null;
+			}
 			foreach (GameObject go in EngineLoop.gameObjects)
 			{
 				if (go.destroyed || !go.activeInHierarchy) continue;
@@ -68,6 +74,12 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				foreach (Component c in EngineLoop.OfType(type))
+					if (!c.destroyed && c.gameObjectValue.activeInHierarchy) found.Add(c);
+				return found.ToArray();
+			}
 			foreach (GameObject go in EngineLoop.gameObjects)
 			{
 				if (go.destroyed || !go.activeInHierarchy) continue;

@@ -157,6 +157,7 @@ namespace UnityEngine
 			foreach (Transform c in children) c.parentValue = r;
 			gameObjectValue.components[0] = r;
 			destroyed = true;
+			EngineLoop.Register(r);
 			return r;
 		}
 	}

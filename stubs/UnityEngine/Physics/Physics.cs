@@ -11,49 +11,34 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 		public Vector3 center { get; set; }
-		public Bounds bounds { get { Bounds b = new Bounds(); Vector3 min, max; WorldBox(out min, out max); b.center = (min + max) * 0.5f; b.extents = (max - min) * 0.5f; return b; } }
-		internal virtual void WorldBox(out Vector3 min, out Vector3 max) { min = max = transform.TransformPoint(center); }
-		internal virtual bool Intersects(Collider o) => false;
-		internal virtual bool Raycast(Ray ray, out float dist, out Vector3 normal) { dist = 0f; normal = Vector3.zero; return false; }
+		public Bounds bounds { get { Cache(); Bounds b = new Bounds(); b.center = (wmin + wmax) * 0.5f; b.extents = (wmax - wmin) * 0.5f; return b; } }
+		// World-space shape, computed once per physics step: the box, and for spheres the centre and radius.
+		[NoClone] internal Vector3 wmin, wmax, wc;
+		[NoClone] internal float wr;
+		internal virtual void Cache() { wmin = wmax = wc = transform.TransformPoint(center); }
 		internal bool live => !destroyed && enabled && gameObjectValue.activeInHierarchy;
-	}
 
-	public class BoxCollider : Collider
-	{
-		public Vector3 size { get; set; } = Vector3.one;
-
-		internal override void WorldBox(out Vector3 min, out Vector3 max)
+		internal bool Intersects(Collider o)
 		{
-			min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-			max = -min;
-			Vector3 h = size * 0.5f;
-			for (int i = 0; i < 8; i++)
-			{
-				Vector3 p = transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z));
-				min = Vector3.Min(min, p);
-				max = Vector3.Max(max, p);
-			}
+			if (wmin.x > o.wmax.x || wmax.x < o.wmin.x || wmin.y > o.wmax.y || wmax.y < o.wmin.y || wmin.z > o.wmax.z || wmax.z < o.wmin.z) return false;
+			SphereCollider s = this as SphereCollider ?? o as SphereCollider;
+			if (s == null) return true;
+			Collider other = s == this ? o : this;
+			if (other is SphereCollider s2) { float rr = s.wr + s2.wr; return (s2.wc - s.wc).sqrMagnitude <= rr * rr; }
+			Vector3 p = Vector3.Max(other.wmin, Vector3.Min(other.wmax, s.wc));
+			return (p - s.wc).sqrMagnitude <= s.wr * s.wr;
 		}
 
-		internal override bool Intersects(Collider o)
+		internal virtual bool Raycast(Ray ray, out float dist, out Vector3 normal)
 		{
-			if (o is SphereCollider s) return s.Intersects(this);
-			WorldBox(out Vector3 a0, out Vector3 a1);
-			o.WorldBox(out Vector3 b0, out Vector3 b1);
-			return a0.x <= b1.x && a1.x >= b0.x && a0.y <= b1.y && a1.y >= b0.y && a0.z <= b1.z && a1.z >= b0.z;
-		}
-
-		internal override bool Raycast(Ray ray, out float dist, out Vector3 normal)
-		{
-			WorldBox(out Vector3 min, out Vector3 max);
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 			normal = Vector3.zero;
 			dist = 0f;
 			for (int i = 0; i < 3; i++)
 			{
 				float o = ray.origin[i], d = ray.direction[i];
-				if (Math.Abs(d) < 1e-8f) { if (o < min[i] || o > max[i]) return false; continue; }
-				float t1 = (min[i] - o) / d, t2 = (max[i] - o) / d;
+				if (Math.Abs(d) < 1e-8f) { if (o < wmin[i] || o > wmax[i]) return false; continue; }
+				float t1 = (wmin[i] - o) / d, t2 = (wmax[i] - o) / d;
 				float sign = -1f;
 				if (t1 > t2) { float tt = t1; t1 = t2; t2 = tt; sign = 1f; }
 				if (t1 > tmin) { tmin = t1; normal = Vector3.zero; normal[i] = sign; }
@@ -66,34 +51,42 @@ namespace UnityEngine
 		}
 	}
 
+	public class BoxCollider : Collider
+	{
+		public Vector3 size { get; set; } = Vector3.one;
+
+		internal override void Cache()
+		{
+			wmin = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+			wmax = -wmin;
+			Vector3 h = size * 0.5f;
+			for (int i = 0; i < 8; i++)
+			{
+				Vector3 p = transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z));
+				wmin = Vector3.Min(wmin, p);
+				wmax = Vector3.Max(wmax, p);
+			}
+			wc = (wmin + wmax) * 0.5f;
+		}
+	}
+
 	public class SphereCollider : Collider
 	{
 		public float radius { get; set; } = 0.5f;
 
-		internal Vector3 WorldCenter => transform.TransformPoint(center);
-		internal float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
-
-		internal override void WorldBox(out Vector3 min, out Vector3 max)
+		internal override void Cache()
 		{
-			Vector3 c = WorldCenter, r = Vector3.one * WorldRadius;
-			min = c - r;
-			max = c + r;
-		}
-
-		internal override bool Intersects(Collider o)
-		{
-			Vector3 c = WorldCenter;
-			float r = WorldRadius;
-			if (o is SphereCollider s) { float rr = r + s.WorldRadius; return (s.WorldCenter - c).sqrMagnitude <= rr * rr; }
-			o.WorldBox(out Vector3 min, out Vector3 max);
-			Vector3 p = Vector3.Max(min, Vector3.Min(max, c));
-			return (p - c).sqrMagnitude <= r * r;
+			Vector3 s = transform.lossyScale;
+			wc = transform.TransformPoint(center);
+			wr = radius * Mathf.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+			wmin = wc - Vector3.one * wr;
+			wmax = wc + Vector3.one * wr;
 		}
 
 		internal override bool Raycast(Ray ray, out float dist, out Vector3 normal)
 		{
-			Vector3 c = WorldCenter, oc = ray.origin - c;
-			float r = WorldRadius, b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r, disc = b * b - q;
+			Vector3 oc = ray.origin - wc;
+			float b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - wr * wr, disc = b * b - q;
 			dist = 0f;
 			normal = Vector3.zero;
 			if (disc < 0f) return false;
@@ -101,7 +94,7 @@ namespace UnityEngine
 			if (t < 0f) t = -b + sq;
 			if (t < 0f) return false;
 			dist = q <= 0f ? 0f : t;
-			normal = (ray.GetPoint(dist) - c).normalized;
+			normal = (ray.GetPoint(dist) - wc).normalized;
 			return true;
 		}
 	}
@@ -129,6 +122,7 @@ namespace UnityEngine
 			foreach (Collider c in EngineLoop.colliders)
 			{
 				if (!c.live || (layerMask & (1 << c.gameObjectValue.layer)) == 0) continue;
+				c.Cache();
 				if (c.Raycast(ray, out float d, out Vector3 n) && d <= maxDistance && (!hit || d < hitInfo.distance))
 				{
 					hit = true;
@@ -144,12 +138,14 @@ namespace UnityEngine
 		internal static void StepTriggers()
 		{
 			List<Collider> live = EngineLoop.colliders.FindAll(c => c.live);
+			foreach (Collider c in live) c.Cache();
+			live.Sort((a, b) => a.wmin.x != b.wmin.x ? a.wmin.x.CompareTo(b.wmin.x) : a.GetInstanceID().CompareTo(b.GetInstanceID()));
 			var now = new Dictionary<(int, int), (Collider, Collider)>();
 			for (int i = 0; i < live.Count; i++)
-				for (int j = i + 1; j < live.Count; j++)
+				for (int j = i + 1; j < live.Count && live[j].wmin.x <= live[i].wmax.x; j++)
 				{
 					Collider a = live[i], b = live[j];
-					if (Related(a.transform, b.transform) || !a.Intersects(b)) continue;
+					if (!a.Intersects(b) || Related(a.transform, b.transform)) continue;
 					int ia = a.GetInstanceID(), ib = b.GetInstanceID();
 					now[ia < ib ? (ia, ib) : (ib, ia)] = (a, b);
 				}
