@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SmartLocalization;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 

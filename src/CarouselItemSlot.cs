@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using UnityEngine.UI;
-using Foundation;
-using Cybetia;
 
 /// <summary>
 /// One carousel entry: attaches a character head model, tracks its lock state and fills the info

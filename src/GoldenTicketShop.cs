@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NBFC;
 using Ellavex;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ellavex;
-using NBFC;
 
 /// <summary>
 /// Renders one head or slot item on geoMount through headCam into a square RenderTexture for UI

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Tweaker;
 
 /// <summary>
 /// Player gun: fires from every firing transform at once and shows muzzle flashes while shooting.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Tweaker;
 
 /// <summary>
 /// Continuous beam gun: one beam bullet is spawned once and then reactivated on each firing cycle.

@@ -1,7 +1,6 @@
 using Ellavex;
 using System;
 using UnityEngine;
-using VoxelBusters.NativePlugins;
 
 /// <summary>
 /// Shows a won character on its own camera. A win that is already owned awards experience instead

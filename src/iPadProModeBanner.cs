@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mighty;
 
 
 public class iPadProModeBanner : MonoBehaviour {
