@@ -1,0 +1,72 @@
+// Stands in for the Google Play Games plug-in's PlayGamesPlatform: achievements log and succeed, saved games are local files.
+using System;
+using System.Collections.Generic;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
+using UnityEngine;
+
+namespace GooglePlayGames
+{
+	public class PlayGamesPlatform
+	{
+		static PlayGamesPlatform instance;
+		static PlayGamesClientConfiguration configuration = PlayGamesClientConfiguration.DefaultConfiguration;
+		readonly Dictionary<string, string> idMap = new Dictionary<string, string>();
+
+		public static bool DebugLogEnabled { get; set; }
+
+		public static PlayGamesPlatform Instance
+		{
+			get { return instance ?? (instance = new PlayGamesPlatform()); }
+		}
+
+		public static void InitializeInstance(PlayGamesClientConfiguration config)
+		{
+			configuration = config;
+		}
+
+		// The Social API's own local platform does the sign-in, so Social.Active is left as it is.
+		public static PlayGamesPlatform Activate()
+		{
+			log("Activating PlayGamesPlatform, saved games " + (configuration.EnableSavedGames ? "on" : "off"));
+			return Instance;
+		}
+
+		public ISavedGameClient SavedGame { get; } = new FileSavedGameClient();
+
+		public void AddIdMapping(string fromId, string toId)
+		{
+			idMap[fromId] = toId;
+		}
+
+		public void IncrementAchievement(string id, int steps, Action<bool> callback)
+		{
+			log("IncrementAchievement " + mapped(id) + " by " + steps);
+			callback?.Invoke(true);
+		}
+
+		public void SetStepsAtLeast(string id, int steps, Action<bool> callback)
+		{
+			log("SetStepsAtLeast " + mapped(id) + " to " + steps);
+			callback?.Invoke(true);
+		}
+
+		string mapped(string id)
+		{
+			string toId;
+			return idMap.TryGetValue(id, out toId) ? toId : id;
+		}
+
+		internal static void log(string message)
+		{
+			if (DebugLogEnabled)
+			{
+				Debug.Log(" *** [Play Games stand-in] " + message);
+			}
+		}
+	}
+
+	public interface TokenClient
+	{
+	}
+}
