@@ -94,5 +94,8 @@ public enum SoundEventType
     missionComplete,
     missionFail,
     goldenCharacterUnlockSound,
-    bigMissiles
+    bigMissiles,
+    None = none,
+    empty = none,
+    noSound = none
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Named sound event values for comparisons; none means no sound.
+/// </summary>
+public static class SoundEventIDs
+{
+	public const SoundEventType none = SoundEventType.none;
+}
