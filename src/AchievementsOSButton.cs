@@ -92,7 +92,7 @@ public class AchievementsOSButton : MonoBehaviour {
 		if (authenticated) {
 			buttonImage.sprite = activeButton;
 
-			if (EnvironmentController.marketplace() == EnvironmentMarketplace.apple) {
+			if (EnvironmentController.marketplace() == EnvironmentMarketplace.ios) {
 				iconImage.sprite = iOSIconSignedIn;
 			}
 
@@ -106,7 +106,7 @@ public class AchievementsOSButton : MonoBehaviour {
 		} else {
 			buttonImage.sprite = inactiveButton;
 
-			if (EnvironmentController.marketplace() == EnvironmentMarketplace.apple) {
+			if (EnvironmentController.marketplace() == EnvironmentMarketplace.ios) {
 				iconImage.sprite = iOSIcon;
 			}
 

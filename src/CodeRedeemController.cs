@@ -33,7 +33,7 @@ public class CodeRedeemController : MonoBehaviour {
 		// An empty code never reaches the server; the error panel shows at once.
 		if(theCode == string.Empty)
 		{
-			GameController.instance.menuController.showRedeemErrorPanel();
+			GameController.instance.menuController.showRedeemErrorPanel(0f);
 			return;
 		}
 
@@ -76,7 +76,7 @@ public class CodeRedeemController : MonoBehaviour {
 
 				if(result.ContainsKey("data") == false)
 				{
-					GameController.instance.menuController.showRedeemErrorPanel();
+					GameController.instance.menuController.showRedeemErrorPanel(0f);
 					return;
 				}
 
@@ -128,12 +128,12 @@ public class CodeRedeemController : MonoBehaviour {
                 redeemCoins(coins);
                 redeemTickets(tickets);
                 
-                GameController.instance.menuController.showRedeemSuccessPanel();
+                GameController.instance.menuController.showRedeemSuccessPanel(0f);
                 return;
             }
 			else if(SystemHelper.stringsMatch(result["message"] as string, "claimed" ))
 			{
-				GameController.instance.menuController.showRedeemAlreadyClaimedPanel();
+				GameController.instance.menuController.showRedeemAlreadyClaimedPanel(0f);
 				return;
 			}
 		}
@@ -149,7 +149,7 @@ public class CodeRedeemController : MonoBehaviour {
 			});
 		}
 		else 
-			GameController.instance.menuController.showRedeemErrorPanel();
+			GameController.instance.menuController.showRedeemErrorPanel(0f);
 	}
 
 	// CHARACTERS
@@ -180,7 +180,7 @@ public class CodeRedeemController : MonoBehaviour {
 	{
         Debug.Log("[REDEEM]: Got error from the server: " + theWWW.error);
 
-        GameController.instance.menuController.showRedeemErrorPanel();
+        GameController.instance.menuController.showRedeemErrorPanel(0f);
 	}
 
 	// WAIT AND NOTIFY

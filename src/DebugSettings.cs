@@ -185,7 +185,7 @@ public class DebugSettings : MonoBehaviour {
 
     public void hideDebugPanel()
     {
-        GameController.instance.hidePanelWithName("devBuildPanel");
+        GameController.instance.hidePanelWithName("DevBuildPanel");
     }
 
     public void resetPilots(){

@@ -1543,7 +1543,7 @@ public class GameController : MonoBehaviour
 	/// Shows the panel with name. 
 	/// </summary>
 	/// <param name="name">Name.</param>
-	public void showPanelWithName(string name, float time)
+	public void showPanelWithName(string name, float time = 0)
 	{
 		interfacePanels.moveInPanelWithName(name, time);
 	}

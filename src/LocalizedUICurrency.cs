@@ -16,8 +16,7 @@ public class LocalizedUICurrency : MonoBehaviour
 			myText = this.GetComponent<Text>();
 		}
 		
-		// The name differs from the "LanguageDidChange" posted by the controller.
-		NotificationServer.instance.addObserver(this.gameObject, "LanguageDidChangeNotification", updateText);
+		NotificationServer.instance.addObserver(this.gameObject, "LanguageDidChange", updateText);
 
 		updateText(null);
 	}

@@ -173,7 +173,7 @@ public class MenuController : MonoBehaviour
 
 
 
-    public void showPanelWithName(string panelName, float delay)
+    public void showPanelWithName(string panelName, float delay = 0)
     {
         GameController.instance.showPanelWithName(panelName, delay);
     }
@@ -1207,13 +1207,13 @@ public class MenuController : MonoBehaviour
     public void showDailyMissionsOfflinePopup()
     {
         showPanelWithName("DailyMissionsOfflinePopup", globalCoinsPanelMenuTime);
-        showPanelWithName("DarkDrop", globalCoinsPanelMenuTime);
+        showPanelWithName("darkDrop", globalCoinsPanelMenuTime);
     }
 
     public void hideDailyMissionsOfflinePopup()
     {
         hidePanelWithName("DailyMissionsOfflinePopup");
-        hidePanelWithName("DarkDrop");
+        hidePanelWithName("darkDrop");
         moveOutAllPanels();
         showFitoutAfterRestart();
     }
