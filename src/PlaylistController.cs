@@ -291,7 +291,7 @@ public partial class PlaylistController : MonoBehaviour {
 		}
 		currentMission.missionFailed();
 		stopAllDroppers();
-		MDebug.LogGreen("[PLAYLIST] gameover!" + GameState);
+		MDebug.LogGreen("[PLAYLIST] gameover!" + GameState.ToString());
 	}
 
 	public void endOfGameAnalytics(){
@@ -707,7 +707,7 @@ public partial class PlaylistController : MonoBehaviour {
 	}
 
 	public void dumpCountsToConsole(){
-		MDebug.Log(GameState);
+		MDebug.Log(GameState.ToString());
 	}
 	
 
@@ -769,7 +769,7 @@ public partial class PlaylistController : MonoBehaviour {
 	/// Requires currentQuest to be set; unknown themes use the shared list.
 	/// </summary>
 	public List<MissionDefinition> missionsForCurrentQuest(){
-		if(currentQuest.currentTheme == QuestTheme.animal){
+		if(currentQuest.currentTheme == QuestTheme.animals){
 			return animalMissions;
 		} else if(currentQuest.currentTheme == QuestTheme.bots){
 			return botMissions;

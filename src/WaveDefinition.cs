@@ -104,6 +104,9 @@ public enum WaveFormationMovementType
 	ltrGroup_500,
 	ltrGroup_750,
 	spinGroup_200,
+	waitThenTurn,
+	outThenBack,
+	wiggle,
 };
 
 [System.Serializable]

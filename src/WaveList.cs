@@ -68,7 +68,7 @@ public class WaveList {
 			data += minimumUnits.ToString( ) + dump;
 		}
 
-		if( waveEndTriggerType == WaveEndTriggerType.time ) {
+		if( waveEndTriggerType == WaveEndTriggerType.countDownTimer ) {
 			data += waveTime.ToString( "F2" ) + dump;
 		}
 
