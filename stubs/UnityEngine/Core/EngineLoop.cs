@@ -215,12 +215,12 @@ namespace UnityEngine
 				foreach (GameObject g in all)
 					foreach (Component c in g.components.ToArray())
 						if (c is Behaviour b && b.awoken && !b.destroyed) Messages.Lifecycle(b, "OnDestroy");
+				go.transform.parentValue?.children.Remove(go.transform);
 				foreach (GameObject g in all)
 				{
 					foreach (Component c in g.components) c.destroyed = true;
 					g.destroyed = true;
 				}
-				go.transform.parentValue?.children.Remove(go.transform);
 			}
 			else if (o is Transform) Debug.LogError("Destroying the transform component is not permitted.");
 			else if (o is Component comp)
@@ -230,8 +230,8 @@ namespace UnityEngine
 					if (b.live) { b.live = false; Messages.Lifecycle(b, "OnDisable"); }
 					if (b.awoken) Messages.Lifecycle(b, "OnDestroy");
 				}
-				comp.destroyed = true;
 				comp.gameObjectValue.components.Remove(comp);
+				comp.destroyed = true;
 			}
 			else o.destroyed = true;
 		}
