@@ -25,9 +25,10 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		}
 	}
 
+	// The source is the game's own DataSource enum (src/GooglePlayGames/BasicApi), which this assembly can't see.
 	public interface ISavedGameClient
 	{
-		void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+		void OpenWithAutomaticConflictResolution(string filename, Enum source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
 		void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback);
 		void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
 	}
@@ -41,7 +42,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			public bool IsOpen { get; set; }
 		}
 
-		public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+		public void OpenWithAutomaticConflictResolution(string filename, Enum source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
 		{
 			if (string.IsNullOrEmpty(filename))
 			{
