@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 
 namespace InControl
 {
-	public class InControlInputModule : MonoBehaviour
+	public class InControlInputModule : BaseInputModule
 	{
 		public PlayerAction SubmitAction;
 		public PlayerAction CancelAction;
