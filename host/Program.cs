@@ -38,6 +38,7 @@ public static class Program
 	public static void Boot()
 	{
 		Scenes.Register();
+		foreach (KeyValuePair<string, string> kv in settings) EnvironmentController.addEnvironmentValueForKey(kv.Value, kv.Key);
 		EngineLoop.LoadScene(0);
 		EngineLoop.Step();
 	}
