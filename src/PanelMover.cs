@@ -91,7 +91,7 @@ public class PanelMover : MonoBehaviour
 	public void cancelMoveIn()
 	{
 		cancelled = true;
-		if (state == State.moveIn) { hideNow(); }
+		if (announced && state != State.movingOut) { hideNow(); }
 	}
 
 	public void movePanelOut()
