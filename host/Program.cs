@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 // The start: registers the scene builders, boots scene 0 and runs the frame loop, fed by options or input lines.
 public static class Program
@@ -53,9 +55,6 @@ public static class Program
 // Input lines of the host: press NAME, touch X Y, drag X Y, release, key NAME, wait SECONDS, quit.
 public static class HostInput
 {
-	// Screen size in pixels for touch coordinates.
-	public static float screenWidth = 1080f, screenHeight = 1920f;
-
 	// Returns false when input should end.
 	public static bool Run(string line)
 	{
@@ -66,7 +65,7 @@ public static class HostInput
 			case "press": press(string.Join(" ", p, 1, p.Length - 1)); EngineLoop.Step(); break;
 			case "touch":
 			case "drag":
-				Input.HostTouch(new Vector2(F(p[1]) * screenWidth, F(p[2]) * screenHeight));
+				Input.HostTouch(new Vector2(F(p[1]) * Screen.width, F(p[2]) * Screen.height));
 				EngineLoop.Step();
 				break;
 			case "release": Input.HostRelease(); EngineLoop.Step(); break;
@@ -80,11 +79,13 @@ public static class HostInput
 
 	static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-	// A submit on the Button of the active GameObject named NAME.
-	public static void press(string name)
+	// A submit on the active Button named NAME (case-insensitive, first found), as GameAutoplayer.pressButtonWithName does.
+	public static bool press(string name)
 	{
-		GameObject go = GameObject.Find(name);
-		if (go == null) { Console.Error.WriteLine("press: no active object named " + name); return; }
-		Console.Error.WriteLine("press not wired yet: " + name);
+		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
+			if (b.name.ToLower() == name.ToLower())
+				return ExecuteEvents.Execute(b.gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
+		Console.Error.WriteLine("press: no active button named " + name);
+		return false;
 	}
 }
