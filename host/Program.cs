@@ -25,7 +25,8 @@ public static class Program
 			else { Console.Error.WriteLine("usage: Host [--frames N] [--set KEY=VALUE]..."); return 2; }
 		}
 		Boot();
-		if (frames >= 0) EngineLoop.RunFrames(frames);
+		if (frames >= 0)
+			for (int i = 0; i < frames && !Application.QuitRequested; i++) EngineLoop.Step();
 		else
 		{
 			string line;
