@@ -1,6 +1,7 @@
 // Stands in for UnityEngine's 3D physics: Collider, BoxCollider, SphereCollider, triggers and Physics.Raycast.
 // Every overlap of two enabled colliders counts as a trigger contact (no Rigidbody or isTrigger needed);
-// boxes are taken as axis-aligned boxes in world space.
+// boxes are taken as axis-aligned boxes in world space. A Rigidbody (inert) joins the colliders below it
+// into one body and also receives their trigger messages, as in Unity.
 using System;
 using System.Collections.Generic;
 
@@ -17,6 +18,7 @@ namespace UnityEngine
 		[NoClone] internal float wr;
 		internal virtual void Cache() { wmin = wmax = wc = transform.TransformPoint(center); }
 		internal bool live => !destroyed && enabled && gameObjectValue.activeInHierarchy;
+		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
 		internal bool Intersects(Collider o)
 		{
@@ -99,6 +101,13 @@ namespace UnityEngine
 		}
 	}
 
+	public class Rigidbody : Component
+	{
+		public bool isKinematic { get; set; }
+		public bool useGravity { get; set; } = true;
+		public Vector3 velocity { get; set; }
+	}
+
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
@@ -132,7 +141,11 @@ namespace UnityEngine
 			return hit;
 		}
 
-		static bool Related(Transform a, Transform b) => a.IsChildOf(b) || b.IsChildOf(a);
+		static bool Related(Collider a, Collider b)
+		{
+			Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+			return ra != null && ra == rb || a.transform.IsChildOf(b.transform) || b.transform.IsChildOf(a.transform);
+		}
 
 		// Called by the frame loop: OnTriggerEnter / OnTriggerStay / OnTriggerExit on both objects.
 		internal static void StepTriggers()
@@ -145,7 +158,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < live.Count && live[j].wmin.x <= live[i].wmax.x; j++)
 				{
 					Collider a = live[i], b = live[j];
-					if (!a.Intersects(b) || Related(a.transform, b.transform)) continue;
+					if (!a.Intersects(b) || Related(a, b)) continue;
 					int ia = a.GetInstanceID(), ib = b.GetInstanceID();
 					now[ia < ib ? (ia, ib) : (ib, ia)] = (a, b);
 				}
@@ -159,9 +172,16 @@ namespace UnityEngine
 
 		static void Send(string message, Collider a, Collider b)
 		{
-			if (!a.live || !b.live) return;
-			Messages.Send(a.gameObjectValue, message, b);
-			if (a.live && b.live) Messages.Send(b.gameObjectValue, message, a);
+			SendTo(message, a, b);
+			SendTo(message, b, a);
+		}
+
+		static void SendTo(string message, Collider self, Collider other)
+		{
+			if (!self.live || !other.live) return;
+			Messages.Send(self.gameObjectValue, message, other);
+			Rigidbody body = self.attachedRigidbody;
+			if (body != null && body.gameObject != self.gameObjectValue && self.live && other.live) Messages.Send(body.gameObject, message, other);
 		}
 
 		internal static void ResetTriggers() { touching = new Dictionary<(int, int), (Collider, Collider)>(); }
