@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 // The start: registers the scene builders, boots scene 0 and runs the frame loop, fed by options or input lines.
 public static class Program
@@ -52,9 +54,6 @@ public static class Program
 // Input lines of the host: press NAME, touch X Y, drag X Y, release, key NAME, wait SECONDS, quit.
 public static class HostInput
 {
-	// Screen size in pixels for touch coordinates.
-	public static float screenWidth = 1080f, screenHeight = 1920f;
-
 	// Returns false when input should end.
 	public static bool Run(string line)
 	{
@@ -65,7 +64,7 @@ public static class HostInput
 			case "press": press(string.Join(" ", p, 1, p.Length - 1)); EngineLoop.Step(); break;
 			case "touch":
 			case "drag":
-				Input.HostTouch(new Vector2(F(p[1]) * screenWidth, F(p[2]) * screenHeight));
+				Input.HostTouch(new Vector2(F(p[1]) * Screen.width, F(p[2]) * Screen.height));
 				EngineLoop.Step();
 				break;
 			case "release": Input.HostRelease(); EngineLoop.Step(); break;
@@ -79,11 +78,15 @@ public static class HostInput
 
 	static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-	// A submit on the Button of the active GameObject named NAME.
+	// A submit on the Button of the active GameObject named NAME (case-insensitive, as GameAutoplayer.pressButtonWithName matches).
 	public static void press(string name)
 	{
-		GameObject go = GameObject.Find(name);
+		GameObject go = null;
+		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
+			if (b.name.ToLower() == name.ToLower()) { go = b.gameObject; break; }
+		if (go == null) go = GameObject.Find(name);
 		if (go == null) { Console.Error.WriteLine("press: no active object named " + name); return; }
-		Console.Error.WriteLine("press not wired yet: " + name);
+		if (!ExecuteEvents.Execute(go, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler))
+			Console.Error.WriteLine("press: " + name + " has no enabled submit handler");
 	}
 }

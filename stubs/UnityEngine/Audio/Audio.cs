@@ -32,6 +32,7 @@ namespace UnityEngine
 		[field: SerializeField] public float volume { get; set; } = 1f;
 		[field: SerializeField] public float pitch { get; set; } = 1f;
 		[field: SerializeField] public bool loop { get; set; }
+		[field: SerializeField] public int priority { get; set; } = 128;
 		[field: SerializeField] public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
 		[NoClone] bool playing;
 		[NoClone] float started;

@@ -16,6 +16,26 @@ namespace UnityEngine
 		[field: SerializeField] public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
 		[NoClone] Material instance;
 
+		// World-space box of the mesh under this transform; an empty box at the position without a mesh.
+		public Bounds bounds
+		{
+			get
+			{
+				MeshFilter filter = GetComponent<MeshFilter>();
+				if (filter == null || filter.sharedMesh == null) return new Bounds(transform.position, Vector3.zero);
+				Bounds local = filter.sharedMesh.bounds;
+				Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
+				for (int i = 0; i < 8; i++)
+				{
+					Vector3 corner = local.center + Vector3.Scale(local.extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
+					Vector3 p = transform.TransformPoint(corner);
+					min = Vector3.Min(min, p);
+					max = Vector3.Max(max, p);
+				}
+				return new Bounds((min + max) * 0.5f, max - min);
+			}
+		}
+
 		// Reading material gives this renderer its own copy of the shared material, as Unity does.
 		public Material material
 		{
