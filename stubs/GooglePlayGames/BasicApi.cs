@@ -1,4 +1,4 @@
-// Stands in for the Google Play Games plug-in's BasicApi types that src names but doesn't define.
+// Stands in for the Google Play Games plug-in's BasicApi, Native and Com.Google.Android.Gms names that src uses but doesn't define.
 namespace GooglePlayGames.BasicApi
 {
 	public struct PlayGamesClientConfiguration
