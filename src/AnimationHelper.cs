@@ -10,7 +10,7 @@ public class AnimationHelper : Ellavex.SingletonMonobehaviour<AnimationHelper>
 {
 	public AnimationCurve easeIn = new AnimationCurve(new Keyframe(0f, 0f, 0f, 0f), new Keyframe(1f, 1f, 2f, 2f));
 	public AnimationCurve easeOut = new AnimationCurve(new Keyframe(0f, 0f, 2f, 2f), new Keyframe(1f, 1f, 0f, 0f));
-	public AnimationCurve easeInEaseOut = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
+	public AnimationCurve easeInEaseOut = new AnimationCurve(new Keyframe(0f, 0f, 0f, 0f), new Keyframe(1f, 1f, 0f, 0f));
 	public AnimationCurve linear = AnimationCurve.Linear(0f, 0f, 1f, 1f);
 	public AnimationCurve overshoot = new AnimationCurve(new Keyframe(0f, 0f, 0f, 0f), new Keyframe(0.7f, 1.1f, 0f, 0f), new Keyframe(1f, 1f, 0f, 0f));
 
