@@ -14,16 +14,25 @@ namespace Ellavex
 		}
 
 		/// <summary>
-		/// World bounds of every renderer under the transform; an empty box at its position when
-		/// there is none.
+		/// World box around the meshes under the transform; an empty box at its position when there
+		/// is none.
 		/// </summary>
 		public static Bounds BoundsForTransform(this Transform t)
 		{
-			Renderer[] renderers = t.GetComponentsInChildren<Renderer>();
-			if (renderers.Length == 0) return new Bounds(t.position, Vector3.zero);
-			Bounds bounds = renderers[0].bounds;
-			for (int i = 1; i < renderers.Length; i++) bounds.Encapsulate(renderers[i].bounds);
-			return bounds;
+			Vector3 min = t.position, max = t.position;
+			bool found = false;
+			foreach (MeshFilter filter in t.GetComponentsInChildren<MeshFilter>()) {
+				if (filter.sharedMesh == null) continue;
+				Bounds local = filter.sharedMesh.bounds;
+				for (int corner = 0; corner < 8; corner++) {
+					Vector3 offset = new Vector3((corner & 1) == 0 ? -1f : 1f, (corner & 2) == 0 ? -1f : 1f, (corner & 4) == 0 ? -1f : 1f);
+					Vector3 p = filter.transform.TransformPoint(local.center + Vector3.Scale(local.extents, offset));
+					min = found ? Vector3.Min(min, p) : p;
+					max = found ? Vector3.Max(max, p) : p;
+					found = true;
+				}
+			}
+			return new Bounds((min + max) * 0.5f, max - min);
 		}
 	}
 }
