@@ -43,4 +43,25 @@ public class InfrastructureTests
 		NotificationServer.instance.postNotification("UnpauseGameNotification");
 		Assert.True(shown.activeSelf);
 	}
+
+	[Fact]
+	public void WaitHoldsTheRestOfTheCommandsForItsDelay()
+	{
+		EngineLoop.Reset();
+		GameObject observer = new GameObject("Observer");
+		Object.DontDestroyOnLoad(observer);
+		bool booted = false;
+		NotificationServer.instance.addObserver(observer, "BootstrapDidCompleteNotification", () => booted = true);
+		Program.Boot();
+		// The game's own commands (wait among them) are registered once the boot reaches postBoot.
+		for (int i = 0; i < 3000 && !booted; i++) EngineLoop.Step();
+		Assert.True(booted);
+
+		CommandDispatch.splitAndExecute("wait 0.5;setconfig infraWaitTest done");
+		Assert.Null(EnvironmentController.stringForKey("infraWaitTest"));
+		EngineLoop.RunSeconds(0.25f);
+		Assert.Null(EnvironmentController.stringForKey("infraWaitTest"));
+		EngineLoop.RunSeconds(1f);
+		Assert.Equal("done", EnvironmentController.stringForKey("infraWaitTest"));
+	}
 }
