@@ -3,7 +3,6 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-[Collection("engine")]
 public class EconomyTests : IDisposable
 {
 	readonly string dataPath = Path.Combine(Path.GetTempPath(), "economy-tests-" + Guid.NewGuid().ToString("N"));
