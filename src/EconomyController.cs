@@ -203,6 +203,10 @@ public class EconomyController : MonoBehaviour, IStoreListener
 			return;
 		}
 		setPlayerStringForKey(unlockKey(itemID), "YES");
+		if (itemIsTimeLimited(itemID)) {
+			int seconds = EnvironmentController.intForKey("limited time item unlock duration seconds");
+			setPlayerStringForKey(expiryKey(itemID), CloudTime.utcTimeOffline().AddSeconds(seconds).Ticks.ToString());
+		}
 		if (instance != null) {
 			List<string> items = instance.itemsInPack(itemID);
 			for (int i = 0; i < items.Count; i++) {
@@ -236,10 +240,20 @@ public class EconomyController : MonoBehaviour, IStoreListener
 		save();
 	}
 
-	/// <summary>A timed unlock stores its expiry (UTC ticks) beside the unlock flag.</summary>
+	/// <summary>
+	/// With "limited time item unlock duration seconds" set, the enabled (slot) items are rented: an unlock
+	/// stores its expiry (UTC ticks) beside the unlock flag.
+	/// </summary>
 	public static bool itemIsTimeLimited(string itemID)
 	{
-		return playerStringForKey(expiryKey(itemID)) != null;
+		if (playerStringForKey(expiryKey(itemID)) != null) {
+			return true;
+		}
+		if (EnvironmentController.intForKey("limited time item unlock duration seconds") <= 0) {
+			return false;
+		}
+		SpecialCharacterController special = FindObjectOfType<SpecialCharacterController>();
+		return special != null && special.enabledItems.Exists((string id) => id.ToLower() == itemID.ToLower());
 	}
 
 	public static TimeSpan timeToLimitedLock(string itemID)
