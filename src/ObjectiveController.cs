@@ -253,7 +253,7 @@ public class ObjectiveController : SingletonMono<ObjectiveController>
 		SingletonMono<DailyMissionController>.instance.currentDailyMission.Complete();
 	}
 	
-	public void TicketExplosion(int ticketIncrement, float delay)
+	public void TicketExplosion(int ticketIncrement, float delay = 0f)
 	{
 		AnimationHelper.playAfterDelay(this, delay, ()=>
 		{
