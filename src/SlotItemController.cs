@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The boost carousel: a vending carousel whose selection is kept under "slot item selected".
+/// </summary>
+public class SlotItemController : VendingItemController
+{
+	public List<string> allItemIDs
+	{
+		get
+		{
+			if (allItems.Count == 0)
+			{
+				findAllItems();
+			}
+			List<string> ids = new List<string>();
+			for (int i = 0; i < allItems.Count; i++)
+			{
+				ids.Add(allItems[i].itemIdKey);
+			}
+			return ids;
+		}
+	}
+
+	/// <summary>
+	/// The geometry prefab of a boost, or null when there is none.
+	/// </summary>
+	public GameObject grabGeoForID(string id)
+	{
+		if (geometryPrefabs == null || id == null)
+		{
+			return null;
+		}
+		return geometryWithName(id);
+	}
+}
