@@ -34,4 +34,23 @@ public class SlotItemController : VendingItemController
 		}
 		return geometryWithName(id);
 	}
+
+	public override void showPanels()
+	{
+		GameController.instance.showPanelWithName("CoinsPanel");
+		GameController.instance.showPanelWithName("ItemSelectPanelName");
+	}
+
+	/// <summary>
+	/// An owned boost becomes the one taken into the next run.
+	/// </summary>
+	public override void playButtonWasPressed()
+	{
+		if (currentSelection.isUnlocked())
+		{
+			EconomyController.setPlayerStringForKey(stateKey, currentSelection.itemIdKey);
+			NotificationServer.instance.postNotification("UsedBoostWithIDFromUpgradeScreen", currentSelection.itemIdKey);
+		}
+		hide(true);
+	}
 }
