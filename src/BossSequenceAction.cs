@@ -90,11 +90,11 @@ public class BossSequenceAction
 	}
 
 	/// <summary>
-	/// Each step runs at most one branch, chosen by actionType; none does nothing.
+	/// Each step runs at most one branch, chosen by actionType; wait does nothing.
 	/// </summary>
 	public void performAction(EnemyBossController bossController)
 	{
-		if(actionType == BossSequenceActionType.none)
+		if(actionType == BossSequenceActionType.wait)
 		{
 			return;
 		}

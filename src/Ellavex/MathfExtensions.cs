@@ -29,6 +29,11 @@ namespace Ellavex
 			return Mathf.Abs(a - b);
 		}
 
+		public static float Min(this float a, float b)
+		{
+			return Mathf.Min(a, b);
+		}
+
 		public static bool Approximately(this float a, float b)
 		{
 			return Mathf.Approximately(a, b);
