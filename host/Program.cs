@@ -66,10 +66,17 @@ public static class HostInput
 			case "press": press(string.Join(" ", p, 1, p.Length - 1)); EngineLoop.Step(); break;
 			case "touch":
 			case "drag":
-				Input.HostTouch(new Vector2(F(p[1]) * Screen.width, F(p[2]) * Screen.height));
+				Vector2 at = new Vector2(F(p[1]) * Screen.width, F(p[2]) * Screen.height);
+				Input.HostTouch(at);
+				if (p[0] == "touch") pointer(at, ExecuteEvents.pointerDownHandler);
+				else pointer(at, ExecuteEvents.dragHandler);
 				EngineLoop.Step();
 				break;
-			case "release": Input.HostRelease(); EngineLoop.Step(); break;
+			case "release":
+				Input.HostRelease();
+				pointer(Input.mousePosition, ExecuteEvents.pointerUpHandler);
+				EngineLoop.Step();
+				break;
 			case "key": Input.HostKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true)); EngineLoop.Step(); break;
 			case "wait": EngineLoop.RunSeconds(F(p[1])); break;
 			case "quit": return false;
@@ -79,6 +86,15 @@ public static class HostInput
 	}
 
 	static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+	// The finger's pointer event on the screen-wide touch surfaces under it (the play field's UIEventCollector,
+	// the carousels' input capture), as the EventSystem's raycast would deliver it.
+	static void pointer<T>(Vector2 at, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
+	{
+		PointerEventData data = new PointerEventData(EventSystem.current) { position = at };
+		foreach (UIEventCollector c in UnityEngine.Object.FindObjectsOfType<UIEventCollector>()) ExecuteEvents.Execute(c.gameObject, data, handler);
+		foreach (CarouselUIInputCapture c in UnityEngine.Object.FindObjectsOfType<CarouselUIInputCapture>()) ExecuteEvents.Execute(c.gameObject, data, handler);
+	}
 
 	// A submit on the active Button named NAME (case-insensitive, first found), as GameAutoplayer.pressButtonWithName does.
 	public static bool press(string name)
