@@ -12,4 +12,5 @@ public enum BossSequenceActionType
     playExplosions,
     playSound,
     stopLoopingSound,
+    none,
 }

@@ -790,7 +790,7 @@ public class EnemyController : MonoBehaviourThatPools
 			doHealingEffect ();
 		}
 
-		health = health.Min (maxhealth);
+		health = Mathf.Min (health, maxhealth);
 
 		if (hitHandler != null) {
 			hitHandler.enemyWasHit (damage);

@@ -103,7 +103,7 @@ public class MissionList
 	/// </summary>
 	public void executeCommand(PlaylistController playlist)
 	{
-		if(commandType == QuestCommandBlockType.genericCommand)
+		if(commandType == QuestCommandBlockType.raw)
 		{
 			// An empty command string is skipped rather than dispatched.
 			if(command.Length > 0)

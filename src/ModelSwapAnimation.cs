@@ -11,7 +11,7 @@ public class ModelSwapAnimation : MonoBehaviour
 	public List<GameObject> modelsToSwap = new List<GameObject> ();
 	public float fps = 10f;
 	public bool loops = true;
-	public string frameChangeSoundEvent = SoundEventIDs.none;
+	public SoundEventType frameChangeSoundEvent = SoundEventIDs.none;
 
 	protected GameObject currentFrame;
 	protected int frameIndex;
