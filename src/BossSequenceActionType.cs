@@ -12,5 +12,4 @@ public enum BossSequenceActionType
     playExplosions,
     playSound,
     stopLoopingSound,
-    none,
 }

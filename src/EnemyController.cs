@@ -790,7 +790,7 @@ public class EnemyController : MonoBehaviourThatPools
 			doHealingEffect ();
 		}
 
-		health = Mathf.Min (health, maxhealth);
+		health = health.Min (maxhealth);
 
 		if (hitHandler != null) {
 			hitHandler.enemyWasHit (damage);
