@@ -13,7 +13,8 @@ public class WaveTests
 
 	// The play field as scene 1 has it: a camera looking down on the plane y = 1 (about 13 x 23 units),
 	// culling bounds just outside the screen, and the controllers the wave and the enemies call.
-	static void buildPlayField()
+	// GameController stays disabled (its Start boots the whole game) but answers GameController.instance.
+	static GameController buildPlayField()
 	{
 		EngineLoop.Reset();
 		ConfigurationController config = make<ConfigurationController>("ConfigurationController", Vector3.zero);
@@ -65,15 +66,16 @@ public class WaveTests
 		game.rightCullingTransform.position = new Vector3(9f, 1f, 0f);
 		game.playerTarget = new GameObject("playerTarget").transform;
 		game.playerTarget.position = new Vector3(0f, 1f, -9f);
+		return game;
 	}
 
 	[Fact]
 	public void PlaylistWaveSpawnsMovingEnemiesFromTheFactoryAndPlayerBulletsKillOne()
 	{
-		buildPlayField();
+		GameController game = buildPlayField();
 		Bullet enemyBullet = Prefabs.bullet("enemy_bullet", 6f);
 		GameObject cat = Prefabs.enemy("enemy_animal_cat_2", enemyBullet);
-		ObjectFactory factory = Prefabs.objectFactory(cat, Prefabs.explosion("explosion"), cat);
+		Prefabs.objectFactory(cat, Prefabs.explosion("explosion"), cat);
 
 		SpawnController spawns = make<SpawnController>("SpawnController", Vector3.zero);
 		spawns.spawnParent = new GameObject("spawns").transform;
@@ -104,7 +106,7 @@ public class WaveTests
 
 		playlist.startQuest(quest);
 		EngineLoop.Step();
-		List<EnemyController> enemies = new List<EnemyController>(game().enemyContainer.GetComponentsInChildren<EnemyController>());
+		List<EnemyController> enemies = new List<EnemyController>(game.enemyContainer.GetComponentsInChildren<EnemyController>());
 		Assert.Equal(3, enemies.Count);
 		Assert.All(enemies, e => Assert.Equal("enemy_animal_cat_2", e.name));
 		Vector3 start = enemies[0].transform.position;
@@ -135,6 +137,4 @@ public class WaveTests
 				f.SetValue(target, System.Activator.CreateInstance(t));
 		}
 	}
-
-	static GameController game() => GameController.instance;
 }
