@@ -11,7 +11,24 @@ public static class MainScene
 	public static readonly string[] ships = { "ship_cat", "ship_dog" };
 	public static readonly string[] enemies = { "enemy_animal_cat_2", "enemy_animal_dog_1" };
 	public static readonly string[] terrainTiles = { "terrain_forest_01", "terrain_forest_02", "terrain_snow_01" };
-	public const int playerInputLayer = 8;
+	// Layers and the project's layer collision matrix: a ship's own bullets pass through it, bullets pass each other.
+	public const int playerInputLayer = 8, playerLayer = 9, playerBulletLayer = 10, enemyLayer = 11, enemyBulletLayer = 12, pickupLayer = 13;
+
+	public static void SetLayer(GameObject go, int layer)
+	{
+		foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = layer;
+	}
+
+	static void layerCollisionMatrix()
+	{
+		for (int i = 0; i < 32; i++) Physics.IgnoreLayerCollision(playerInputLayer, i);
+		int[,] ignored = {
+			{ playerLayer, playerBulletLayer }, { enemyLayer, enemyBulletLayer }, { playerBulletLayer, enemyBulletLayer },
+			{ playerBulletLayer, playerBulletLayer }, { enemyBulletLayer, enemyBulletLayer }, { enemyLayer, enemyLayer },
+			{ pickupLayer, enemyLayer }, { pickupLayer, playerBulletLayer }, { pickupLayer, enemyBulletLayer }, { pickupLayer, pickupLayer },
+		};
+		for (int i = 0; i < ignored.GetLength(0); i++) Physics.IgnoreLayerCollision(ignored[i, 0], ignored[i, 1]);
+	}
 
 	static GameObject controllers;
 
@@ -30,6 +47,7 @@ public static class MainScene
 	public static void Build()
 	{
 		Scenes.roots.Clear();
+		layerCollisionMatrix();
 		controllers = Scenes.Obj("Controllers");
 
 		// Cameras: the main camera and the references SpawnController finds by path.
@@ -101,6 +119,10 @@ public static class MainScene
 		Controller<CloudTime>();
 		DifficultyController difficulty = Controller<DifficultyController>();
 		EnemyInfoController enemyInfo = Controller<EnemyInfoController>();
+		enemyInfo.countVsHealthScale = AnimationCurve.Linear(0, 4, 50, 8);
+		enemyInfo.countVsBossHealthScale = AnimationCurve.Linear(0, 4, 50, 8);
+		enemyInfo.countVsBossHalfHealth = AnimationCurve.Linear(0, 0.5f, 50, 0.5f);
+		enemyInfo.countVsBossLowHealth = AnimationCurve.Linear(0, 0.25f, 50, 0.25f);
 		SpecialCharacterController specials = Controller<SpecialCharacterController>();
 		ProgressionController progression = Controller<ProgressionController>();
 		AchievementController achievements = Controller<AchievementController>();
@@ -188,7 +210,7 @@ public static class MainScene
 		game.bossAnchor = Marker("bossAnchor", world.transform, 0, 5);
 		game.walletAnchor = UiBuilder.Node("walletAnchor", canvas.transform, 10, 10, 400, 850).transform;
 		game.objectiveCounterAnchor = UiBuilder.Node("objectiveCounterAnchor", canvas.transform, 10, 10, 0, 850).transform;
-		game.enemyColliderWaypointAnchor = Marker("enemyColliderWaypointAnchor", world.transform, 0, 0);
+		game.enemyColliderWaypointAnchor = Marker("enemyColliderWaypointAnchor", world.transform, 5.75f, 9.8f);
 		game.earnedCoinsText = UiBuilder.Text("EarnedCoinsText", canvas.transform);
 		game.countVsTimeScale = AnimationCurve.Linear(0, 1, 20, 1.5f);
 		game.shareControllerPrefab = Scenes.Prefab("ShareController");

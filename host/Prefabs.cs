@@ -4,12 +4,10 @@ using UnityEngine;
 // real components (blank art). Scene builders register them with ObjectFactory and GunBattery.
 public static class Prefabs
 {
-	// An inactive root, as a prefab asset is; its clones wake when the pool activates them.
+	// A prefab asset: inactive itself, its clones come out active.
 	static GameObject root(string name)
 	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		return go;
+		return new GameObject(name).MakePrefab();
 	}
 
 	static GameObject child(GameObject parent, string name, Vector3 localPosition)
@@ -80,6 +78,7 @@ public static class Prefabs
 		gun.bulletDamage = damage;
 		gun.bulletSpeed = 0f;
 		gun.muzzleSystems = new ParticleSystem[0];
+		gun.firingTransforms.Add(go.transform);
 		return go;
 	}
 

@@ -96,12 +96,18 @@ public static class HostInput
 		foreach (CarouselUIInputCapture c in UnityEngine.Object.FindObjectsOfType<CarouselUIInputCapture>()) ExecuteEvents.Execute(c.gameObject, data, handler);
 	}
 
-	// A submit on the active Button named NAME (case-insensitive, first found), as GameAutoplayer.pressButtonWithName does.
+	// A submit on the active Button named NAME (case-insensitive, first found), as GameAutoplayer.pressButtonWithName does;
+	// the button's other click handlers (DecoupledButtonClickEvent) get the tap's pointer click.
 	public static bool press(string name)
 	{
 		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
 			if (b.name.ToLower() == name.ToLower())
+			{
+				PointerEventData tap = new PointerEventData(EventSystem.current) { position = b.transform.position };
+				foreach (IPointerClickHandler h in b.GetComponents<IPointerClickHandler>())
+					if (!(h is Selectable)) h.OnPointerClick(tap);
 				return ExecuteEvents.Execute(b.gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
+			}
 		Console.Error.WriteLine("press: no active button named " + name);
 		return false;
 	}

@@ -12,15 +12,29 @@ public static class Pool
 		playerBullet = Prefabs.bullet("bullet_player", 30f);
 		enemyBullet = Prefabs.bullet("bullet_enemy", 8f);
 		missile = Prefabs.bullet("missile_player", 20f, 0.4f);
+		MainScene.SetLayer(playerBullet.gameObject, MainScene.playerBulletLayer);
+		MainScene.SetLayer(missile.gameObject, MainScene.playerBulletLayer);
+		MainScene.SetLayer(enemyBullet.gameObject, MainScene.enemyBulletLayer);
 		List<GameObject> prefabs = new List<GameObject>();
-		foreach (string id in MainScene.enemies) prefabs.Add(Prefabs.enemy(id, enemyBullet));
+		foreach (string id in MainScene.enemies) prefabs.Add(enemy(id));
 		foreach (string tile in MainScene.terrainTiles) prefabs.Add(Scenes.Prefab(tile));
 		heads.Clear();
 		foreach (string pilot in MainScene.pilots) heads.Add(head(pilot));
 		prefabs.AddRange(heads);
-		prefabs.Add(PickupPrefabs.coin());
-		prefabs.Add(PickupPrefabs.weapon());
-		return Prefabs.objectFactory(Prefabs.enemy("enemy_null", enemyBullet), Prefabs.explosion("explosion_default"), prefabs.ToArray());
+		GameObject[] pickups = { PickupPrefabs.coin(), PickupPrefabs.weapon() };
+		foreach (GameObject pickup in pickups) MainScene.SetLayer(pickup, MainScene.pickupLayer);
+		prefabs.AddRange(pickups);
+		return Prefabs.objectFactory(enemy("enemy_null"), Prefabs.explosion("explosion_default"), prefabs.ToArray());
+	}
+
+	static GameObject enemy(string id)
+	{
+		GameObject go = Prefabs.enemy(id, enemyBullet);
+		EnemyCollider crash = go.AddComponent<EnemyCollider>();
+		crash.damage = 1;
+		crash.myController = go.GetComponent<EnemyController>();
+		MainScene.SetLayer(go, MainScene.enemyLayer);
+		return go;
 	}
 
 	// A pilot's head: CharacterHead with a one-frame ModelSwapAnimation (blank geometry).
@@ -67,6 +81,7 @@ public static class Player
 		hitBox.isTrigger = true;
 		player.colliderMount = colliders.transform;
 		player.extraLifeControl = go.AddComponent<ExtraLifeControl>();
+		MainScene.SetLayer(root, MainScene.playerLayer);
 
 		GunBattery guns = Scenes.Add<GunBattery>("guns", go.transform);
 		guns.guns.Add(new WeaponPowerupGun { gunPrefab = Prefabs.playerGun("gun_single", Pool.playerBullet, 0.1f), powerupKey = "weapon_single_gun" });
@@ -135,13 +150,13 @@ public static class Terrain
 // The enemy spawn points under SpawnController's spawnParent, just above the top of the screen.
 public static class Spawns
 {
-	public static readonly string[] names = { "PrefabSpawn_left", "PrefabSpawn_center", "PrefabSpawn_right", "SplineSpawn_rightDiag" };
+	public static readonly string[] names = { "PrefabSpawn_farLeft", "PrefabSpawn_left", "PrefabSpawn_center", "PrefabSpawn_right", "PrefabSpawn_farRight", "SplineSpawn_rightDiag" };
 
 	public static SpawnController Build(Transform world)
 	{
 		SpawnController spawns = Scenes.Add<SpawnController>("SpawnController", world);
 		spawns.spawnParent = Scenes.Obj("SpawnPoints", spawns.transform).transform;
-		float[] xs = { -3f, 0f, 3f, 4f };
+		float[] xs = { -4f, -2f, 0f, 2f, 4f, 3f };
 		for (int i = 0; i < names.Length; i++)
 		{
 			GameObject point = Scenes.Obj(names[i], spawns.spawnParent, xs[i], GameController.playFieldHeight, 11f);

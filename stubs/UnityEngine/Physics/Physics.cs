@@ -121,6 +121,11 @@ namespace UnityEngine
 	{
 		public const int DefaultRaycastLayers = -5;
 		static Dictionary<(int, int), (Collider, Collider)> touching = new Dictionary<(int, int), (Collider, Collider)>();
+		static readonly bool[,] ignoredLayers = new bool[32, 32];
+
+		// The layer collision matrix of the project's physics settings: ignored pairs never touch.
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore; }
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignoredLayers[layer1, layer2];
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
@@ -158,7 +163,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < live.Count && live[j].wmin.x <= live[i].wmax.x; j++)
 				{
 					Collider a = live[i], b = live[j];
-					if (!a.Intersects(b) || Related(a, b)) continue;
+					if (ignoredLayers[a.gameObjectValue.layer, b.gameObjectValue.layer] || !a.Intersects(b) || Related(a, b)) continue;
 					int ia = a.GetInstanceID(), ib = b.GetInstanceID();
 					now[ia < ib ? (ia, ib) : (ib, ia)] = (a, b);
 				}
