@@ -4,14 +4,16 @@ using UnityEngine;
 
 /// <summary>
 /// Reward bursts: coins, tickets, hearts and XP fly from a point toward the wallet in front of
-/// the exploder's camera, which renders into displayTexture for the UI overlays. Coins given
-/// through it are paid into the wallet here; tickets and XP are paid by the callers.
+/// the exploder's camera, which renders into displayTexture for the UI overlays (tickets through
+/// its TicketExplosionController). Coins given through it are paid into the wallet here; tickets
+/// and XP are paid by the callers.
 /// </summary>
 public class BonusCoinExploder : MonoBehaviour
 {
 	public Camera exploderCamera;
 	public RenderTexture displayTexture;
 	public Transform walletTarget;
+	public TicketExplosionController ticketExplosion;
 	public GameObject coinPrefab;
 	public GameObject ticketPrefab;
 	public GameObject healthPrefab;
@@ -32,6 +34,9 @@ public class BonusCoinExploder : MonoBehaviour
 		}
 		if (exploderCamera != null) {
 			exploderCamera.targetTexture = displayTexture;
+		}
+		if (ticketExplosion != null) {
+			ticketExplosion.setup();
 		}
 	}
 
@@ -55,12 +60,22 @@ public class BonusCoinExploder : MonoBehaviour
 
 	public void explodeTickets(int amount, Action onDone)
 	{
-		StartCoroutine(burst(ticketPrefab, amount, screenCenter, () => {
+		if (ticketExplosion == null) {
+			StartCoroutine(burst(ticketPrefab, amount, screenCenter, () => {
+				if (onDone != null) {
+					onDone();
+				}
+				NotificationServer.instance.postNotification("PlayerGoldenTicketsDidChange", null);
+			}));
+			return;
+		}
+		ticketExplosion.reset();
+		ticketExplosion.explodeComplete = () => {
 			if (onDone != null) {
 				onDone();
 			}
-			NotificationServer.instance.postNotification("PlayerGoldenTicketsDidChange", null);
-		}));
+		};
+		ticketExplosion.StartCoroutine(ticketExplosion.explodeTickets(amount));
 	}
 
 	public void explodeXP(int amount)

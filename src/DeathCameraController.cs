@@ -1,10 +1,9 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Frames the dying player with its own camera and renders the death photo into deathPhoto, which
-/// the game-over polaroid shows.
+/// the game-over polaroid (DeathPolaroidBanner) shows.
 /// </summary>
 public class DeathCameraController : MonoBehaviour
 {
@@ -13,7 +12,7 @@ public class DeathCameraController : MonoBehaviour
 	public int photoWidth = 512;
 	public int photoHeight = 512;
 	public RenderTexture deathPhoto;
-	public RawImage polaroidImage;
+	public SharePolariod deathPolaroid;
 
 	public void prepareShot()
 	{
@@ -34,8 +33,8 @@ public class DeathCameraController : MonoBehaviour
 		deathCamera.Render();
 		deathCamera.gameObject.SetActive(false);
 		SoundController.playSoundEvent(SoundEventType.cameraSnap);
-		if (polaroidImage != null) {
-			polaroidImage.texture = deathPhoto;
+		if (deathPolaroid != null) {
+			deathPolaroid.SetRenderTexture(deathPhoto);
 		}
 		MDebug.Log("[DEATH CAMERA] Photo taken");
 	}
