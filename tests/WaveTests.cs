@@ -14,7 +14,7 @@ public class WaveTests
 	// The play field as scene 1 has it: a camera looking down on the plane y = 1 (about 13 x 23 units),
 	// culling bounds just outside the screen, and the controllers the wave and the enemies call.
 	// GameController stays disabled (its Start boots the whole game) but answers GameController.instance.
-	static GameController buildPlayField()
+	internal static GameController buildPlayField()
 	{
 		EngineLoop.Reset();
 		ConfigurationController config = make<ConfigurationController>("ConfigurationController", Vector3.zero);
