@@ -27,7 +27,7 @@ public class BonusCoinExploder : MonoBehaviour
 
 	private static readonly Vector3 screenCenter = new Vector3(0.5f, 0.5f, 0f);
 
-	void Awake()
+	void Start()
 	{
 		if (displayTexture == null) {
 			displayTexture = new RenderTexture(512, 512, 16, RenderTextureFormat.ARGB32);

@@ -12,6 +12,7 @@ public class PowerupController : MonoBehaviour
 	public GameZoneType spawnZone = GameZoneType.backSix;
 	public string powerupDropTable = "powerup_drop_table";
 	public string coinDropTable = "coin_drop_table";
+	public string coinKey = "coin";
 	public string collectableDropTable = "collectable_drop_table";
 
 	// Marks waiting for the next enemy, then marks carried by enemies: true is a collectable.
@@ -76,7 +77,7 @@ public class PowerupController : MonoBehaviour
 
 	public void spawnCoinAtPosition(Vector3 position)
 	{
-		spawnPickup(LootDropTableController.instance.dropLoot(tableForKey("coin drop loot table", coinDropTable), "PowerupEnemyDrop"), position);
+		spawnPickup(coinKey, position);
 	}
 
 	public void spawnCollectableAtPosition(Vector3 position)
@@ -115,7 +116,7 @@ public class PowerupController : MonoBehaviour
 		EnemyController enemy = note as EnemyController;
 		Vector3 position = enemy.geometry.transform.position;
 		if (!enemy.shouldDropPowerup) {
-			spawnCoinAtPosition(position);
+			spawnPickup(LootDropTableController.instance.dropLoot(tableForKey("coin drop loot table", coinDropTable), "PowerupEnemyDrop"), position);
 		} else if (markedEnemies.Count > 0 && markedEnemies.Dequeue()) {
 			spawnCollectableAtPosition(position);
 		} else {
