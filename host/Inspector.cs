@@ -78,6 +78,17 @@ public static class Inspector
 		return c;
 	}
 
+	static Transform hidden(Transform owner)
+	{
+		Transform holder = owner.Find("hiddenButtons");
+		if (holder == null)
+		{
+			holder = Scenes.Obj("hiddenButtons", owner).transform;
+			holder.gameObject.SetActive(false);
+		}
+		return holder;
+	}
+
 	static void leaves(object o, Transform parent, string[] skip, int depth)
 	{
 		if (depth > 3) return;
@@ -94,6 +105,8 @@ public static class Inspector
 				continue;
 			}
 			if (Array.IndexOf(leafTypes, t) < 0 || f.GetValue(o) as UnityEngine.Object != null) continue;
+			// Buttons sit in panels that are hidden until the code moves them in.
+			if (t == typeof(Button)) parent = hidden(parent);
 			GameObject child = Scenes.Obj(n, parent);
 			if (t == typeof(GameObject)) f.SetValue(o, child);
 			else if (t == typeof(Transform)) f.SetValue(o, child.transform);

@@ -119,8 +119,8 @@ public static class MainScene
 		Controller<CloudTime>();
 		DifficultyController difficulty = Controller<DifficultyController>();
 		EnemyInfoController enemyInfo = Controller<EnemyInfoController>();
-		enemyInfo.countVsHealthScale = AnimationCurve.Linear(0, 4, 50, 8);
-		enemyInfo.countVsBossHealthScale = AnimationCurve.Linear(0, 4, 50, 8);
+		enemyInfo.countVsHealthScale = AnimationCurve.Linear(0, 2, 50, 6);
+		enemyInfo.countVsBossHealthScale = AnimationCurve.Linear(0, 2, 50, 6);
 		enemyInfo.countVsBossHalfHealth = AnimationCurve.Linear(0, 0.5f, 50, 0.5f);
 		enemyInfo.countVsBossLowHealth = AnimationCurve.Linear(0, 0.25f, 50, 0.25f);
 		SpecialCharacterController specials = Controller<SpecialCharacterController>();
@@ -190,6 +190,7 @@ public static class MainScene
 		// The game controller and the boot list.
 		GameController game = Scenes.Add<GameController>("GameController");
 		game.configController = config;
+		game.debugBoot = true;
 		game.powerups = powerups;
 		game.autoPlayer = autoPlayer;
 		game.specials = specials;

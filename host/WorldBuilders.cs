@@ -37,6 +37,20 @@ public static class Pool
 		return go;
 	}
 
+	// The player's main gun: muzzles fanned out ahead of the ship.
+	public static GameObject spreadGun(string name)
+	{
+		GameObject gun = Prefabs.playerGun(name, playerBullet, 0.1f);
+		PlayerGun fire = gun.GetComponent<PlayerGun>();
+		foreach (float angle in new[] { -7f, 7f })
+		{
+			GameObject muzzle = Scenes.Obj("muzzle" + angle, gun.transform);
+			muzzle.transform.localEulerAngles = new Vector3(0, angle, 0);
+			fire.firingTransforms.Add(muzzle.transform);
+		}
+		return gun;
+	}
+
 	// A pilot's head: CharacterHead with a one-frame ModelSwapAnimation (blank geometry).
 	static GameObject head(string pilot)
 	{
@@ -62,7 +76,7 @@ public static class Player
 		move.zSpeed = 12f;
 		move.playerGeometryMount = Scenes.Obj("geometry", go.transform).transform;
 		move.cameraShakeOnFingerUp = AnimationCurve.Linear(0, 0, 3, 0.1f);
-		Health health = go.AddComponent<Health>();
+		Health health = Inspector.Leaves(go.AddComponent<Health>());
 		health.maxShield = 0;
 		health.shield = 0;
 		PlayerController player = go.AddComponent<PlayerController>();
@@ -84,7 +98,7 @@ public static class Player
 		MainScene.SetLayer(root, MainScene.playerLayer);
 
 		GunBattery guns = Scenes.Add<GunBattery>("guns", go.transform);
-		guns.guns.Add(new WeaponPowerupGun { gunPrefab = Prefabs.playerGun("gun_single", Pool.playerBullet, 0.1f), powerupKey = "weapon_single_gun" });
+		guns.guns.Add(new WeaponPowerupGun { gunPrefab = Pool.spreadGun("gun_single"), powerupKey = "weapon_single_gun" });
 		guns.gunLoops.Add(new GunLoopItem { gunLoopClip = SoundEventType.gunLoopTier1 });
 		player.guns = guns;
 		SaturnMissiles missiles = Scenes.Add<SaturnMissiles>("saturnMissiles", go.transform);
@@ -255,14 +269,15 @@ public static class PlaybookBuilder
 		Playbook book = Scenes.Obj("Playbook").AddComponent<Playbook>();
 		WaveDefinition[] allWaves = {
 			wave("wave_tutorial_easy", 4, 1.2f, 3f, 0f),
-			wave("wave_animals_light", 6, 0.8f, 3.5f, 4f),
-			wave("wave_animals_heavy", 10, 0.6f, 4f, 5f),
+			wave("wave_animals_light", 5, 0.8f, 3.5f, 0f),
+			wave("wave_animals_gunners", 6, 0.8f, 3.5f, 2f),
+			wave("wave_animals_heavy", 10, 0.6f, 4f, 4f),
 		};
 		foreach (WaveDefinition w in allWaves) book.waveHolders.Add(holder(new WaveDefinitionHolder(w), w.name));
 		MissionDefinition[] allMissions = {
 			mission("tutorial_mission", waves("wave_tutorial_easy", 8f), waves("wave_tutorial_easy", 8f)),
-			mission("animals_light", waves("wave_animals_light", 8f), waves("wave_animals_light", 8f), waves("wave_animals_heavy", 10f)),
-			mission("animals_heavy", waves("wave_animals_heavy", 10f), waves("wave_animals_heavy", 10f)),
+			mission("animals_light", waves("wave_animals_light", 8f), waves("wave_animals_light", 8f), waves("wave_animals_gunners", 10f)),
+			mission("animals_heavy", waves("wave_animals_gunners", 10f), waves("wave_animals_heavy", 10f)),
 		};
 		foreach (MissionDefinition m in allMissions) book.missionHolders.Add(holder(new MissionDefinitionHolder(m), m.name));
 		QuestDefinitionHolder tutorial = holder(new QuestDefinitionHolder(quest("tutorial_quest", 1,

@@ -68,6 +68,7 @@ public class EconomyController : MonoBehaviour, IStoreListener
 		PlatformSpecificCloudSave.instance.loadFromCloud(() => {
 			daysInARowCalendar = new CalendarController();
 			EnvironmentController.addEnvironmentValueForKey(playerWallet().ToString(), "playerwallet");
+			MDebug.Log("[ECONOMY] wallet " + playerWallet() + ", high score " + playerHighScore());
 			finishedBooting = true;
 		});
 	}

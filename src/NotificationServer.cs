@@ -67,6 +67,7 @@ public class NotificationServer
 
 	public void postNotification(string name, object note)
 	{
+		MDebug.LogSeaFoam("[NOTIFICATION] " + name);
 		List<Observer> list;
 		if (!observers.TryGetValue(name, out list) || list.Count == 0) return;
 		Observer[] snapshot = list.ToArray();

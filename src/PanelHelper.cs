@@ -60,6 +60,7 @@ public class PanelHelper : MonoBehaviour
 			MDebug.LogRed("[PANELS] no panel named " + panelName);
 			return;
 		}
+		MDebug.LogLtBlue("[PANELS] show " + panelName);
 		panel.movePanelIn(delay);
 	}
 
