@@ -114,8 +114,9 @@ public static class Inspector
 			else
 			{
 				if (typeof(Graphic).IsAssignableFrom(t) || t == typeof(Button)) child.AddComponent<RectTransform>();
-				if (t == typeof(BackgroundTileAnimator)) child.AddComponent<MeshRenderer>();
+				if (t == typeof(BackgroundTileAnimator)) child.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 				Component leaf = child.AddComponent(t);
+				if (leaf is Renderer r) r.sharedMaterial = new Material((Shader)null);
 				f.SetValue(o, leaf);
 				if (t == typeof(BackgroundTileAnimator)) leaves(leaf, child.transform, skip, depth + 1);
 			}

@@ -184,6 +184,7 @@ public static class MainScene
 		MenuController menu = Ui.Menu(panels, canvas.transform);
 		CharacterSelectionController characters = Carousels.Characters(world.transform, specials);
 		SlotItemController boosts = Carousels.Boosts(world.transform);
+		Ui.MenuButtons(menu, characters, boosts);
 		autoPlayer.characters = characters;
 		autoPlayer.items = boosts;
 
@@ -217,16 +218,17 @@ public static class MainScene
 		game.shareControllerPrefab = Scenes.Prefab("ShareController");
 		game.shareControllerPrefab.AddComponent<ShareController>();
 
+		// Every controller with a bootstrap(): the economy and its tables first, then as jobs.md section 0 lists them.
 		game.bootstrapObjects = new[] {
-			economy.gameObject, loot.gameObject, menu.gameObject, playlist.gameObject, spawns.gameObject,
-			terrain.gameObject, zones.gameObject, player.gameObject, enemyInfo.gameObject, specials.gameObject,
-			progression.gameObject, achievements.gameObject, difficulty.gameObject,
-			dailyMissions.gameObject, objectives.gameObject, sound.gameObject, cameraAnimator.gameObject, wingmen.gameObject,
-			offers.gameObject, powerups.gameObject, upgrades.gameObject, characters.gameObject, boosts.gameObject,
-			unlockBooter.gameObject, ticketShop.gameObject, lod.gameObject, Controller<FontBooter>().gameObject,
-			Controller<DeterministicController>().gameObject, Controller<WhatsNewController>().gameObject,
-			Controller<DeepLinkController>().gameObject, Controller<LocalNotificationController>().gameObject,
-			heatmap.gameObject, attract.gameObject, Controller<ShootySkiesAnalyticsController>().gameObject, turnOn.gameObject,
+			economy.gameObject, loot.gameObject, menu.gameObject, playlist.gameObject, spawns.gameObject, terrain.gameObject,
+			zones.gameObject, player.gameObject, enemyInfo.gameObject, specials.gameObject, progression.gameObject,
+			achievements.gameObject, difficulty.gameObject, dailyMissions.gameObject, objectives.gameObject,
+			characters.gameObject, unlockBooter.gameObject, ticketShop.gameObject, sound.gameObject, lod.gameObject,
+			Controller<FontBooter>().gameObject, cameraAnimator.gameObject, wingmen.gameObject, Controller<DeterministicController>().gameObject,
+			Controller<WhatsNewController>().gameObject, Controller<DeepLinkController>().gameObject,
+			Controller<LocalNotificationController>().gameObject, heatmap.gameObject, attract.gameObject,
+			Controller<ShootySkiesAnalyticsController>().gameObject, turnOn.gameObject, offers.gameObject, powerups.gameObject,
+			upgrades.gameObject, boosts.gameObject,
 		};
 
 		Inspector.DefaultsUnder(Scenes.roots);

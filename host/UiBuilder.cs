@@ -121,6 +121,21 @@ public static class Ui
 		return UiBuilder.Button(name, panels[panel].transform, onClick);
 	}
 
+	// The main menu's and the carousels' buttons.
+	public static void MenuButtons(MenuController menu, CharacterSelectionController characters, SlotItemController boosts)
+	{
+		button("FitoutPlay", "PilotButton", characters.showButtonWasPressed);
+		button("FitoutPlay", "OptionsButton", menu.showOptionsFromFitout);
+		button("OptionsBackButtonToFitout", "OptionsBack", menu.backToFitoutFromOptions);
+		button("OptionsBackButton", "OptionsBack", menu.backFromOptions);
+		button("OptionsPanel", "SoundOn", menu.turnSoundOnWasPressed);
+		button("OptionsPanel", "SoundOff", menu.turnSoundOffWasPressed);
+		button("CharacterSelectBackButton", "backbutton", characters.backButtonWasPressed);
+		button("CharacterSelectButtons", "PlayButton", characters.playButtonWasPressed);
+		button("ItemSelectFromBoostBackButton", "backbutton", boosts.backButtonWasPressed);
+		button("ItemSelectPanelName", "PlayButton", boosts.playButtonWasPressed);
+	}
+
 	public static MenuController Menu(PanelHelper helper, Transform canvas)
 	{
 		GameObject go = UiBuilder.Node("MenuController", canvas, 1, 1);
@@ -128,10 +143,9 @@ public static class Ui
 		MenuController menu = go.AddComponent<MenuController>();
 		menu.demoAnnounce = UiBuilder.Text("DemoAnnounce", canvas).gameObject;
 		menu.demoAnnounce.AddComponent<DemoAnnouncementController>().text = menu.demoAnnounce.AddComponent<LocalizedUIDemoText>();
-		menu.coinsToContinueButton = button("ContinueBannerCoins", "ContinueWithCoins", null);
-		menu.coinsToContinueButton.gameObject.AddComponent<DecoupledButtonClickEvent>().notification = "ContinueWithCoinsPressedNotification";
-		button("ContinueBannerAd", "ContinueWithAd", null).gameObject.AddComponent<DecoupledButtonClickEvent>().notification = "ContinueWithAdPressedNotification";
-		button("ContinueBanner", "NoThanks", null).gameObject.AddComponent<DecoupledButtonClickEvent>().notification = "DoNotContinuePressedNotification";
+		menu.coinsToContinueButton = button("ContinueBannerCoins", "ContinueWithCoins", menu.continueWithCoins);
+		button("ContinueBannerAd", "ContinueWithAd", menu.continueWithAd);
+		button("ContinueBanner", "NoThanks", menu.doNotContinuePressed);
 		ContinuePanelThermometer thermometer = panels["ContinueBannerThermometer"].gameObject.AddComponent<ContinuePanelThermometer>();
 		Inspector.Leaves(thermometer);
 		button("PauseButtonPanel", "PauseButton", menu.pauseGame);

@@ -312,11 +312,17 @@ public static class Carousels
 		input.SetActive(false);
 		vending.inputControl = input.AddComponent<CarouselInputHandler>();
 		vending.inputControl.carouselSlotParent = vending.selectionRoot.transform;
+		// The selector picks the slot its trigger overlaps at the carousel's centre.
 		vending.inputControl.selector = input.AddComponent<CarouselSelector>();
+		input.AddComponent<BoxCollider>().size = new Vector3(0.5f, 3f, 3f);
 		vending.itemPrefab = Scenes.Prefab(name + "Slot");
-		vending.itemPrefab.AddComponent<CarouselMoveOnSelect>();
+		vending.itemPrefab.AddComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 1.5f);
+		GameObject geometry = Scenes.Obj("geometry", vending.itemPrefab.transform);
+		vending.itemPrefab.AddComponent<CarouselSlot>();
+		vending.itemPrefab.AddComponent<CarouselMoveOnSelect>().geometry = geometry;
 		CarouselItemSlot slot = vending.itemPrefab.AddComponent<CarouselItemSlot>();
-		slot.mountPoint = Scenes.Obj("mountPoint", vending.itemPrefab.transform).transform;
+		slot.geometry = geometry;
+		slot.mountPoint = Scenes.Obj("mountPoint", geometry.transform).transform;
 		Inspector.Leaves(slot, "swapper", "secondaySwapper", "goldPiggyPrefab");
 		Inspector.Leaves(vending, "geometryPrefabs");
 		vending.inputControl.carouselCamera = vending.itemSelectionCamera;
