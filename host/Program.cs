@@ -46,8 +46,10 @@ public static class Program
 		EngineLoop.Step();
 	}
 
+	// As a phone closes an app: it goes to the background first (the game saves), then quits.
 	public static void Shutdown()
 	{
+		EngineLoop.ApplicationPause(true);
 		EngineLoop.ApplicationQuit();
 		PlayerPrefs.Save();
 	}

@@ -113,6 +113,10 @@ public static class Ui
 		touch.willMoveInNotification = "GameTouchInputWillMoveInNotification";
 		touch.willMoveOutNotification = "GameTouchInputWillMoveOutNotification";
 		touch.transition = PanelTransitionType.none;
+		// The 3-2-1 countdown hides itself after its three seconds and, moving out, resumes the game.
+		PanelMover countdown = panels["ThreeTwoOneCountdown"];
+		countdown.gameObject.AddComponent<HideSelfAfterSeconds>().secondsTillHide = 3;
+		countdown.willMoveOutNotification = "UnpauseGameNotification";
 		return helper;
 	}
 
