@@ -1,8 +1,26 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class ConfigurationBootTests
+public class ConfigurationBootTests : IDisposable
 {
+	readonly string dataPath = Path.Combine(Path.GetTempPath(), "config-tests-" + Guid.NewGuid().ToString("N"));
+	readonly string oldDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+
+	public ConfigurationBootTests()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+		EngineLoop.Reset();
+	}
+
+	public void Dispose()
+	{
+		EngineLoop.Reset();
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", oldDataPath);
+		if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+	}
+
 	static GameObject booted<T>() where T : MonoBehaviour
 	{
 		GameObject go = new GameObject(typeof(T).Name);
@@ -46,7 +64,7 @@ public class ConfigurationBootTests
 		Assert.Equal(AchievementScoringType.EnemiesDefeated, group.scoringType);
 		Assert.Equal(new[] { 10, 50, 100 }, group.levels.ConvertAll(l => l.requiredScore).ToArray());
 
-		DailyMission mission = DailyMissionController.instance.dailyMissionsByDate[new System.DateTime(2026, 12, 1)];
+		DailyMission mission = DailyMissionController.instance.dailyMissionsByDate[new DateTime(2026, 12, 1)];
 		Assert.Equal("main_quest", mission.quest);
 		Assert.Same(kills, mission.objective);
 
