@@ -25,7 +25,7 @@ public class ShareController : MonoBehaviour {
 
 	public void shareThisImage(SharePolariod thePolaroid) {
 		MenuController menu = GameController.instance.menuController;
-		RenderTexture source = thePolaroid != null ? thePolaroid.renderTexture : null;
+		RenderTexture source = thePolaroid != null ? thePolaroid.photo.texture as RenderTexture : null;
 		if (source == null) {
 			MDebug.LogRed("Nothing to share: the polaroid has no photo");
 			menu.showShareFailPanel(failPanelDelay);
