@@ -56,7 +56,7 @@ public class ShareTests : IDisposable
 		polaroid.caption.text = "Score 120";
 		DeathCameraController deathCam = new GameObject("DeathCamera").AddComponent<DeathCameraController>();
 		deathCam.deathCamera = new GameObject("Camera").AddComponent<Camera>();
-		deathCam.polaroidImage = polaroid.photo;
+		deathCam.deathPolaroid = polaroid;
 		deathCam.StartCoroutine(deathCam.takePhoto());
 		EngineLoop.Step();
 
