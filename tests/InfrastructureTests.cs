@@ -48,6 +48,8 @@ public class InfrastructureTests
 	public void WaitHoldsTheRestOfTheCommandsForItsDelay()
 	{
 		EngineLoop.Reset();
+		// GameController keeps its first instance for the process: a play field of an earlier test leaves a destroyed one.
+		typeof(GameController).GetField("isAlive", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		GameObject observer = new GameObject("Observer");
 		Object.DontDestroyOnLoad(observer);
 		bool booted = false;
