@@ -104,6 +104,7 @@ public static class Ui
 		panels.Clear();
 		GameObject root = UiBuilder.Node("InterfacePanels", canvas, Screen.width, Screen.height);
 		PanelHelper helper = root.AddComponent<PanelHelper>();
+		root.AddComponent<BackButtonHandler>();
 		foreach (string name in panelNames) panels[name] = UiBuilder.Panel(name, root.transform);
 		// The play field's touch surface: its pointer events reach TouchEventCollector.
 		PanelMover touch = panels["GameTouchControlPanel"];
