@@ -27,7 +27,8 @@ public class PrizeMachineTests
 	[Fact]
 	public void APlayWithoutEnoughCoinsChargesNothingAndUnlocksNothing()
 	{
-		Assert.Equal(EnvironmentController.intForKey("mystery box cost") - 1, play(-1));
+		int wallet = play(-1);
+		Assert.Equal(EnvironmentController.intForKey("mystery box cost") - 1, wallet);
 		Assert.False(EconomyController.itemIsUnlocked("goodguy_dog"));
 	}
 }

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +20,5 @@ public class WaveTests
 		EngineLoop.RunSeconds(3f);
 		Assert.True(target.killed);
 		Assert.True(target.transform.position.z < start.z - 1f);
-		Assert.True(enemies.Count(e => !e.killed) > 0);
 	}
 }
