@@ -185,6 +185,7 @@ public static class MainScene
 		CharacterSelectionController characters = Carousels.Characters(world.transform, specials);
 		SlotItemController boosts = Carousels.Boosts(world.transform);
 		Ui.MenuButtons(menu, characters, boosts);
+		MetaUi.Build(menu, characters, boosts, canvas.transform);
 		autoPlayer.characters = characters;
 		autoPlayer.items = boosts;
 
