@@ -199,6 +199,7 @@ public static class MainScene
 		game.buildTimeConfigObject = buildTimeConfig;
 		game.menuController = menu;
 		game.prizes = prizes;
+		game.freeGiftDisplay = MetaUi.gift;
 		game.logoMover = logo;
 		game.interfacePanels = panels;
 		game.gameUIRect = canvas.GetComponent<RectTransform>();

@@ -27,6 +27,8 @@ public static class MetaUi
 		return scroll;
 	}
 
+	public static FreeGiftDisplay gift;
+
 	public static void Build(MenuController menu, CharacterSelectionController characters, SlotItemController boosts, Transform canvas)
 	{
 		// Achievements (P10).
@@ -113,7 +115,7 @@ public static class MetaUi
 		});
 
 		// The free gift (P17), the daily reward and the video ad for coins (P16).
-		FreeGiftDisplay gift = Scenes.Add<FreeGiftDisplay>("FreeGiftDisplay", canvas);
+		gift = Scenes.Add<FreeGiftDisplay>("FreeGiftDisplay", canvas);
 		gift.coinPrefab = Scenes.Prefab("FreeGiftCoin").AddComponent<FreeGiftCoin>();
 		Inspector.Leaves(gift);
 		gift.giftBox.SetParent(gift.displayRoot.transform, false);
