@@ -73,7 +73,7 @@ public static class Ui
 {
 	public static readonly string[] panelNames = (
 		"AchievementRewardPanel AchievementUnlockedBanner AchievementsBackButton AchievementsInfoPanel AchievementsPanel AdRemovalPopup " +
-		"AnotherPrizeButtons BallModeHighScorePanel BallModeScorePanel BlueBackdrop BonusCoinContinueButtons BossHealthBanner " +
+		"AnotherPrizeButtons BallModeHighScorePanel BallModeScorePanel BlueBackdrop BonusCoinContinueButtons BonusXPBanner BossHealthBanner " +
 		"BouncingBallController CameraFlashPanel CareShareBanner CarouselEventDrop CharacterCreditsPanel CharacterDetailButtons " +
 		"CharacterSelectBackButton CharacterSelectButtons CharacterSelectName CharacterSelectionWorldBanner CoinDoublerInfoPanel " +
 		"CoinShopTitle CoinsPanel ContinueBanner ContinueBannerAd ContinueBannerCoins ContinueBannerDailyMissionAd " +

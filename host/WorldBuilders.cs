@@ -362,6 +362,7 @@ public static class Prizes
 		prize.coinReturn = Scenes.Add<CoinReturnTapController>("coinReturn", go.transform);
 		Inspector.Leaves(prize.coinReturn);
 		Inspector.Leaves(prize.tapControl);
+		prize.partyExplosions.Add(new PartyParticles { explosionCam = Scenes.Add<Camera>("explosionCam", go.transform), explosionSystem = Scenes.Add<ParticleSystem>("explosionSystem", go.transform) });
 		Inspector.Leaves(prize);
 		return prize;
 	}
