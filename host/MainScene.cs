@@ -8,6 +8,7 @@ using UnityEngine.UI;
 public static class MainScene
 {
 	public static readonly string[] pilots = { "goodguy_cat", "goodguy_dog" };
+	public static readonly string[] boosts = { "item_double_guns", "item_tom_cruze_missile" };
 	public static readonly string[] ships = { "ship_cat", "ship_dog" };
 	public static readonly string[] enemies = { "enemy_animal_cat_2", "enemy_animal_dog_1" };
 	public static readonly string[] terrainTiles = { "terrain_forest_01", "terrain_forest_02", "terrain_snow_01" };

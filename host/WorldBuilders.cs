@@ -346,6 +346,20 @@ public static class Carousels
 	{
 		SlotItemController boosts = vending<SlotItemController>("BoostSelection", world, "slot item selected", "none");
 		boosts.transform.localPosition = new Vector3(0, -80, 0);
+		// The boost slots sit in the scene under the selection root, each with its id and blank geometry.
+		boosts.inputControl.hasTerrainNubbins = false;
+		boosts.geometryPrefabs = ScriptableObject.CreateInstance<ListOfPrefabs>();
+		for (int i = 0; i < MainScene.boosts.Length; i++)
+		{
+			CarouselItemSlot slot = Object.Instantiate(boosts.itemPrefab).GetComponent<CarouselItemSlot>();
+			slot.name = slot.itemIdKey = MainScene.boosts[i];
+			slot.transform.SetParent(boosts.selectionRoot.transform, false);
+			slot.transform.localPosition = new Vector3(3f * i, 0, 0);
+			slot.swapper = slot.geometry.AddComponent<ModelSwapAnimation>();
+			// What the serializer gives a scene slot: a blank meta (CharacterMeta has no parameterless constructor).
+			slot.headMeta = (CharacterMeta)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CharacterMeta));
+			boosts.geometryPrefabs.prefabs.Add(Scenes.Prefab(MainScene.boosts[i]));
+		}
 		return boosts;
 	}
 }

@@ -35,6 +35,15 @@ public class SlotItemController : VendingItemController
 		return geometryWithName(id);
 	}
 
+	/// <summary>
+	/// The boost slots sit in the scene, so they are found before the carousel is hidden.
+	/// </summary>
+	public override void bootstrap()
+	{
+		findAllItems();
+		base.bootstrap();
+	}
+
 	public override void showPanels()
 	{
 		GameController.instance.showPanelWithName("CoinsPanel");
