@@ -134,5 +134,6 @@ public static class MetaUi
 
 		// The boost carousel (P18).
 		button("FitoutUpgradeSlot", "BoostButton", boosts.showButtonWasPressed);
+		button("ItemSelectPanelName", "backbutton", boosts.backButtonWasPressed);
 	}
 }
