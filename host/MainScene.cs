@@ -183,6 +183,7 @@ public static class MainScene
 		PlaybookBuilder.Build(playlist);
 
 		MenuController menu = Ui.Menu(panels, canvas.transform);
+		deathCam.deathPolaroid = Ui.panels["DeathPolaroidBanner"].GetComponent<SharePolariod>();
 		CharacterSelectionController characters = Carousels.Characters(world.transform, specials);
 		SlotItemController boosts = Carousels.Boosts(world.transform);
 		Ui.MenuButtons(menu, characters, boosts);

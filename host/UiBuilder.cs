@@ -160,6 +160,8 @@ public static class Ui
 		button("GameOverEarnCoins", "EarnCoins", menu.gameOverEarnWasPressed);
 		button("SkipDeathPhoto", "skip", () => menu.skipDeathPressed(false));
 		button("SkipDeathPhotoHighScore", "skip", () => menu.skipDeathPressed(true));
+		SharePolariod polaroid = Inspector.Leaves(panels["DeathPolaroidBanner"].gameObject.AddComponent<SharePolariod>());
+		button("DeathPolaroidBanner", "SharePolaroid", () => menu.shareThisPolaroid(polaroid));
 		MysteryBoxController box = panels["MysteryBoxBanner"].gameObject.AddComponent<MysteryBoxController>();
 		box.box = UiBuilder.Node("box", box.transform).transform;
 		Inspector.Leaves(menu, "demoAnnounce", "screenSafeController");

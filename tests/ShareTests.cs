@@ -9,16 +9,16 @@ public class ShareTests
 	public void SharingTheGameOverPolaroidHandsItsPhotoToTheShareSheet()
 	{
 		string data = GameScene.Boot();
-		// The banner's polaroid and the death camera's reference to it (the host's scene leaves both unset).
-		SharePolariod polaroid = Inspector.Leaves(Ui.panels["DeathPolaroidBanner"].gameObject.AddComponent<SharePolariod>());
 		DeathCameraController deathCam = Object.FindObjectOfType<DeathCameraController>();
-		deathCam.deathPolaroid = polaroid;
+		SharePolariod polaroid = deathCam.deathPolaroid;
 		HostInput.Run("touch 0.5 0.2");
 		EngineLoop.RunSeconds(1f);
 		GameController.instance.player.GetComponent<Health>().takeHit(100f);
 		EngineLoop.RunSeconds(2f);
 		polaroid.caption.text = "Score 120";
-		GameController.instance.menuController.shareThisPolaroid(polaroid);
+		GameController.instance.menuController.shareButtonWasPressed();
+		EngineLoop.RunSeconds(1f);
+		Assert.True(HostInput.press("SharePolaroid"));
 
 		byte[] png = File.ReadAllBytes(Path.Combine(data, "shared", "polaroid.png"));
 		Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png[0..4]);
