@@ -187,6 +187,7 @@ public static class MainScene
 		SlotItemController boosts = Carousels.Boosts(world.transform);
 		Ui.MenuButtons(menu, characters, boosts);
 		MetaUi.Build(menu, characters, boosts, canvas.transform);
+		OptionsUi.Build(menu);
 		autoPlayer.characters = characters;
 		autoPlayer.items = boosts;
 
