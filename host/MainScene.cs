@@ -149,6 +149,7 @@ public static class MainScene
 		PowerupController powerups = Controller<PowerupController>();
 		UpgradeController upgrades = Controller<UpgradeController>();
 		OfferController offers = Controller<OfferController>();
+		Controller<TutorialOffers>();
 		GameAutoplayer autoPlayer = Controller<GameAutoplayer>();
 		autoPlayer.eventCollector = touch;
 		autoPlayer.mainRootCanvas = canvas.GetComponent<RectTransform>();
