@@ -149,6 +149,7 @@ public static class MainScene
 		PowerupController powerups = Controller<PowerupController>();
 		UpgradeController upgrades = Controller<UpgradeController>();
 		OfferController offers = Controller<OfferController>();
+		Controller<TutorialOffers>();
 		GameAutoplayer autoPlayer = Controller<GameAutoplayer>();
 		autoPlayer.eventCollector = touch;
 		autoPlayer.mainRootCanvas = canvas.GetComponent<RectTransform>();
@@ -188,6 +189,7 @@ public static class MainScene
 		SlotItemController boosts = Carousels.Boosts(world.transform);
 		Ui.MenuButtons(menu, characters, boosts);
 		MetaUi.Build(menu, characters, boosts, canvas.transform);
+		OptionsUi.Build(menu);
 		autoPlayer.characters = characters;
 		autoPlayer.items = boosts;
 
