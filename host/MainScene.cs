@@ -190,6 +190,7 @@ public static class MainScene
 		Ui.MenuButtons(menu, characters, boosts);
 		MetaUi.Build(menu, characters, boosts, canvas.transform);
 		OptionsUi.Build(menu);
+		RedeemUi.Build(Controller<CodeRedeemController>(), menu);
 		autoPlayer.characters = characters;
 		autoPlayer.items = boosts;
 

@@ -22,7 +22,9 @@ public static class Program
 				string[] kv = args[++i].Split('=', 2);
 				settings[kv[0]] = kv.Length > 1 ? kv[1] : "true";
 			}
-			else { Console.Error.WriteLine("usage: Host [--frames N] [--set KEY=VALUE]..."); return 2; }
+			// As the phone's deep-link plug-in does when a link opens the app: the link in the key DeepLinkController reads.
+			else if (args[i] == "--deeplink" && i + 1 < args.Length) PlayerPrefs.SetString("url", args[++i]);
+			else { Console.Error.WriteLine("usage: Host [--frames N] [--set KEY=VALUE]... [--deeplink URL]"); return 2; }
 		}
 		Boot();
 		if (frames >= 0)
@@ -55,7 +57,7 @@ public static class Program
 	}
 }
 
-// Input lines of the host: press NAME, touch X Y, drag X Y, release, key NAME, wait SECONDS, quit.
+// Input lines of the host: press NAME, touch X Y, drag X Y, release, key NAME, type NAME [TEXT], wait SECONDS, quit.
 public static class HostInput
 {
 	// Returns false when input should end.
@@ -80,6 +82,7 @@ public static class HostInput
 				EngineLoop.Step();
 				break;
 			case "key": Input.HostKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true)); EngineLoop.Step(); break;
+			case "type": type(p[1], string.Join(" ", p, 2, p.Length - 2)); EngineLoop.Step(); break;
 			case "wait": EngineLoop.RunSeconds(F(p[1])); break;
 			case "quit": return false;
 			default: Console.Error.WriteLine("unknown input: " + line); break;
@@ -96,6 +99,14 @@ public static class HostInput
 		PointerEventData data = new PointerEventData(EventSystem.current) { position = at };
 		foreach (UIEventCollector c in UnityEngine.Object.FindObjectsOfType<UIEventCollector>()) ExecuteEvents.Execute(c.gameObject, data, handler);
 		foreach (CarouselUIInputCapture c in UnityEngine.Object.FindObjectsOfType<CarouselUIInputCapture>()) ExecuteEvents.Execute(c.gameObject, data, handler);
+	}
+
+	// Text typed into the active InputField named NAME (no text empties it).
+	static void type(string name, string text)
+	{
+		foreach (InputField f in UnityEngine.Object.FindObjectsOfType<InputField>())
+			if (f.name.ToLower() == name.ToLower()) { f.text = text; return; }
+		Console.Error.WriteLine("type: no active input field named " + name);
 	}
 
 	// A submit on the active Button named NAME (case-insensitive, first found), as GameAutoplayer.pressButtonWithName does;
