@@ -128,9 +128,7 @@ public static class MainScene
 		ProgressionController progression = Controller<ProgressionController>();
 		AchievementController achievements = Controller<AchievementController>();
 		DailyMissionController dailyMissions = Controller<DailyMissionController>();
-		Objective kills = ScriptableObject.CreateInstance<Objective>();
-		kills.name = "ObjectiveKills";
-		dailyMissions.allObjectives = new List<Objective> { kills };
+		DailyMissionsUi.Objectives(dailyMissions);
 		ObjectiveController objectives = Inspector.Leaves(Controller<ObjectiveController>());
 		SoundController sound = Controller<SoundController>();
 		sound.soundLibraryPrefab = Scenes.Prefab("SoundLibrary");
@@ -190,6 +188,7 @@ public static class MainScene
 		Ui.MenuButtons(menu, characters, boosts);
 		MetaUi.Build(menu, characters, boosts, canvas.transform);
 		OptionsUi.Build(menu);
+		DailyMissionsUi.Build(menu);
 		autoPlayer.characters = characters;
 		autoPlayer.items = boosts;
 
