@@ -1620,6 +1620,8 @@ public class GameController : MonoBehaviour
 
 		AnimationHelper.playAfterDelay(this, 1f, ()=> 
 		{
+			// The clear is done; the pilot's new head needs the head shown again.
+			PlayerController.suppressHeadReset = false;
 			mission.setupMission();
 			// Posting the first-input notification again runs the normal round start before the
 			// mission begins 0.1 s later.
