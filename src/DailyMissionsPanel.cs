@@ -45,7 +45,7 @@ public class DailyMissionsPanel : MonoBehaviour {
 		FocusOnEntry(listEntries[today.Day - 1]);
 	}
 
-	public void PopulateList(DateTime today)
+	void PopulateList(DateTime today)
 	{
 		Dictionary<DateTime, DailyMission> missions = SingletonMono<DailyMissionController>.instance.dailyMissionsByDate;
 		dayCount = DateTime.DaysInMonth(today.Year, today.Month);
