@@ -236,6 +236,7 @@ public static class MainScene
 			Controller<ShootySkiesAnalyticsController>().gameObject, turnOn.gameObject, offers.gameObject, powerups.gameObject,
 			upgrades.gameObject, boosts.gameObject,
 		};
+		MenuExtras.Build(menu);
 
 		Inspector.DefaultsUnder(Scenes.roots);
 		Scenes.roots.Clear();

@@ -22,7 +22,8 @@ public static class Program
 				string[] kv = args[++i].Split('=', 2);
 				settings[kv[0]] = kv.Length > 1 ? kv[1] : "true";
 			}
-			else { Console.Error.WriteLine("usage: Host [--frames N] [--set KEY=VALUE]..."); return 2; }
+			else if (args[i] == "--platform" && i + 1 < args.Length) Application.platform = Enum.Parse<RuntimePlatform>(args[++i]);
+			else { Console.Error.WriteLine("usage: Host [--frames N] [--set KEY=VALUE] [--platform NAME]..."); return 2; }
 		}
 		Boot();
 		if (frames >= 0)

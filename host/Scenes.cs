@@ -4,8 +4,8 @@ using UnityEngine;
 // The scene builders: what the Unity scenes held, made in code (inspector references set here).
 public static class Scenes
 {
-	// The flags a device build writes into the BuildTimeConfig prefab.
-	public const string buildFlags = "-bundleVersion 1.0.0 -targetPlatform android -marketplaceForLinking google -verboseLogging yes";
+	// The flags a device build writes into the BuildTimeConfig prefab (read before the controllers boot, unlike ::bootstrap).
+	public const string buildFlags = "-bundleVersion 1.0.0 -targetPlatform android -marketplaceForLinking google -verboseLogging yes -sendAnalytics yes";
 
 	public static void Register()
 	{

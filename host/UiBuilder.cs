@@ -133,8 +133,8 @@ public static class Ui
 		button("FitoutPlay", "OptionsButton", menu.showOptionsFromFitout);
 		button("OptionsBackButtonToFitout", "OptionsBack", menu.backToFitoutFromOptions);
 		button("OptionsBackButton", "OptionsBack", menu.backFromOptions);
-		button("OptionsPanel", "SoundOn", menu.turnSoundOnWasPressed);
-		button("OptionsPanel", "SoundOff", menu.turnSoundOffWasPressed);
+		menu.soundIsOffButton = button("OptionsPanel", "SoundOn", menu.turnSoundOnWasPressed).gameObject;
+		menu.soundIsOnButton = button("OptionsPanel", "SoundOff", menu.turnSoundOffWasPressed).gameObject;
 		button("CharacterSelectBackButton", "backbutton", characters.backButtonWasPressed);
 		button("CharacterSelectButtons", "PlayButton", characters.playButtonWasPressed);
 		button("ItemSelectFromBoostBackButton", "backbutton", boosts.backButtonWasPressed);

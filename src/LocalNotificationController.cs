@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.iOS;
 using Ellavex;
 
 public class LocalNotificationController : MonoBehaviour {
@@ -96,7 +97,18 @@ public class LocalNotificationController : MonoBehaviour {
 	}
 
 
+	/// <summary>
+	/// Replaces the scheduled reminder with one for the next daily reward, at the next local midnight.
+	/// </summary>
 	void registerTheNotification() {
+		NotificationServices.RegisterForNotifications(NotificationType.Alert | NotificationType.Badge | NotificationType.Sound);
+		NotificationServices.CancelAllLocalNotifications();
+		LocalNotification reminder = new LocalNotification();
+		reminder.fireDate = CloudTime.utcTimeOffline().ToLocalTime().Date.AddDays(1);
+		reminder.alertBody = LocalizationController.stringForKey("DAILY_REWARD");
+		reminder.soundName = localNotificationSoundName;
+		NotificationServices.ScheduleLocalNotification(reminder);
+		MDebug.Log("[LOCAL NOTIFICATIONS] daily reward reminder at " + reminder.fireDate);
 	}
 	
 	

@@ -1,6 +1,7 @@
-// Stands in for UnityEngine.Social and UnityEngine.SocialPlatforms: a local platform that signs in a local player at once and keeps scores in a file under the data path.
+// Stands in for UnityEngine.Social and UnityEngine.SocialPlatforms: a local platform that signs in a local player at once, keeps scores and achievement progress in files under the data path and lists them on its OS screens.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine.SocialPlatforms;
 
@@ -114,11 +115,31 @@ namespace UnityEngine.SocialPlatforms
 			return all;
 		}
 
+		static string AchievementsFile => Path.Combine(Application.persistentDataPath, "social-achievements.txt");
+
+		// Keeps each achievement's best progress (percent).
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			if (!VerifyUser()) return;
 			Debug.Log("[Social] achievement " + achievementID + " progress " + progress);
+			Dictionary<string, double> all = ReadProgress();
+			all[achievementID] = Math.Max(progress, all.TryGetValue(achievementID, out double was) ? was : 0);
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<string, double> a in all) lines.Add(a.Key + "\t" + a.Value.ToString(CultureInfo.InvariantCulture));
+			File.WriteAllLines(AchievementsFile, lines);
 			callback?.Invoke(true);
+		}
+
+		static Dictionary<string, double> ReadProgress()
+		{
+			Dictionary<string, double> all = new Dictionary<string, double>();
+			if (!File.Exists(AchievementsFile)) return all;
+			foreach (string line in File.ReadAllLines(AchievementsFile))
+			{
+				string[] f = line.Split('\t');
+				if (f.Length == 2 && double.TryParse(f[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double v)) all[f[0]] = v;
+			}
+			return all;
 		}
 
 		public ILeaderboard CreateLeaderboard() => new Leaderboard { platform = this };
@@ -133,8 +154,26 @@ namespace UnityEngine.SocialPlatforms
 			callback?.Invoke(true);
 		}
 
-		public void ShowAchievementsUI() => Debug.Log("[Social] ShowAchievementsUI");
-		public void ShowLeaderboardUI() => Debug.Log("[Social] ShowLeaderboardUI");
+		// The OS screens: every achievement's progress; every board's scores, highest first, with rank and player.
+		public void ShowAchievementsUI()
+		{
+			Debug.Log("[Social] ShowAchievementsUI");
+			foreach (KeyValuePair<string, double> a in ReadProgress())
+				Debug.Log("[Social]   " + a.Key + " " + a.Value.ToString(CultureInfo.InvariantCulture) + "%");
+		}
+
+		public void ShowLeaderboardUI()
+		{
+			Debug.Log("[Social] ShowLeaderboardUI");
+			List<Score> all = Read();
+			all.Sort((a, b) => a.leaderboardID != b.leaderboardID ? string.CompareOrdinal(a.leaderboardID, b.leaderboardID) : b.value.CompareTo(a.value));
+			for (int i = 0, rank = 1; i < all.Count; i++, rank++)
+			{
+				if (i > 0 && all[i].leaderboardID != all[i - 1].leaderboardID) rank = 1;
+				string player = all[i].userID == user.id ? user.userName : all[i].userID;
+				Debug.Log("[Social]   " + all[i].leaderboardID + " #" + rank + " " + player + " " + all[i].value);
+			}
+		}
 	}
 }
 
