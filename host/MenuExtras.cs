@@ -16,7 +16,11 @@ public static class MenuExtras
 
 	public static void Build(MenuController menu)
 	{
-		// The ad-free popup: offered (once) as the game-over Restart leads back to the menu.
+		// The ad-free popup: offered (once) as the game-over Restart leads back to the menu (after the interstitial, if
+		// any); it stays up over the menu until its back button (a sticky panel, out at the start).
+		PanelMover adFree = Ui.panels["AdRemovalPopup"];
+		adFree.sticky = true;
+		adFree.gameObject.SetActive(false);
 		button("AdRemovalPopup", "AdRemovalBack", menu.backFromAdFreePopup);
 		Ui.panels["GameOverMenu"].transform.Find("Restart").GetComponent<Button>().onClick.AddListener(menu.showAdFreePopup);
 
