@@ -24,7 +24,8 @@ public static class Program
 			}
 			// As the phone's deep-link plug-in does when a link opens the app: the link in the key DeepLinkController reads.
 			else if (args[i] == "--deeplink" && i + 1 < args.Length) PlayerPrefs.SetString("url", args[++i]);
-			else { Console.Error.WriteLine("usage: Host [--frames N] [--set KEY=VALUE]... [--deeplink URL]"); return 2; }
+			else if (args[i] == "--platform" && i + 1 < args.Length) Application.platform = Enum.Parse<RuntimePlatform>(args[++i]);
+			else { Console.Error.WriteLine("usage: Host [--frames N] [--set KEY=VALUE]... [--deeplink URL] [--platform NAME]"); return 2; }
 		}
 		Boot();
 		if (frames >= 0)
