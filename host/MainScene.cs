@@ -7,11 +7,11 @@ using UnityEngine.UI;
 // above by the main camera (screen up is +z); enemies come in from +z, the player flies at the bottom.
 public static class MainScene
 {
-	public static readonly string[] pilots = { "goodguy_cat", "goodguy_dog" };
+	public static readonly string[] pilots = { "goodguy_cat", "goodguy_dog", "goodguy_bear", "goodguy_owl", "goodguy_fox", "goodguy_bat", "goodguy_frog", "goodguy_cowboy" };
 	public static readonly string[] boosts = { "item_double_guns", "item_tom_cruze_missile" };
 	public static readonly string[] ships = { "ship_cat", "ship_dog" };
 	public static readonly string[] enemies = { "enemy_animal_cat_2", "enemy_animal_dog_1" };
-	public static readonly string[] terrainTiles = { "terrain_forest_01", "terrain_forest_02", "terrain_snow_01" };
+	public static readonly string[] terrainTiles = { "terrain_forest_01", "terrain_forest_02", "terrain_snow_01", "terrain_western_01" };
 	// Layers and the project's layer collision matrix: a ship's own bullets pass through it, bullets pass each other.
 	public const int playerInputLayer = 8, playerLayer = 9, playerBulletLayer = 10, enemyLayer = 11, enemyBulletLayer = 12, pickupLayer = 13;
 
@@ -190,6 +190,7 @@ public static class MainScene
 		Ui.MenuButtons(menu, characters, boosts);
 		MetaUi.Build(menu, characters, boosts, canvas.transform);
 		OptionsUi.Build(menu);
+		Offers.Build(menu, characters);
 		autoPlayer.characters = characters;
 		autoPlayer.items = boosts;
 

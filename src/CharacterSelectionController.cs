@@ -47,11 +47,9 @@ public class CharacterSelectionController : VendingItemController
 			unlockedChar = defaultItemKey; 
 		}
 		
-		// The notifications
-		NotificationServer.instance.addObserver(gameObject, "CharacterShouldUnlockNotification", unlockCharacterNotification);
+		// The notifications. The coin machine's, secret and new unlocks are picked, unlocked and shown once by
+		// UnlockDisplayController, which also observes them; only the gold machine's unlock is handled here.
 		NotificationServer.instance.addObserver(gameObject, "GoldCharacterShouldUnlockNotification", unlockGoldCharacterNotification);
-		NotificationServer.instance.addObserver(gameObject, "SecretCharacterShouldUnlockNotification", unlockSecretCharacterNotification);
-		NotificationServer.instance.addObserver(gameObject, "NewCharacterShouldUnlockNotification", unlockNewCharacterNotification);
 		NotificationServer.instance.addObserver(gameObject, "CharacterHeadShouldUpdate", updateCharacterHead);
 		
 		usingItemGroups = useItemGroups;

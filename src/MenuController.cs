@@ -285,6 +285,8 @@ public class MenuController : MonoBehaviour
     }
 
 
+    private int continueCoinCost;
+
     public void showContinue(bool stillInTutorial = false)
     {
         worldUI.park();
@@ -306,6 +308,7 @@ public class MenuController : MonoBehaviour
         // In the tutorial the continue is free, so the coin button is always enabled, since any
         // wallet balance is at least 0.
         if (stillInTutorial) { coinCost = 0; }
+        continueCoinCost = coinCost;
         bool haveEnoughCoins = coinCost <= EconomyController.playerWallet();
 
         bool videoIsAvailable = AdNetworkController.instance.isVideoAvailable();
@@ -1269,9 +1272,8 @@ public class MenuController : MonoBehaviour
 
     public void continueWithCoins()
     {
-        // The cost is worked out again at the moment of payment, not taken from the number on the
-        // banner. The two only agree while the score has not changed since showContinue ran.
-        int coinsAmount = calculateContinueCoins();
+        // The cost charged is the one showContinue offered on the banner (0 in the tutorial).
+        int coinsAmount = continueCoinCost;
 
         EconomyController.incrementContinuesPurchasedPerSession();
         // The wallet is debited by adding a negative amount.

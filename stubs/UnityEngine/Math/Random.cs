@@ -1,9 +1,9 @@
-// Stands in for UnityEngine.Random: seedable, deterministic for tests.
+// Stands in for UnityEngine.Random: seeded differently at each process start, as Unity does; InitState fixes the sequence.
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static System.Random rng = new System.Random(0);
+		static System.Random rng = new System.Random();
 
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 		public static float value => (float)rng.NextDouble();
