@@ -1,0 +1,73 @@
+using UnityEngine;
+using Xunit;
+
+public class PrizeOfferTests
+{
+	// A save past the tutorial and its panels, booted on the main menu.
+	static void bootPastTheTutorial()
+	{
+		GameScene.Boot();
+		EconomyController.setPlayerStringForKey("hasSeenTutorial", "YES");
+		EconomyController.setPlayerIntForKey("numberOfTutorialPanelsSeen", EnvironmentController.stringListForKey("uiTutorialFlow").Count);
+		EconomyController.save();
+		GameScene.Boot(keepData: true);
+		EngineLoop.RunSeconds(5f);
+	}
+
+	// A first coin-machine win unlocks its pilot once: not a duplicate, no duplicate banner, no XP.
+	[Fact]
+	public void OneCoinPlayPicksAndUnlocksOnePilotOnce()
+	{
+		bootPastTheTutorial();
+		Random.InitState(1);
+		int picks = 0;
+		NotificationServer.instance.addObserver(GameController.instance.gameObject, "ItemWasUnlockedNotification", () => picks++);
+		EconomyController.incrementWallet(EnvironmentController.intForKey("mystery box cost"));
+		HostInput.Run("press WinAPrizeButton");
+		EngineLoop.RunSeconds(1f);
+		HostInput.Run("press PurchaseMysteryBox");
+		EngineLoop.RunSeconds(15f);
+
+		UnlockDisplayController display = Object.FindObjectOfType<UnlockDisplayController>();
+		Assert.Equal(1, picks);
+		Assert.True(EconomyController.itemIsUnlocked(display.currentItemID));
+		Assert.False(display.currentIsDuplicate);
+		Assert.False(GameController.instance.interfacePanels.panelWithName("DuplicateCharacterBanner").isShowing);
+		Assert.Equal(0, EconomyController.playerIntForKey("xp" + display.currentItemID, 0));
+	}
+
+	// The tutorial's continue is offered free and takes nothing from the coins picked up before the death.
+	[Fact]
+	public void TheTutorialsFreeContinueLeavesTheWalletAsItWas()
+	{
+		GameScene.Boot();
+		HostInput.Run("touch 0.5 0.2");
+		EngineLoop.RunSeconds(1f);
+		GameController.instance.player.gainCoins(2);
+		EconomyController.incrementCurrentScore(130);
+		GameController.instance.player.GetComponent<Health>().takeHit(100f);
+		EngineLoop.RunSeconds(2f);
+		Assert.True(HostInput.press("ContinueWithCoins"));
+		Assert.Equal(2, EconomyController.playerWallet());
+	}
+
+	// Dying with the target score records the secret pilot; the game over's secret offer unlocks it.
+	[Fact]
+	public void MeetingTheTargetScoreUnlocksTheSecretPilotThroughTheGameOverOffer()
+	{
+		bootPastTheTutorial();
+		TargetScoreUnlocker challenge = Object.FindObjectOfType<TargetScoreUnlocker>();
+		Assert.False(EconomyController.itemIsUnlocked(challenge.unlockCharacterID));
+		HostInput.Run("touch 0.5 0.3");
+		EngineLoop.RunSeconds(1f);
+		EconomyController.incrementCurrentScore(challenge.targetScore - EconomyController.playerScore());
+		GameController.instance.player.GetComponent<Health>().takeHit(100f);
+		EngineLoop.RunSeconds(2f);
+		Assert.True(HostInput.press("NoThanks"));
+		EngineLoop.RunSeconds(5f);
+		Assert.True(HostInput.press("SecretUnlockOfferButton"));
+		EngineLoop.RunSeconds(2f);
+		Assert.True(EconomyController.itemIsUnlocked(challenge.unlockCharacterID));
+		Assert.True(GameController.instance.interfacePanels.panelWithName("SecretUnlockBanner").isShowing);
+	}
+}
