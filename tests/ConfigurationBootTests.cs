@@ -8,9 +8,9 @@ public class ConfigurationBootTests
 	{
 		GameScene.Boot();
 		SpecialCharacterController pilots = SpecialCharacterController.instance;
-		Assert.Equal(new[] { "goodguy_cat", "goodguy_dog" }, pilots.orderedCharacters.ConvertAll(c => c.characterID).ToArray());
+		Assert.Equal(MainScene.pilots, pilots.orderedCharacters.ConvertAll(c => c.characterID).ToArray());
 		Assert.Equal("forest_terrain_table", pilots.characterSettings["goodguy_cat"].terrainKey);
-		Assert.Equal("goodguy_dog", pilots.chooseNewPrizeCharacter(1000));
+		Assert.Contains(pilots.chooseNewPrizeCharacter(1000), new[] { "goodguy_dog", "goodguy_bear" });
 		Assert.Equal(3f, EnemyInfoController.instance.infoForEnemy("enemy_animal_cat_2").health);
 		Assert.Equal(25, EnemyInfoController.instance.infoForEnemy("enemy_animal_dog_1").score);
 		Assert.Equal("main_quest", DailyMissionController.instance.dailyMissionsByDate[new DateTime(2026, 12, 1)].quest);

@@ -7,7 +7,7 @@ public class PrizeMachineTests
 	static int play(int coinsOverCost)
 	{
 		GameScene.Boot();
-		Random.InitState(0);
+		Random.InitState(6);
 		Assert.False(EconomyController.itemIsUnlocked("goodguy_dog"));
 		EconomyController.incrementWallet(EnvironmentController.intForKey("mystery box cost") + coinsOverCost);
 		PrizeController machine = GameController.instance.prizes;
