@@ -7,8 +7,7 @@ public class PrizeMachineTests
 	static int play(int coinsOverCost)
 	{
 		GameScene.Boot();
-		Random.InitState(6);
-		Assert.False(EconomyController.itemIsUnlocked("goodguy_dog"));
+		Assert.False(EconomyController.itemIsUnlocked("goodguy_dog") || EconomyController.itemIsUnlocked("goodguy_bear"));
 		EconomyController.incrementWallet(EnvironmentController.intForKey("mystery box cost") + coinsOverCost);
 		PrizeController machine = GameController.instance.prizes;
 		machine.showForPurchaseFromVendingList();
@@ -21,8 +20,9 @@ public class PrizeMachineTests
 	public void APlayWithEnoughCoinsTakesTheCostAndUnlocksAPilot()
 	{
 		Assert.Equal(20, play(20));
-		Assert.True(EconomyController.itemIsUnlocked("goodguy_dog"));
-		Assert.Equal("goodguy_dog", Object.FindObjectOfType<UnlockDisplayController>().currentItemID);
+		string won = Object.FindObjectOfType<UnlockDisplayController>().currentItemID;
+		Assert.Contains(won, new[] { "goodguy_dog", "goodguy_bear" });
+		Assert.True(EconomyController.itemIsUnlocked(won));
 	}
 
 	[Fact]
@@ -30,6 +30,6 @@ public class PrizeMachineTests
 	{
 		int wallet = play(-1);
 		Assert.Equal(EnvironmentController.intForKey("mystery box cost") - 1, wallet);
-		Assert.False(EconomyController.itemIsUnlocked("goodguy_dog"));
+		Assert.False(EconomyController.itemIsUnlocked("goodguy_dog") || EconomyController.itemIsUnlocked("goodguy_bear"));
 	}
 }
