@@ -236,6 +236,7 @@ public static class MainScene
 			Controller<ShootySkiesAnalyticsController>().gameObject, turnOn.gameObject, offers.gameObject, powerups.gameObject,
 			upgrades.gameObject, boosts.gameObject,
 		};
+		BallAndKiosk.Build(game, controllerSupport);
 
 		Inspector.DefaultsUnder(Scenes.roots);
 		Scenes.roots.Clear();

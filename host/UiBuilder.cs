@@ -143,7 +143,8 @@ public static class Ui
 
 	public static MenuController Menu(PanelHelper helper, Transform canvas)
 	{
-		GameObject go = UiBuilder.Node("MenuController", canvas, 1, 1);
+		// Under the panels, so that the merch panels among its children are the helper's panels too.
+		GameObject go = UiBuilder.Node("MenuController", helper.transform, 1, 1);
 		go.AddComponent<WorldUIParker>();
 		MenuController menu = go.AddComponent<MenuController>();
 		menu.demoAnnounce = UiBuilder.Text("DemoAnnounce", canvas).gameObject;

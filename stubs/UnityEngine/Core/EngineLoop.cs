@@ -63,6 +63,7 @@ namespace UnityEngine
 			CallAll(0);
 			phase = Phase.Triggers;
 			Physics.StepTriggers();
+			Physics2D.Step();
 			try { OnBeforeUpdate?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
 			phase = Phase.Update;
 			CallAll(1);
@@ -285,6 +286,7 @@ namespace UnityEngine
 			activeScene = new Scene(-1, "");
 			phase = Phase.Idle;
 			Physics.ResetTriggers();
+			Physics2D.Reset();
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Unload();
