@@ -49,7 +49,8 @@ public static class BallAndKiosk
 	static void ballPanel()
 	{
 		PanelMover panel = Ui.panels["BouncingBallController"];
-		panel.transition = PanelTransitionType.none;
+		// From the side: while the panel waits to move in, and while it moves, the ball is off the paddle's column.
+		panel.transition = PanelTransitionType.fromRight;
 		panel.gameObject.AddComponent<BouncingBallController>();
 		PhysicsMaterial2D bouncy = new PhysicsMaterial2D { name = "Bouncy", bounciness = 1f };
 
