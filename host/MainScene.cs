@@ -238,6 +238,7 @@ public static class MainScene
 			upgrades.gameObject, boosts.gameObject,
 		};
 		MenuExtras.Build(menu);
+		BallAndKiosk.Build(game, controllerSupport);
 
 		Inspector.DefaultsUnder(Scenes.roots);
 		Scenes.roots.Clear();
