@@ -223,6 +223,7 @@ public static class MainScene
 		game.countVsTimeScale = AnimationCurve.Linear(0, 1, 20, 1.5f);
 		game.shareControllerPrefab = Scenes.Prefab("ShareController");
 		game.shareControllerPrefab.AddComponent<ShareController>();
+		DevTools.Build(menu, game, canvas);
 
 		// Every controller with a bootstrap(): the economy and its tables first, then as jobs.md section 0 lists them.
 		game.bootstrapObjects = new[] {

@@ -11,18 +11,20 @@ public static class Program
 	// --set KEY=VALUE options: the environment keys the game reads (EnvironmentController).
 	public static readonly Dictionary<string, string> settings = new Dictionary<string, string>();
 	public static int frames = -1;
+	public static int scene = 0;
 
 	public static int Main(string[] args)
 	{
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--frames" && i + 1 < args.Length) frames = int.Parse(args[++i], CultureInfo.InvariantCulture);
+			else if (args[i] == "--scene" && i + 1 < args.Length) scene = int.Parse(args[++i], CultureInfo.InvariantCulture);
 			else if (args[i] == "--set" && i + 1 < args.Length)
 			{
 				string[] kv = args[++i].Split('=', 2);
 				settings[kv[0]] = kv.Length > 1 ? kv[1] : "true";
 			}
-			else { Console.Error.WriteLine("usage: Host [--frames N] [--set KEY=VALUE]..."); return 2; }
+			else { Console.Error.WriteLine("usage: Host [--frames N] [--scene N] [--set KEY=VALUE]..."); return 2; }
 		}
 		Boot();
 		if (frames >= 0)
@@ -37,12 +39,12 @@ public static class Program
 		return 0;
 	}
 
-	// Registers the scenes and runs the first frame of scene 0 (tests call it too).
+	// Registers the scenes and runs the first frame of scene 0, or of the --scene given (tests call it too).
 	public static void Boot()
 	{
 		Scenes.Register();
 		foreach (KeyValuePair<string, string> kv in settings) EnvironmentController.addEnvironmentValueForKey(kv.Value, kv.Key);
-		EngineLoop.LoadScene(0);
+		EngineLoop.LoadScene(scene);
 		EngineLoop.Step();
 	}
 
@@ -55,7 +57,7 @@ public static class Program
 	}
 }
 
-// Input lines of the host: press NAME, touch X Y, drag X Y, release, key NAME, wait SECONDS, quit.
+// Input lines of the host: press NAME, touch X Y, drag X Y, release, key NAME, wait SECONDS, validate, storeshots, quit.
 public static class HostInput
 {
 	// Returns false when input should end.
@@ -81,6 +83,8 @@ public static class HostInput
 				break;
 			case "key": Input.HostKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true)); EngineLoop.Step(); break;
 			case "wait": EngineLoop.RunSeconds(F(p[1])); break;
+			case "validate": DevTools.Validate(); break;
+			case "storeshots": DevTools.StoreShots(); break;
 			case "quit": return false;
 			default: Console.Error.WriteLine("unknown input: " + line); break;
 		}

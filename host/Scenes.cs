@@ -11,6 +11,7 @@ public static class Scenes
 	{
 		EngineLoop.RegisterScene(0, "Boot", BuildBoot);
 		EngineLoop.RegisterScene(1, "Main", MainScene.Build);
+		EngineLoop.RegisterScene(2, "CommandTester", DevTools.BuildScriptTester);
 	}
 
 	// The parentless objects and prefabs a builder made (their components get the serializer's defaults).

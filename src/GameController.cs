@@ -338,6 +338,7 @@ public class GameController : MonoBehaviour
 		needsLoading = true;
 
 		MDebug.SetLogFormat(MDebug.LogFormat.rgbLevel);
+		if (EnvironmentController.boolForKey("developmentBuild")) DevExceptionHandler.setupExceptionHandling();
 
 		// Manually boot the singletons because Unity execution order for Awake is sketchy
 		menuController = FindObjectOfType<MenuController>();

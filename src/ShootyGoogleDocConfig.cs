@@ -28,6 +28,11 @@ public abstract class ShootyGoogleDocConfig : MonoBehaviour {
 
 	protected abstract void loadConfiguration();
 
+	// The cached or shipped configuration is loaded from the start, so its scripts run before (or without) a cloud refresh.
+	void Awake() {
+		loadConfiguration();
+	}
+
 	private string cachePath() {
 		return SystemHelper.documentsDirectory() + configurationName + "-" + bundleVersion() + ".txt";
 	}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using Xunit;
+
+public class DevToolsTests
+{
+	// With showQAPanel the options screen opens the QA panel; its coins panel's button adds to the wallet.
+	[Fact]
+	public void TheQAPanelsAddCoinsButtonAddsToTheWallet()
+	{
+		Program.settings["showQAPanel"] = "YES";
+		try { GameScene.Boot(); }
+		finally { Program.settings.Remove("showQAPanel"); }
+		int wallet = EconomyController.playerWallet();
+		GameController.instance.menuController.showOptions();
+		EngineLoop.RunSeconds(1f);
+		Assert.True(HostInput.press("DevOptions"));
+		EngineLoop.RunSeconds(1f);
+		Assert.True(HostInput.press("showDevCoinOptions"));
+		EngineLoop.RunSeconds(1f);
+		Assert.True(HostInput.press("addCoins 1000"));
+		Assert.Equal(wallet + 1000, EconomyController.playerWallet());
+	}
+
+	// Scene 2's CommandTester runs the shipped configuration's bootstrap script with the shared commands only.
+	[Fact]
+	public void SceneTwoRunsTheBootstrapScript()
+	{
+		GameScene.Reset();
+		Program.scene = 2;
+		try { Program.Boot(); }
+		finally { Program.scene = 0; }
+		EngineLoop.Step();
+		Assert.Null(Object.FindObjectOfType<GameController>());
+		Assert.Equal(100, EnvironmentController.intForKey("mystery box cost"));
+		Assert.Equal(new[] { "FingerAnimation", "NewPilotInfoPanel" }, EnvironmentController.stringListForKey("uiTutorialFlow").ToArray());
+	}
+}
