@@ -92,15 +92,15 @@ public static class MainScene
 		PlayerController player = Player.Build(world.transform, main, touch);
 		touch.player = player;
 
-		// The UI.
-		Canvas canvas = UiBuilder.Canvas("Canvas");
-		LogoMover logo = UiBuilder.Logo(canvas.transform);
-		PanelHelper panels = Ui.Build(canvas.transform);
+		// The UI (the event system first: menus select through it when they are enabled).
 		GameObject eventSystem = Scenes.Obj("EventSystem");
 		eventSystem.AddComponent<EventSystem>();
 		eventSystem.AddComponent<StandaloneInputModule>();
 		ControllerSupportManager controllerSupport = eventSystem.AddComponent<ControllerSupportManager>();
 		controllerSupport.InputModule = eventSystem.AddComponent<InControl.InControlInputModule>();
+		Canvas canvas = UiBuilder.Canvas("Canvas");
+		LogoMover logo = UiBuilder.Logo(canvas.transform);
+		PanelHelper panels = Ui.Build(canvas.transform);
 
 		// Controllers.
 		ConfigurationController config = Controller<ConfigurationController>();
@@ -144,6 +144,7 @@ public static class MainScene
 		}
 		ZoneController zones = Zones.Build(world.transform);
 		WingmanController wingmen = Inspector.Leaves(Controller<WingmanController>(), "leftWingman", "rightWingman");
+		RunContent.SceneParts(wingmen, player);
 		Controller<FiringTargetController>().forwardTarget = Marker("forwardTarget", world.transform, 0, 20);
 		Controller<BulletController>();
 		PowerupController powerups = Controller<PowerupController>();
@@ -190,6 +191,7 @@ public static class MainScene
 		Ui.MenuButtons(menu, characters, boosts);
 		MetaUi.Build(menu, characters, boosts, canvas.transform);
 		OptionsUi.Build(menu);
+		RunContent.Menus();
 		autoPlayer.characters = characters;
 		autoPlayer.items = boosts;
 

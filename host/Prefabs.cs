@@ -19,14 +19,16 @@ public static class Prefabs
 	}
 
 	// A bullet flying straight along its forward at speed; it needs a collider, a mover and its geometry.
-	public static Bullet bullet(string name, float speed, float radius = 0.25f)
+	public static Bullet bullet(string name, float speed, float radius = 0.25f) => bullet<Bullet>(name, speed, radius);
+
+	public static T bullet<T>(string name, float speed, float radius = 0.25f) where T : Bullet
 	{
 		GameObject go = root(name);
 		go.AddComponent<MovementSimpleForward>().speed = speed;
 		SphereCollider hitBox = go.AddComponent<SphereCollider>();
 		hitBox.radius = radius;
 		hitBox.isTrigger = true;
-		Bullet b = go.AddComponent<Bullet>();
+		T b = go.AddComponent<T>();
 		b.bullet = child(go, "geometry", Vector3.zero);
 		b.explosionParticles = new ParticleSystem[0];
 		return b;

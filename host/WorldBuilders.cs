@@ -21,13 +21,14 @@ public static class Pool
 		heads.Clear();
 		foreach (string pilot in MainScene.pilots) heads.Add(head(pilot));
 		prefabs.AddRange(heads);
-		GameObject[] pickups = { PickupPrefabs.coin(), PickupPrefabs.weapon() };
+		GameObject[] pickups = { PickupPrefabs.coin(), PickupPrefabs.weapon(), PickupPrefabs.wingman() };
 		foreach (GameObject pickup in pickups) MainScene.SetLayer(pickup, MainScene.pickupLayer);
 		prefabs.AddRange(pickups);
+		prefabs.AddRange(RunContent.PoolPrefabs());
 		return Prefabs.objectFactory(enemy("enemy_null"), Prefabs.explosion("explosion_default"), prefabs.ToArray());
 	}
 
-	static GameObject enemy(string id)
+	public static GameObject enemy(string id)
 	{
 		GameObject go = Prefabs.enemy(id, enemyBullet);
 		EnemyCollider crash = go.AddComponent<EnemyCollider>();
@@ -74,6 +75,9 @@ public static class Player
 		MovementTouchControl move = go.AddComponent<MovementTouchControl>();
 		move.speed = 12f;
 		move.zSpeed = 12f;
+		move.keyboardMaxSpeed = 10f;
+		move.keyboardAcceleration = 1f;
+		move.stickSensitivity = 10f;
 		move.playerGeometryMount = Scenes.Obj("geometry", go.transform).transform;
 		move.cameraShakeOnFingerUp = AnimationCurve.Linear(0, 0, 3, 0.1f);
 		Health health = Inspector.Leaves(go.AddComponent<Health>());
@@ -100,6 +104,7 @@ public static class Player
 		GunBattery guns = Scenes.Add<GunBattery>("guns", go.transform);
 		guns.guns.Add(new WeaponPowerupGun { gunPrefab = Pool.spreadGun("gun_single"), powerupKey = "weapon_single_gun" });
 		guns.gunLoops.Add(new GunLoopItem { gunLoopClip = SoundEventType.gunLoopTier1 });
+		RunContent.Guns(guns);
 		player.guns = guns;
 		SaturnMissiles missiles = Scenes.Add<SaturnMissiles>("saturnMissiles", go.transform);
 		missiles.bulletPrefab = Pool.missile;
@@ -177,6 +182,7 @@ public static class Spawns
 			point.transform.localEulerAngles = new Vector3(0, 180, 0);
 			point.AddComponent<EnemyPrefabSpawnPoint>();
 		}
+		RunContent.BossSpawnPoint(spawns.spawnParent);
 		return spawns;
 	}
 }
@@ -272,19 +278,23 @@ public static class PlaybookBuilder
 			wave("wave_animals_light", 5, 0.8f, 3.5f, 0f),
 			wave("wave_animals_gunners", 6, 0.8f, 3.5f, 2f),
 			wave("wave_animals_heavy", 10, 0.6f, 4f, 4f),
+			RunContent.BossWave(wave("wave_animals_boss", 1, 1f, 3f, 7f)),
 		};
 		foreach (WaveDefinition w in allWaves) book.waveHolders.Add(holder(new WaveDefinitionHolder(w), w.name));
 		MissionDefinition[] allMissions = {
 			mission("tutorial_mission", waves("wave_tutorial_easy", 8f), waves("wave_tutorial_easy", 8f)),
 			mission("animals_light", waves("wave_animals_light", 8f), waves("wave_animals_light", 8f), waves("wave_animals_gunners", 10f)),
 			mission("animals_heavy", waves("wave_animals_gunners", 10f), waves("wave_animals_heavy", 10f)),
+			mission("animals_boss", RunContent.BossWaves(waves("wave_animals_boss", 45f))),
 		};
 		foreach (MissionDefinition m in allMissions) book.missionHolders.Add(holder(new MissionDefinitionHolder(m), m.name));
 		QuestDefinitionHolder tutorial = holder(new QuestDefinitionHolder(quest("tutorial_quest", 1,
 			command(QuestCommandBlockType.lootChange), missions(1, "tutorial_mission"),
 			command(QuestCommandBlockType.postNotification, "TutorialDidCompleteNotification"))), "tutorial_quest");
 		QuestDefinitionHolder main = holder(new QuestDefinitionHolder(quest("main_quest", 10,
-			command(QuestCommandBlockType.lootChange), missions(2, "animals_light"), missions(2, "animals_heavy"))), "main_quest");
+			command(QuestCommandBlockType.lootChange), command(QuestCommandBlockType.autoDropPowerups), missions(1, "animals_light"),
+			command(QuestCommandBlockType.dropPowerupOnEnemy), missions(1, "animals_boss"), command(QuestCommandBlockType.dropPowerupInScene),
+			missions(1, "animals_light"), missions(2, "animals_heavy"))), "main_quest");
 		book.questHolders.Add(tutorial);
 		book.questHolders.Add(main);
 		playlist.thePlaybook = book;

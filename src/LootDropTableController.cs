@@ -159,6 +159,5 @@ public class LootDropTableController : MonoBehaviour {
 			foreach (string key in t.allEntries().ToArray()) t.AdjustChanceForEntry(key, 1, false);
 			t.ResetAdjustedChances();
 		}
-		EconomyController.setPlayerStringForKey("bossesSeen", string.Empty);
 	}
 }
