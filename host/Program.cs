@@ -55,7 +55,7 @@ public static class Program
 	}
 }
 
-// Input lines of the host: press NAME, touch X Y, drag X Y, release, key NAME, wait SECONDS, quit.
+// Input lines of the host: press NAME, touch X Y, drag X Y, release, key NAME [SECONDS], pad X Y [BUTTON...], wait SECONDS, quit.
 public static class HostInput
 {
 	// Returns false when input should end.
@@ -79,7 +79,12 @@ public static class HostInput
 				pointer(Input.mousePosition, ExecuteEvents.pointerUpHandler);
 				EngineLoop.Step();
 				break;
-			case "key": Input.HostKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true)); EngineLoop.Step(); break;
+			case "key":
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), p[1], true);
+				float held = p.Length > 2 ? F(p[2]) : 0f;
+				do { Input.HostKey(key); EngineLoop.Step(); held -= Time.unscaledDeltaTime; } while (held > 1e-4f);
+				break;
+			case "pad": InControl.InputManager.HostPad(F(p[1]), F(p[2]), p[3..]); EngineLoop.Step(); break;
 			case "wait": EngineLoop.RunSeconds(F(p[1])); break;
 			case "quit": return false;
 			default: Console.Error.WriteLine("unknown input: " + line); break;

@@ -1,4 +1,4 @@
-// Stands in for InControl's player actions and bindings: keys read UnityEngine.Input, mouse bindings its movement, pad bindings nothing.
+// Stands in for InControl's player actions and bindings: keys read UnityEngine.Input, mouse bindings its movement, pad bindings the attached pad.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -71,12 +71,39 @@ namespace InControl
 			return false;
 		}
 
-		public bool IsPressed { get { return AnyKey(Input.GetKey) || MouseMoved; } }
-		public bool WasPressed { get { return AnyKey(Input.GetKeyDown); } }
-		public bool WasReleased { get { return AnyKey(Input.GetKeyUp) && !IsPressed; } }
-		public float Value { get { return IsPressed ? 1f : 0f; } }
+		// The attached pad's strongest bound control, 0 to 1.
+		float PadValue
+		{
+			get
+			{
+				float value = 0f;
+				foreach (InputControlType c in controls)
+				{
+					value = Mathf.Max(value, InputManager.ActiveDevice.Value(c));
+				}
+				return value;
+			}
+		}
 
-		// The source of this frame's input, if any (no pad is attached, so never a device).
+		// A bound pad control that went down (or up) this tick.
+		bool PadChanged(bool down)
+		{
+			foreach (InputControlType c in controls)
+			{
+				if (InputManager.ActiveDevice.ChangedThisTick(c) && (InputManager.ActiveDevice.Value(c) > 0f) == down)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public bool IsPressed { get { return AnyKey(Input.GetKey) || MouseMoved || PadValue > 0f; } }
+		public bool WasPressed { get { return AnyKey(Input.GetKeyDown) || PadChanged(true); } }
+		public bool WasReleased { get { return (AnyKey(Input.GetKeyUp) || PadChanged(false)) && !IsPressed; } }
+		public float Value { get { return AnyKey(Input.GetKey) || MouseMoved ? 1f : PadValue; } }
+
+		// The source of this frame's input, if any.
 		internal BindingSourceType ActiveSource
 		{
 			get
@@ -84,6 +111,10 @@ namespace InControl
 				if (AnyKey(Input.GetKey) || AnyKey(Input.GetKeyUp))
 				{
 					return BindingSourceType.KeyBindingSource;
+				}
+				if (PadValue > 0f || PadChanged(false))
+				{
+					return BindingSourceType.DeviceBindingSource;
 				}
 				return MouseMoved ? BindingSourceType.MouseBindingSource : BindingSourceType.None;
 			}

@@ -56,11 +56,12 @@ namespace UnityEngine
 			touch.deltaPosition = Vector2.zero;
 		}
 
-		// Host: holds a key down for the next frame (GetKeyDown and GetKey that frame, GetKeyUp the frame after).
+		// Host: holds a key down for the next frame (GetKeyDown and GetKey that frame, GetKeyUp the frame after);
+		// called again for the following frame, the key stays held (no new GetKeyDown, no GetKeyUp).
 		public static void HostKey(KeyCode key)
 		{
+			if (!up.Remove(key)) down.Add(key);
 			held.Add(key);
-			down.Add(key);
 		}
 
 		internal static void EndFrame()

@@ -1,0 +1,44 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RunContentTests
+{
+	// The main quest's boss mission plays its boss wave, which spawns the boss at its spawn point; the ship (in the debug god mode, so that only its
+	// fire counts) flies under it and shoots it down for its score.
+	[Fact]
+	public void BossWaveBossSpawnsAndDiesToThePlayersFire()
+	{
+		GameScene.Boot();
+		HostInput.Run("touch 0.5 0.2");
+		EngineLoop.RunSeconds(1f);
+		GameController.instance.player.godMode = true;
+		int score = EconomyController.playerScore();
+		PlaylistController.instance.missionWithName("animals_boss").playMission(PlaylistController.instance, () => { });
+		EngineLoop.RunSeconds(1f);
+		EnemyController boss = GameScene.Enemies().Single(e => e.GetComponent<EnemyBossController>() != null);
+		Assert.Equal(RunContent.boss, boss.enemyID);
+		Assert.Contains(RunContent.boss, EconomyController.playerStringForKey("bossesSeen"));
+		GameScene.Touch("drag", boss.transform.position);
+		EngineLoop.RunSeconds(8f);
+		Assert.True(boss.killed);
+		Assert.True(EconomyController.playerScore() >= score + 500);
+	}
+
+	// A weapon powerup dropped in front of the ship is picked up and puts the spread gun into the firing sequence.
+	[Fact]
+	public void WeaponPickupPutsTheSpreadGunIntoTheFiringSequence()
+	{
+		GameScene.Boot();
+		HostInput.Run("touch 0.5 0.2");
+		EngineLoop.RunSeconds(1f);
+		GunBattery battery = GameController.instance.player.guns;
+		PlayerGun spread() => battery.guns.Single(g => g.powerupKey == "gun_spread").gun;
+		Assert.Null(spread());
+		GameObject pickup = ObjectFactory.instance.pooledObject("powerup_weapon");
+		pickup.transform.position = GameController.instance.player.transform.position + Vector3.forward;
+		EngineLoop.RunSeconds(1f);
+		Assert.NotNull(spread());
+		Assert.Contains(battery.firingSequence, slot => slot.isTheSameGun(spread()));
+	}
+}
