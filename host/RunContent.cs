@@ -161,10 +161,12 @@ public static class RunContent
 		t.localPosition = new Vector3(x, 0f, z);
 	}
 
-	// A pad picks the main menu's first button (and the pause menu's resume) and submits the game over's restart.
+	// A pad picks the main menu's first button, the pilot carousel's play and the pause menu's resume; it submits the
+	// game over's restart.
 	public static void Menus()
 	{
 		defaultSelect("FitoutPlay", "PilotButton");
+		defaultSelect("CharacterSelectButtons", "PlayButton");
 		defaultSelect("PausedGamePanel", "ResumeButton");
 		Ui.panels["GameOverMenu"].gameObject.AddComponent<SimpleSubmitButton>();
 	}
