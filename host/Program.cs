@@ -60,7 +60,8 @@ public static class Program
 	}
 }
 
-// Input lines of the host: press NAME, touch X Y, drag X Y, release, key NAME, type NAME [TEXT], wait SECONDS, validate, storeshots, quit.
+// Input lines of the host: press NAME, touch X Y, drag X Y, release, key NAME [SECONDS], pad X Y [BUTTON...], type NAME [TEXT],
+// wait SECONDS, validate, storeshots, quit.
 public static class HostInput
 {
 	// Returns false when input should end.
@@ -84,7 +85,12 @@ public static class HostInput
 				pointer(Input.mousePosition, ExecuteEvents.pointerUpHandler);
 				EngineLoop.Step();
 				break;
-			case "key": Input.HostKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1], true)); EngineLoop.Step(); break;
+			case "key":
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), p[1], true);
+				float held = p.Length > 2 ? F(p[2]) : 0f;
+				do { Input.HostKey(key); EngineLoop.Step(); held -= Time.unscaledDeltaTime; } while (held > 1e-4f);
+				break;
+			case "pad": InControl.InputManager.HostPad(F(p[1]), F(p[2]), p[3..]); EngineLoop.Step(); break;
 			case "type": type(p[1], string.Join(" ", p, 2, p.Length - 2)); EngineLoop.Step(); break;
 			case "wait": EngineLoop.RunSeconds(F(p[1])); break;
 			case "validate": DevTools.Validate(); break;
