@@ -188,6 +188,7 @@ public static class MainScene
 		CharacterSelectionController characters = Carousels.Characters(world.transform, specials);
 		SlotItemController boosts = Carousels.Boosts(world.transform);
 		Ui.MenuButtons(menu, characters, boosts);
+		PilotCarousel.Build(menu, characters);
 		MetaUi.Build(menu, characters, boosts, canvas.transform);
 		OptionsUi.Build(menu);
 		autoPlayer.characters = characters;

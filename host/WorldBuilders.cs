@@ -52,13 +52,12 @@ public static class Pool
 	}
 
 	// A pilot's head: CharacterHead with a one-frame ModelSwapAnimation (blank geometry).
-	static GameObject head(string pilot)
+	public static GameObject head(string pilot)
 	{
 		GameObject go = Scenes.Prefab(pilot);
 		go.AddComponent<CharacterHead>();
-		GameObject frames = Scenes.Obj("frames", go.transform);
-		ModelSwapAnimation swapper = frames.AddComponent<ModelSwapAnimation>();
-		swapper.modelsToSwap.Add(Scenes.Obj("frame0", frames.transform));
+		ModelSwapAnimation swapper = go.AddComponent<ModelSwapAnimation>();
+		swapper.modelsToSwap.Add(Scenes.Obj("frame0", go.transform));
 		return go;
 	}
 }
@@ -326,6 +325,7 @@ public static class Carousels
 		Inspector.Leaves(slot, "swapper", "secondaySwapper", "goldPiggyPrefab");
 		Inspector.Leaves(vending, "geometryPrefabs");
 		vending.inputControl.carouselCamera = vending.itemSelectionCamera;
+		PilotCarousel.Rig(vending);
 		return vending;
 	}
 
@@ -339,6 +339,7 @@ public static class Carousels
 		characters.headPacks = new CarouselHeadPack[0];
 		characters.geometryPrefabs = ScriptableObject.CreateInstance<ListOfPrefabs>();
 		characters.geometryPrefabs.prefabs.AddRange(Pool.heads);
+		PilotCarousel.Pilots(characters, Object.FindObjectOfType<ObjectFactory>());
 		return characters;
 	}
 

@@ -75,9 +75,9 @@ public class CarouselItemGroup : MonoBehaviour
 		
 		MoveItemsIntoPosition(false, true);
 		
-		var collider = newSlot.GetComponentInChildren<BoxCollider>();
-		// Only the first slot keeps its collider enabled, so the group is hit-tested as a single
-		// carousel entry.
+		// The carousel is built while hidden, so the lookup includes inactive objects. Only the first
+		// slot keeps its collider enabled, so the group is hit-tested as a single carousel entry.
+		var collider = newSlot.GetComponentInChildren<BoxCollider>(true);
 		collider.enabled &= items.Count <= 1;
 		
 		return newSlot;

@@ -8,7 +8,7 @@ public class ConfigurationBootTests
 	{
 		GameScene.Boot();
 		SpecialCharacterController pilots = SpecialCharacterController.instance;
-		Assert.Equal(new[] { "goodguy_cat", "goodguy_dog" }, pilots.orderedCharacters.ConvertAll(c => c.characterID).ToArray());
+		Assert.Equal(new[] { "goodguy_cat", "goodguy_dog", "goodguy_owl" }, pilots.orderedCharacters.ConvertAll(c => c.characterID).ToArray());
 		Assert.Equal("forest_terrain_table", pilots.characterSettings["goodguy_cat"].terrainKey);
 		Assert.Equal("goodguy_dog", pilots.chooseNewPrizeCharacter(1000));
 		Assert.Equal(3f, EnemyInfoController.instance.infoForEnemy("enemy_animal_cat_2").health);

@@ -1,0 +1,62 @@
+using UnityEngine;
+using Xunit;
+
+public class CarouselTests
+{
+	static CharacterSelectionController carousel()
+	{
+		GameScene.Boot();
+		CharacterSelectionController characters = Object.FindObjectOfType<CharacterSelectionController>();
+		characters.showButtonWasPressed();
+		EngineLoop.RunSeconds(1f);
+		return characters;
+	}
+
+	// A finger dragged leftwards across the carousel brings the next pilot to the centre, where it is selected.
+	[Fact]
+	public void ADragMovesTheSelectionToTheNextPilot()
+	{
+		CharacterSelectionController characters = carousel();
+		Assert.Equal("goodguy_cat", characters.currentSelectedID());
+		foreach (string line in new[] { "touch 0.7 0.45", "drag 0.5 0.45", "drag 0.3 0.45", "release" }) HostInput.Run(line);
+		EngineLoop.RunSeconds(2f);
+		Assert.Equal("goodguy_dog", characters.currentSelectedID());
+	}
+
+	// A locked pilot tried from the try-out banner flies the next runs, then the pilot chosen before comes back.
+	[Fact]
+	public void ATriedPilotRevertsAfterItsCount()
+	{
+		GameScene.Boot();
+		EconomyController.setPlayerStringForKey("hasSeenTutorial", "YES");
+		EconomyController.save();
+		GameScene.Boot(keepData: true);
+		GameController game = GameController.instance;
+		game.internetIsAvailable = true;
+		EngineLoop.RunSeconds(3f);
+		game.showPanelWithName("TryCharacterPanel");
+		EngineLoop.RunSeconds(1f);
+		Assert.True(HostInput.press("TryCharacter"));
+		EngineLoop.RunSeconds(3f);
+		int runsWithTheTriedPilot = 0;
+		while (game.currentCharacterKey == "goodguy_dog" && runsWithTheTriedPilot < 6)
+		{
+			Assert.False(EconomyController.itemIsUnlocked("goodguy_dog"));
+			HostInput.Run("touch 0.5 0.2");
+			EngineLoop.RunSeconds(1f);
+			game.player.GetComponent<Health>().takeHit(100f);
+			EngineLoop.RunSeconds(20f);
+			// A good score shows the death photo first; its skip leads to the game over menu.
+			if (!HostInput.press("Restart"))
+			{
+				Assert.True(HostInput.press("skip"));
+				EngineLoop.RunSeconds(15f);
+				Assert.True(HostInput.press("Restart"));
+			}
+			EngineLoop.RunSeconds(5f);
+			runsWithTheTriedPilot++;
+		}
+		Assert.Equal(3, runsWithTheTriedPilot);
+		Assert.Equal("goodguy_cat", EconomyController.playerStringForKey("character selected"));
+	}
+}
