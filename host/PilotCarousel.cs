@@ -21,11 +21,11 @@ public static class PilotCarousel
 		return mover;
 	}
 
-	// Both carousels: the camera ten units before the slots, which with the backdrop behind them are on the layer the input raycasts.
+	// Both carousels: the camera 14 units before the slots (the neighbours show at the sides), which with the backdrop behind them are on the layer the input raycasts.
 	public static void Rig(VendingItemController vending)
 	{
 		Camera cam = vending.itemSelectionCamera;
-		cam.transform.localPosition = new Vector3(0, 0, -10);
+		cam.transform.localPosition = new Vector3(0, 0, -14);
 		cam.fieldOfView = 50;
 		cam.nearClipPlane = 0.3f;
 		cam.farClipPlane = 20;
@@ -52,7 +52,7 @@ public static class PilotCarousel
 	public static void Pilots(CharacterSelectionController characters, ObjectFactory factory)
 	{
 		characters.inputControl.terrainParent = characters.nubbins.transform;
-		characters.nubbins.transform.localPosition = new Vector3(0, 2.6f, 0);
+		characters.nubbins.transform.localPosition = new Vector3(0, 3.5f, 0);
 		characters.nubbins.nubbinSpacer.horizontalSpace = 1.5f;
 		foreach (string block in blocks)
 		{
@@ -97,7 +97,7 @@ public static class PilotCarousel
 		characters.priceLabel.transform.SetParent(characters.buyButton.transform, false);
 		characters.itemNameLabel.transform.SetParent(Ui.panels["CharacterSelectName"].transform, false);
 		characters.itemInfoLabel.transform.SetParent(Ui.panels["CharacterSelectName"].transform, false);
-		characters.creditsLabel.transform.SetParent(Ui.panels["CharacterSelectName"].transform, false);
+		characters.creditsLabel.transform.SetParent(Ui.panels["InfoPanelBackButton"].transform, false);
 		button("InfoPanelBackButton", "InfoBack", characters.infoActionBackButtonWasPressed);
 		button("PurchaseErrorPanel", "PurchaseErrorBack", () => {
 			GameController.instance.hidePanelWithName("PurchaseErrorPanel");

@@ -3,9 +3,20 @@ using Xunit;
 
 public class CarouselTests
 {
-	static CharacterSelectionController carousel()
+	// A save past the tutorial, booted again: the main menu waits for the player.
+	static GameController pastTheTutorial()
 	{
 		GameScene.Boot();
+		EconomyController.setPlayerStringForKey("hasSeenTutorial", "YES");
+		EconomyController.save();
+		GameScene.Boot(keepData: true);
+		EngineLoop.RunSeconds(3f);
+		return GameController.instance;
+	}
+
+	static CharacterSelectionController carousel()
+	{
+		pastTheTutorial();
 		CharacterSelectionController characters = Object.FindObjectOfType<CharacterSelectionController>();
 		characters.showButtonWasPressed();
 		EngineLoop.RunSeconds(1f);
@@ -18,7 +29,7 @@ public class CarouselTests
 	{
 		CharacterSelectionController characters = carousel();
 		Assert.Equal("goodguy_cat", characters.currentSelectedID());
-		foreach (string line in new[] { "touch 0.7 0.45", "drag 0.5 0.45", "drag 0.3 0.45", "release" }) HostInput.Run(line);
+		foreach (string line in new[] { "touch 0.65 0.45", "drag 0.6 0.45", "drag 0.55 0.45", "drag 0.5 0.45", "drag 0.45 0.45", "drag 0.4 0.45", "drag 0.35 0.45", "release" }) HostInput.Run(line);
 		EngineLoop.RunSeconds(2f);
 		Assert.Equal("goodguy_dog", characters.currentSelectedID());
 	}
@@ -27,13 +38,8 @@ public class CarouselTests
 	[Fact]
 	public void ATriedPilotRevertsAfterItsCount()
 	{
-		GameScene.Boot();
-		EconomyController.setPlayerStringForKey("hasSeenTutorial", "YES");
-		EconomyController.save();
-		GameScene.Boot(keepData: true);
-		GameController game = GameController.instance;
+		GameController game = pastTheTutorial();
 		game.internetIsAvailable = true;
-		EngineLoop.RunSeconds(3f);
 		game.showPanelWithName("TryCharacterPanel");
 		EngineLoop.RunSeconds(1f);
 		Assert.True(HostInput.press("TryCharacter"));
