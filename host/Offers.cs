@@ -32,12 +32,8 @@ public static class Offers
 	{
 		// Scene order decides among offers of the same state (OfferController keeps it).
 		offer<SecretUnlockOffer>("GameOverSecretUnlock", "SecretUnlockOfferButton", menu);
-		// The tried pilot's offer: in a try-out it shows the GameOverBuyTheTry panel of the countdown, whose button
-		// opens the carousel at that pilot to buy it.
+		// The tried pilot's offer: in a try-out it shows the GameOverBuyTheTry panel of the countdown (its buy button: PilotCarousel).
 		panel("GameOverBuyTheTry_0").gameObject.AddComponent<TryCharacterOffer>();
-		for (int i = 0; i < 3; i++)
-			button(panel("GameOverBuyTheTry_" + i), "BuyTheTry" + i, () => menu.hideOffers(),
-				() => characters.show(EconomyController.playerStringForKey("currentTryCharacterKey")));
 		offer<StarterPackOffer>("GameOverStarterPack", "StarterPackOfferButton", menu, () => characters.purchaseItemPack(StarterPackPanel.starterPackKey));
 		WinPrizeOffer winPrize = offer<WinPrizeOffer>("GameOverWinPrize", "WinPrizeOfferButton", menu, menu.winAPrizeButtonWasPressed);
 		winPrize.gameObject.AddComponent<CoinsToGoBanner>().label = UiBuilder.Text("CoinsToGo", winPrize.transform);
@@ -51,8 +47,6 @@ public static class Offers
 		boost.coinButton = button(boostPanel, "GetBoostWithCoins", boost.getBoostWithCoins, hideBoost).gameObject;
 		boost.adButton = button(boostPanel, "GetBoostWithAds", boost.getBoostWithAds, hideBoost).gameObject;
 		Inspector.Leaves(boost);
-		HeadDisplayRenderer heads = Inspector.Leaves(Scenes.Add<HeadDisplayRenderer>("HeadDisplayRenderer"), "defaultMaterial");
-		heads.transform.position = new Vector3(0, -120, 0);
 
 		// The XP a duplicate prize paid, on the banner BonusCoinExploder shows.
 		BonusXPDisplayAmount xp = panel("BonusXPBanner").gameObject.AddComponent<BonusXPDisplayAmount>();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Xunit;
 
 public class ConfigurationBootTests
@@ -8,7 +9,7 @@ public class ConfigurationBootTests
 	{
 		GameScene.Boot();
 		SpecialCharacterController pilots = SpecialCharacterController.instance;
-		Assert.Equal(MainScene.pilots, pilots.orderedCharacters.ConvertAll(c => c.characterID).ToArray());
+		Assert.Equal(new List<string>(MainScene.pilots) { "goodguy_penguin" }, pilots.orderedCharacters.ConvertAll(c => c.characterID));
 		Assert.Equal("forest_terrain_table", pilots.characterSettings["goodguy_cat"].terrainKey);
 		Assert.Contains(pilots.chooseNewPrizeCharacter(1000), new[] { "goodguy_dog", "goodguy_bear" });
 		Assert.Equal(3f, EnemyInfoController.instance.infoForEnemy("enemy_animal_cat_2").health);
