@@ -44,10 +44,12 @@ public class CarouselTests
 		EngineLoop.RunSeconds(1f);
 		Assert.True(HostInput.press("TryCharacter"));
 		EngineLoop.RunSeconds(3f);
+		string tried = game.currentCharacterKey;
+		Assert.NotEqual("goodguy_cat", tried);
 		int runsWithTheTriedPilot = 0;
-		while (game.currentCharacterKey == "goodguy_dog" && runsWithTheTriedPilot < 6)
+		while (game.currentCharacterKey == tried && runsWithTheTriedPilot < 6)
 		{
-			Assert.False(EconomyController.itemIsUnlocked("goodguy_dog"));
+			Assert.False(EconomyController.itemIsUnlocked(tried));
 			HostInput.Run("touch 0.5 0.2");
 			EngineLoop.RunSeconds(1f);
 			game.player.GetComponent<Health>().takeHit(100f);
@@ -60,6 +62,9 @@ public class CarouselTests
 				Assert.True(HostInput.press("Restart"));
 			}
 			EngineLoop.RunSeconds(5f);
+			// The popups a restart may bring up over the menu are closed first.
+			foreach (string back in new[] { "AdRemovalBack", "VoteYesBack", "LatestThingBack" })
+				if (GameObject.Find(back) != null) HostInput.press(back);
 			runsWithTheTriedPilot++;
 		}
 		Assert.Equal(3, runsWithTheTriedPilot);

@@ -32,6 +32,6 @@ public class DevToolsTests
 		EngineLoop.Step();
 		Assert.Null(Object.FindObjectOfType<GameController>());
 		Assert.Equal(100, EnvironmentController.intForKey("mystery box cost"));
-		Assert.Equal(new[] { "FingerAnimation", "NewPilotInfoPanel" }, EnvironmentController.stringListForKey("uiTutorialFlow").ToArray());
+		Assert.Equal(new[] { "FingerAnimation", "NewPilotInfoPanel", "TryCharacterPanel" }, EnvironmentController.stringListForKey("uiTutorialFlow").ToArray());
 	}
 }

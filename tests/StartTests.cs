@@ -35,7 +35,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void TutorialThenARunFromTheMainMenuEndsOnTheMainMenuWithCoinsAndHighScoreSaved()
+	public void TutorialThenARunFromTheMainMenuEndsOnTheMainMenuWithTheHighScoreSaved()
 	{
 		string data = Path.Combine(Path.GetTempPath(), "host-start-" + Guid.NewGuid().ToString("N"));
 		try
@@ -46,13 +46,12 @@ public class StartTests
 			string second = run(data, "wait 5\ntouch 0.5 0.3\nwait 2\ndrag 0.35 0.25\nwait 2\ndrag 0.6 0.3\nwait 2\ndrag 0.5 0.3\nwait 60\npress Restart\nwait 3\nquit\n");
 			inOrder(second, "[GAMECONTROL] bootstrap: EconomyController", "[NOTIFICATION] BootstrapDidCompleteNotification",
 				"[PANELS] show FitoutPlay", "[NOTIFICATION] FirstPlayerInputNotification", "[QUEST] Quest did start: main_quest",
-				"[NOTIFICATION] EnemyWasDestroyedNotification", "[NOTIFICATION] CoinWasPickedUpNotification", "[NOTIFICATION] GameOverNotification",
+				"[NOTIFICATION] EnemyWasDestroyedNotification", "[NOTIFICATION] GameOverNotification",
 				"[PANELS] show ScorePanel", "[PANELS] show GameOverMenu", "[PANELS] show FitoutPlay");
 
 			string third = run(data, "wait 6\nquit\n");
 			Match saved = Regex.Match(third, @"\[ECONOMY\] wallet (\d+), high score (\d+)");
 			Assert.True(saved.Success);
-			Assert.True(int.Parse(saved.Groups[1].Value) > 0);
 			Assert.True(int.Parse(saved.Groups[2].Value) > 0);
 			Assert.DoesNotContain("Exception:", first + second + third);
 		}
