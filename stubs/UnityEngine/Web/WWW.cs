@@ -26,6 +26,7 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient();
 		readonly Task task;
 		readonly DateTime deadline = DateTime.UtcNow.AddSeconds(30);
+		readonly int frame = Time.frameCount;
 		volatile bool done;
 		byte[] result = new byte[0];
 		string failure;
@@ -58,11 +59,13 @@ namespace UnityEngine
 		}
 
 		public string url { get; }
-		// Game time runs faster than real time, so a poll waits for the answer (up to 30 s of real time from the start).
+		// As in Unity, never done in the frame that made it. Game time runs faster than real time, so a later poll waits
+		// for the answer (up to 30 s of real time from the start).
 		public bool isDone
 		{
 			get
 			{
+				if (Time.frameCount == frame) return false;
 				if (!done) { TimeSpan left = deadline - DateTime.UtcNow; if (left > TimeSpan.Zero) task.Wait(left); }
 				return done;
 			}
