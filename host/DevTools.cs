@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -53,14 +52,12 @@ public static class DevTools
 		UnityEngine.Object.DestroyImmediate(menu.errorText.gameObject);
 		menu.errorText = UiBuilder.Text("ErrorText", Ui.panels["DevErrorPanel"].transform);
 
-		// The big screenshot (the ] key) hides the UI through the canvas's group and writes to the desktop: here a folder
-		// of the data path stands in for the PC's desktop.
+		// The big screenshot (the ] key) hides the UI through the canvas's group and writes to the desktop: here the data
+		// folder stands in for the PC's desktop (it must exist, or the desktop's path reads as empty).
 		Ellavex.BigScreenshot big = Scenes.Add<Ellavex.BigScreenshot>("BigScreenshot");
 		big.uiCanvas = canvas.gameObject.AddComponent<CanvasGroup>();
 		big.hideUI = true;
-		string desktop = Path.Combine(Application.persistentDataPath, "Desktop");
-		Directory.CreateDirectory(desktop);
-		Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
+		Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Application.persistentDataPath);
 	}
 
 	// Scene 2: the configuration-script tester (CommandTester runs `bootstrap`), with a PNG sequence of a target in slow motion.
@@ -70,6 +67,10 @@ public static class DevTools
 		Scenes.Obj("Main Camera", null, 0, 21, 0).AddComponent<Camera>().tag = "MainCamera";
 		Scenes.Add<ConfigurationController>("ConfigurationController");
 		Scenes.Add<CommandTester>("CommandTester");
+		// The controllers the shared commands fill (loadDifficultySettings, AddDailyMission).
+		Scenes.Add<DifficultyController>("DifficultyController");
+		Scenes.Add<LODController>("LODController");
+		DailyMissionsUi.Objectives(Scenes.Add<DailyMissionController>("DailyMissionController"));
 		MakePNGSequence png = Scenes.Add<MakePNGSequence>("MakePNGSequence");
 		png.target = Scenes.Obj("CaptureTarget");
 		png.frameCaptureCount = 30;
@@ -79,14 +80,18 @@ public static class DevTools
 		Scenes.roots.Clear();
 	}
 
-	// `validate`: the playbook validation and the wave dumps, as the editor runs them. Unity's serializer gives the
-	// playlist's currentQuest (a [Serializable] class, cleared by the caches' reload) a default instance again.
+	// `validate`: the playbook validation and the wave dumps, as the editor runs them. The caches' reload clears the
+	// playlist's currentQuest, and a quest's validation pass draws its own theme for the missions that
+	// missionsForCurrentQuest looks up: so each quest is the current one while it is validated.
 	public static void Validate()
 	{
 		PlaylistController playlist = UnityEngine.Object.FindObjectOfType<PlaylistController>();
 		playlist.prepareForValidation();
-		Inspector.Defaults(playlist);
-		foreach (QuestDefinition quest in playlist.quests) quest.validate(playlist);
+		foreach (QuestDefinition quest in playlist.quests)
+		{
+			playlist.currentQuest = quest;
+			quest.validate(playlist);
+		}
 		playlist.dumpValidationErrorsToConsole();
 		Console.WriteLine("[VALIDATE] waves\n" + playlist.dumpAllWaves());
 		Console.WriteLine("[VALIDATE] wave groups\n" + playlist.dumpAllWaveGroups());

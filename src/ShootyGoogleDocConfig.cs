@@ -28,9 +28,10 @@ public abstract class ShootyGoogleDocConfig : MonoBehaviour {
 
 	protected abstract void loadConfiguration();
 
-	// The cached or shipped configuration is loaded from the start, so its scripts run before (or without) a cloud refresh.
+	// In a scene without a GameController (whose loadConfigs loads it) the cached or shipped configuration is loaded
+	// from the start, so the scene's scripts can run.
 	void Awake() {
-		loadConfiguration();
+		if (FindObjectOfType<GameController>() == null) loadConfiguration();
 	}
 
 	private string cachePath() {
