@@ -6,10 +6,13 @@ using UnityEngine.UI;
 // the local-notification opt-in's buttons and the options screen's pro-mode banner.
 public static class MenuExtras
 {
-	// Each screen's back button, as named by the builders.
+	// Each screen's back button, as named by the builders: the one back button showing on its screen (the info screens
+	// hide their screen's back button; popups over a screen with its own back button have none).
 	static readonly HashSet<string> backButtons = new HashSet<string> {
 		"OptionsBack", "LanguageBack", "DifficultyBack", "CreditsBack", "AchievementsBack", "LeaderboardBack", "DailyMissionsBack",
 		"WinAPrizeBack", "GoldenTicketShopBack", "PrizeBack", "UnlockDisplayBack", "backbutton", "AdRemovalBack",
+		"AchievementsInfoBack", "LeaderboardInfoBack", "DifficultyInfoBack", "DailyMissionsInfoBack", "InfoBack", "CharacterDetailBack",
+		"backFromDevOptions", "backFromFurtherDevOptions",
 	};
 
 	static Button button(string panel, string name, UnityEngine.Events.UnityAction onClick) => UiBuilder.Button(name, Ui.panels[panel].transform, onClick);
