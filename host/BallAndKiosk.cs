@@ -35,13 +35,16 @@ public static class BallAndKiosk
 		controllerSupport.arcadeRightKey = InControl.Key.G;
 		game.bootstrapObjects = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(game.bootstrapObjects, controllerSupport.gameObject));
 
-		// What a kiosk must not offer: purchases, restore and outside links.
+		// What a kiosk must not offer: purchases, restore, support codes and outside links (a demo build unlocks every pilot,
+		// so the carousel's buy button never shows, and the starter-pack and rate-us offers stand down by themselves).
 		string[,] buttons = { { "OptionsPanel", "RestorePurchases" }, { "OptionsPanel", "CharmingKeepButton" }, { "TicketsPanel", "GoldenTicketShopButton" },
-			{ "VoteYes", "RateUs" }, { "LatestThingPanel", "LatestThing" } };
+			{ "VoteYes", "RateUs" }, { "LatestThingPanel", "LatestThing" }, { "CharacterSelectButtons", "LinkButton" },
+			{ "OptionsPanel", "Redeem" } };
 		for (int i = 0; i < buttons.GetLength(0); i++)
 			Ui.panels[buttons[i, 0]].transform.Find(buttons[i, 1]).gameObject.AddComponent<InvisibleButtonInPaxMode>();
-		Ui.panels["GetMoreCoinsPanel"].gameObject.AddComponent<CancelPanelInPaxMode>();
-		Ui.panels["AdRemovalPopup"].gameObject.AddComponent<CancelPanelInPaxMode>();
+		foreach (string name in new[] { "GetMoreCoinsPanel", "AdRemovalPopup", "GameOverBuyTheTry_0", "GameOverBuyTheTry_1", "GameOverBuyTheTry_2", "StarterPackUpsell",
+			"NewPilotPackUpsell" })
+			Ui.panels[name].gameObject.AddComponent<CancelPanelInPaxMode>();
 	}
 
 	// The ball panel (screen pixels: the paddle sits at the ship's screen point). The ball falls from the top, the paddle
