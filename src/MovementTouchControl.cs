@@ -414,6 +414,8 @@ public class MovementTouchControl : Movement
         if (ConfigurationController.PaxMode && SingletonMono<ControllerSupportManager>.instance.LastInputType == ControllerSupportManager.InputType.Keyboard)
         {
             Vector3 destVelocity = Vector3.ClampMagnitude(SingletonMono<ControllerSupportManager>.instance.PlayerActions.Navigate.Vector, 1f) * keyboardMaxSpeed;
+            // Up on the keys is forward on the play surface (z), as for the stick above.
+            destVelocity = new Vector3(destVelocity.x, 0f, destVelocity.y);
             // keyboardAcceleration is a per-frame step and does not scale with deltaTime.
             keyboardCurrVelocity = Vector3.MoveTowards(keyboardCurrVelocity, destVelocity, keyboardAcceleration);
             gamepadvector = keyboardCurrVelocity * Time.deltaTime;
