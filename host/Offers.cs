@@ -70,6 +70,7 @@ public static class Offers
 		WingCatUsedWithCharacterUnlocker wingCat = Scenes.Add<WingCatUsedWithCharacterUnlocker>("WingCatUsedWithCharacterUnlocker", secrets.transform);
 		wingCat.unlockCharacterID = "goodguy_frog";
 		wingCat.playableCharacters = new[] { "goodguy_bear" };
+		wingCat.wingCatTag = RunContent.wingcat;
 		Object.FindObjectOfType<TerrainMachine>().gameObject.AddComponent<SpecialTerrainWestern>().unlockCharacterID = "goodguy_cowboy";
 	}
 }
