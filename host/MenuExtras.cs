@@ -8,7 +8,7 @@ public static class MenuExtras
 {
 	// Each screen's back button, as named by the builders.
 	static readonly HashSet<string> backButtons = new HashSet<string> {
-		"OptionsBack", "LanguageBack", "DifficultyBack", "CreditsBack", "AchievementsBack", "LeaderboardBack", "DailyMissionsBack",
+		"OptionsBack", "LanguageBack", "DifficultyBack", "CreditsBack", "AchievementsBack", "LeaderboardBack", "DailyMissionsBack", "DailyMissionsInfoBack",
 		"WinAPrizeBack", "GoldenTicketShopBack", "PrizeBack", "UnlockDisplayBack", "backbutton", "AdRemovalBack",
 	};
 
