@@ -1,8 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Ball mode (P27): its switch on the options screen, the ball panel's ball, paddle, walls and catcher, the ball score panels;
-// the expo kiosk (P29): merch panels under the MenuController, the arcade keys, the buttons and panels a kiosk hides.
+// Ball mode: its switch on the options screen, the ball panel's ball, paddle, walls and catcher, the ball score panels;
+// the expo kiosk: merch panels under the MenuController, the arcade keys, the buttons and panels a kiosk hides.
 public static class BallAndKiosk
 {
 	public static void Build(GameController game, ControllerSupportManager controllerSupport)

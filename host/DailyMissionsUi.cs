@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Daily missions (P9): the objective assets the configuration's AddDailyMission rows name, the month's list on
+// Daily missions: the objective assets the configuration's AddDailyMission rows name, the month's list on
 // DailyMissionsPanel with its banner prefab (rows MissionDay1..MissionDay31), and the buttons of the mission's end screens.
 public static class DailyMissionsUi
 {

@@ -229,7 +229,7 @@ public static class MainScene
 		game.shareControllerPrefab.AddComponent<ShareController>();
 		DevTools.Build(menu, game, canvas);
 
-		// Every controller with a bootstrap(): the economy and its tables first, then as jobs.md section 0 lists them.
+		// Every controller with a bootstrap(): the economy and its tables first, then the rest of the game's boot order.
 		game.bootstrapObjects = new[] {
 			economy.gameObject, loot.gameObject, menu.gameObject, playlist.gameObject, spawns.gameObject, terrain.gameObject,
 			zones.gameObject, player.gameObject, enemyInfo.gameObject, specials.gameObject, progression.gameObject,

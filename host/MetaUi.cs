@@ -31,7 +31,7 @@ public static class MetaUi
 
 	public static void Build(MenuController menu, CharacterSelectionController characters, SlotItemController boosts, Transform canvas)
 	{
-		// Achievements (P10).
+		// Achievements.
 		AchievementsPanel achievements = Ui.panels["AchievementsPanel"].gameObject.AddComponent<AchievementsPanel>();
 		achievements.scrollRect = picker<AchievementListing>(achievements.transform, 4, out achievements.listParent);
 		achievements.bannerHeight = 100;
@@ -49,7 +49,7 @@ public static class MetaUi
 		button("AchievementsInfoPanel", "AchievementsInfoBack", achievements.hideInfo);
 		button("AchievementRewardPanel", "DismissReward", achievements.DismissReward);
 
-		// The in-game leaderboard (P11): the Steam boards it reads answer empty off Steam.
+		// The in-game leaderboard: the Steam boards it reads answer empty off Steam.
 		Scenes.Add<SteamController>("SteamController");
 		LeaderboardPanel leaderboard = Ui.panels["LeaderboardPanel"].gameObject.AddComponent<LeaderboardPanel>();
 		leaderboard.scrollRect = picker<LeaderboardListing>(leaderboard.transform, 8, out leaderboard.listParent);
@@ -68,7 +68,7 @@ public static class MetaUi
 		button("LeaderboardBackButton", "LeaderboardsOSButton", () => LeaderboardController.instance.showLeaderboards());
 		button("LeaderboardInfoPanel", "LeaderboardInfoBack", leaderboard.hideInfo);
 
-		// Daily missions (P9): the fitout button, the panel with its first-visit ticket gift, the info panel.
+		// Daily missions: the fitout button, the panel with its first-visit ticket gift, the info panel.
 		DailyMissionsFitoutPanel fitoutMissions = Ui.panels["FitoutDailyMissions"].gameObject.AddComponent<DailyMissionsFitoutPanel>();
 		fitoutMissions.dailyMissionsButton = button("FitoutDailyMissions", "DailyMissionsButton", menu.showDailyMissions).gameObject;
 		fitoutMissions.dailyMissionButtonGreyedOut = button("FitoutDailyMissions", "DailyMissionsOfflineButton", menu.showDailyMissionsOfflinePopup).gameObject;
@@ -82,7 +82,7 @@ public static class MetaUi
 		});
 		button("DailyMissionsBackButton", "DailyMissionsBack", menu.backFromDailyMissions);
 
-		// Prize machines (P7): the coin machine from the menu, the choice of machines from the pilot carousel.
+		// Prize machines: the coin machine from the menu, the choice of machines from the pilot carousel.
 		Scenes.Add<PrizeMachineChoice>("PrizeMachineChoice");
 		button("FitoutPlay", "WinAPrizeButton", menu.winAPrizeButtonWasPressed);
 		button("PrizeButtons", "PurchaseMysteryBox", menu.purchaseMysteryWasBoxPressed);
@@ -97,7 +97,7 @@ public static class MetaUi
 		button("UnlockDisplayButtons", "UnlockPlayButton", unlock.playButtonWasPressed);
 		button("UnlockDisplayBackButton", "UnlockDisplayBack", menu.backFromUnlockDisplay);
 
-		// The golden-ticket shop (P8): one ticket pack, bought through the store.
+		// The golden-ticket shop: one ticket pack, bought through the store.
 		GoldenTicketShop shop = GoldenTicketShop.instance;
 		ShopSKU pack = ScriptableObject.CreateInstance<ShopSKU>();
 		pack.name = "goldentickets_10";
@@ -114,7 +114,7 @@ public static class MetaUi
 			GameController.instance.hidePanelWithName("darkDropTickets");
 		});
 
-		// The free gift (P17), the daily reward and the video ad for coins (P16).
+		// The free gift, the daily reward and the video ad for coins.
 		gift = Scenes.Add<FreeGiftDisplay>("FreeGiftDisplay", canvas);
 		gift.coinPrefab = Scenes.Prefab("FreeGiftCoin").AddComponent<FreeGiftCoin>();
 		Inspector.Leaves(gift);
@@ -132,7 +132,7 @@ public static class MetaUi
 		button("DailyRewardButtons", "DailyRewardBack", menu.backToFitoutFromOptions);
 		button("FitoutPlay", "EarnCoinsButton", menu.earnCoinsWasPressed);
 
-		// The boost carousel (P18).
+		// The boost carousel.
 		button("FitoutUpgradeSlot", "BoostButton", boosts.showButtonWasPressed);
 		button("ItemSelectPanelName", "backbutton", boosts.backButtonWasPressed);
 	}

@@ -12,7 +12,7 @@ public static class OptionsUi
 
 	public static void Build(MenuController menu)
 	{
-		// Options (P14): each pair of buttons shows the one that switches away from the current setting.
+		// Options: each pair of buttons shows the one that switches away from the current setting.
 		menu.shakeIsOnButton = opt("TurnShakeOff", menu.turnShakeOffWasPressed);
 		menu.shakeIsOffButton = opt("TurnShakeOn", menu.turnShakeOnWasPressed);
 		menu.changeToRelativeButton = opt("ChangeToRelativeControl", menu.changeToRelativeControlWasPressed);
@@ -32,7 +32,7 @@ public static class OptionsUi
 		opt("ReplayTutorial", () => GameController.instance.restartTutorial());
 		opt("CharmingKeepButton", menu.charmingKeepButtonPressed);
 
-		// Languages (P13): a ChangeLanguageTrigger per language, its label in that language.
+		// Languages: a ChangeLanguageTrigger per language, its label in that language.
 		opt("LanguageButton", menu.showLanguages);
 		button("LanguageBackButton", "LanguageBack", menu.backFromLanguages);
 		foreach (SystemLanguage l in LocalizationController.instance.supportedLanguages)
@@ -44,7 +44,7 @@ public static class OptionsUi
 			label.automaticUpdate = true;
 		}
 
-		// Difficulty (P15): the picker's rows come from a template; a tap on a row focuses it, SelectDifficulty sets it.
+		// Difficulty: the picker's rows come from a template; a tap on a row focuses it, SelectDifficulty sets it.
 		DifficultyPanel difficulty = Ui.panels["DifficultyPanel"].gameObject.AddComponent<DifficultyPanel>();
 		ScrollRect scroll = UiBuilder.Node("Scroll", difficulty.transform, 800, 1000).AddComponent<ScrollRect>();
 		scroll.viewport = UiBuilder.Node("Viewport", scroll.transform, 800, 1000).GetComponent<RectTransform>();
@@ -72,7 +72,7 @@ public static class OptionsUi
 		button("CreditsBackButton", "CreditsBack", menu.backFromCredits);
 		button("CreditsBackButtonToFitout", "CreditsBack", menu.backFromCredits);
 
-		// Popups after a run (P20) and what's new (P24).
+		// Popups after a run and what's new.
 		button("VoteYes", "RateUs", menu.rateUsOnAppStoreWasPressed);
 		button("VoteYes", "VoteYesBack", menu.backFromVoteYesPopup);
 		button("TellYourFriends", "ShareWithFriends", menu.shareWithFriendsPressed);

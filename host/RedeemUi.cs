@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The support-code redeem (P21): CodeRedeemController, its code field and Redeem button on the options screen, and the
+// The support-code redeem: CodeRedeemController, its code field and Redeem button on the options screen, and the
 // result panels' back buttons. customerSupportURL keeps the class's own default unless the run sets it (--set).
 public static class RedeemUi
 {

@@ -31,7 +31,8 @@ public class DevToolsTests
 		finally { Program.scene = 0; }
 		EngineLoop.Step();
 		Assert.Null(Object.FindObjectOfType<GameController>());
-		Assert.Equal(100, EnvironmentController.intForKey("mystery box cost"));
-		Assert.Equal(new[] { "FingerAnimation", "NewPilotInfoPanel", "TryCharacterPanel" }, EnvironmentController.stringListForKey("uiTutorialFlow").ToArray());
+		// The script's loadDifficultySettings and AddDailyMission lines reached this scene's own controllers.
+		Assert.Equal(4, Object.FindObjectOfType<DifficultyController>().difficultySettings.Count);
+		Assert.Equal("main_quest", Object.FindObjectOfType<DailyMissionController>().dailyMissionsByDate[new System.DateTime(2026, 12, 1)].quest);
 	}
 }

@@ -3,7 +3,8 @@ using Xunit;
 
 public class PickupTests
 {
-	// The ship stays under the enemy it kills: the coin the enemy drops drifts into it and is paid into the wallet.
+	// The first start's touch starts the tutorial quest through PlaylistController, whose waves bring moving enemies from
+	// the factory; the ship stays under the enemy it kills: the coin the enemy drops drifts into it and is paid into the wallet.
 	[Fact]
 	public void EnemyKilledByThePlayerDropsACoinThePlayerCollectsIntoTheWallet()
 	{
@@ -12,10 +13,16 @@ public class PickupTests
 		NotificationServer.instance.addObserver(GameController.instance.gameObject, "CoinWasPickedUpNotification", () => picked++);
 		HostInput.Run("touch 0.5 0.2");
 		EngineLoop.RunSeconds(1f);
-		EnemyController target = GameScene.Enemies()[0];
-		GameScene.Touch("drag", target.transform.position);
+		EnemyController[] enemies = GameScene.Enemies();
+		Assert.NotEmpty(enemies);
+		Assert.All(enemies, e => Assert.Contains(e.name, MainScene.enemies));
+		Assert.Equal("tutorial_quest", PlaylistController.instance.currentQuest.name);
+		EnemyController target = enemies[0];
+		Vector3 start = target.transform.position;
+		GameScene.Touch("drag", start);
 		EngineLoop.RunSeconds(3f);
 		Assert.True(target.killed);
+		Assert.True(target.transform.position.z < start.z - 1f);
 		Assert.Equal(0, EconomyController.playerWallet());
 
 		EngineLoop.RunSeconds(8f);

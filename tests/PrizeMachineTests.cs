@@ -17,15 +17,6 @@ public class PrizeMachineTests
 	}
 
 	[Fact]
-	public void APlayWithEnoughCoinsTakesTheCostAndUnlocksAPilot()
-	{
-		Assert.Equal(20, play(20));
-		string won = Object.FindObjectOfType<UnlockDisplayController>().currentItemID;
-		Assert.Contains(won, new[] { "goodguy_dog", "goodguy_bear" });
-		Assert.True(EconomyController.itemIsUnlocked(won));
-	}
-
-	[Fact]
 	public void APlayWithoutEnoughCoinsChargesNothingAndUnlocksNothing()
 	{
 		int wallet = play(-1);

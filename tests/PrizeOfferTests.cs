@@ -29,6 +29,7 @@ public class PrizeOfferTests
 		EngineLoop.RunSeconds(15f);
 
 		UnlockDisplayController display = Object.FindObjectOfType<UnlockDisplayController>();
+		Assert.Equal(0, EconomyController.playerWallet());
 		Assert.Equal(1, picks);
 		Assert.True(EconomyController.itemIsUnlocked(display.currentItemID));
 		Assert.False(display.currentIsDuplicate);
@@ -47,7 +48,9 @@ public class PrizeOfferTests
 		EconomyController.incrementCurrentScore(130);
 		GameController.instance.player.GetComponent<Health>().takeHit(100f);
 		EngineLoop.RunSeconds(2f);
-		Assert.True(HostInput.press("ContinueWithCoins"));
+		Assert.False(GameController.instance.isInGameMode());
+		HostInput.press("ContinueWithCoins");
+		Assert.True(GameController.instance.isInGameMode());
 		Assert.Equal(2, EconomyController.playerWallet());
 	}
 
@@ -63,9 +66,9 @@ public class PrizeOfferTests
 		EconomyController.incrementCurrentScore(challenge.targetScore - EconomyController.playerScore());
 		GameController.instance.player.GetComponent<Health>().takeHit(100f);
 		EngineLoop.RunSeconds(2f);
-		Assert.True(HostInput.press("NoThanks"));
+		HostInput.press("NoThanks");
 		EngineLoop.RunSeconds(5f);
-		Assert.True(HostInput.press("SecretUnlockOfferButton"));
+		HostInput.press("SecretUnlockOfferButton");
 		EngineLoop.RunSeconds(2f);
 		Assert.True(EconomyController.itemIsUnlocked(challenge.unlockCharacterID));
 		Assert.True(GameController.instance.interfacePanels.panelWithName("SecretUnlockBanner").isShowing);

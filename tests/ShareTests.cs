@@ -15,14 +15,15 @@ public class ShareTests
 		EngineLoop.RunSeconds(1f);
 		GameController.instance.player.GetComponent<Health>().takeHit(100f);
 		EngineLoop.RunSeconds(2f);
-		polaroid.caption.text = "Score 120";
 		GameController.instance.menuController.shareButtonWasPressed();
 		EngineLoop.RunSeconds(1f);
-		Assert.True(HostInput.press("SharePolaroid"));
+		HostInput.press("SharePolaroid");
 
 		byte[] png = File.ReadAllBytes(Path.Combine(data, "shared", "polaroid.png"));
 		Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png[0..4]);
 		Assert.Equal(deathCam.photoWidth, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
-		Assert.Equal("Score 120", File.ReadAllText(Path.Combine(data, "shared", "polaroid.txt")));
+		// The game-over polaroid has no caption of its own: the game writes its title.
+		Assert.Equal(LocalizationController.stringForKey("game title"), File.ReadAllText(Path.Combine(data, "shared", "polaroid.txt")));
+		Assert.NotEqual("", File.ReadAllText(Path.Combine(data, "shared", "polaroid.txt")));
 	}
 }

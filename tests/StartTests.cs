@@ -4,7 +4,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// The program as DESIGN.md's "The start" has it: the built host, fed input lines, with its own data folder.
+// The program as it is started: the built host, fed input lines, with its own data folder.
 public class StartTests
 {
 	static string run(string dataPath, string input, params string[] args)
