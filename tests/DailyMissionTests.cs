@@ -5,7 +5,7 @@ using Xunit;
 public class DailyMissionTests
 {
 	// On a save past the tutorial (the ticket machine introduced), today's row on the month's list starts its mission; the ship flies under the enemies
-	// until the objective is met, and the mission pays its golden ticket and is marked done. Whatever the run date, the game's debug
+	// until the objective is met, and the mission pays the configured tickets of a new save's difficulty (Hard: 3) and is marked done. Whatever the run date, the game's debug
 	// clock shows the first shipped day (1 December 2026, a kills objective).
 	[Fact]
 	public void TodaysMissionStartedFromItsRowCompletesAndPaysItsTickets()
@@ -37,7 +37,7 @@ public class DailyMissionTests
 			}
 
 			Assert.True(mission.isCompleted);
-			Assert.Equal(tickets + 1, EconomyController.playerGoldenTickets());
+			Assert.Equal(tickets + 3, EconomyController.playerGoldenTickets());
 			EngineLoop.RunSeconds(3f);
 			Assert.True(GameController.instance.interfacePanels.panelIsShowing("DailyMissionsCompleteBanner"));
 		}
