@@ -21,6 +21,24 @@ public class DevToolsTests
 		Assert.Equal(wallet + 1000, EconomyController.playerWallet());
 	}
 
+	// In a development build an exception (the QA panel's justTerrain while loopThroughPilots runs) shows DevErrorPanel: "Type: message", then one trace.
+	[Fact]
+	public void AnExceptionShowsItsMessageAndOneTrace()
+	{
+		Program.settings["showQAPanel"] = Program.settings["developmentBuild"] = "YES";
+		try { GameScene.Boot(); }
+		finally { Program.settings.Remove("showQAPanel"); Program.settings.Remove("developmentBuild"); }
+		GameController.instance.menuController.showOptions();
+		EngineLoop.RunSeconds(1f);
+		HostInput.press("DevOptions");
+		EngineLoop.RunSeconds(1f);
+		HostInput.press("loopThroughPilots");
+		HostInput.press("justTerrain");
+		string text = GameController.instance.menuController.errorText.text;
+		Assert.StartsWith("NullReferenceException: ", text);
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(text, "at DebugSettings.justTerrain"));
+	}
+
 	// Scene 2's CommandTester runs the shipped configuration's bootstrap script with the shared commands only.
 	[Fact]
 	public void SceneTwoRunsTheBootstrapScript()

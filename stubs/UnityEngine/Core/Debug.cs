@@ -9,7 +9,7 @@ namespace UnityEngine
 		static void Write(string prefix, object message, LogType type, string trace = "")
 		{
 			string text = message?.ToString() ?? "Null";
-			Console.WriteLine(prefix + text);
+			Console.WriteLine(prefix + text + (trace == "" ? "" : "\n" + trace));
 			Application.RaiseLog(text, trace, type);
 		}
 
@@ -19,7 +19,7 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) => Write("Warning: ", message, LogType.Warning);
 		public static void LogError(object message) => Write("Error: ", message, LogType.Error);
 		public static void LogError(object message, Object context) => Write("Error: ", message, LogType.Error);
-		public static void LogException(Exception exception) => Write("Exception: ", exception, LogType.Exception, exception.StackTrace ?? "");
+		public static void LogException(Exception exception) => Write("Exception: ", exception.GetType().Name + ": " + exception.Message, LogType.Exception, exception.StackTrace ?? "");
 		public static void LogException(Exception exception, Object context) => LogException(exception);
 		public static void Break() { }
 	}
