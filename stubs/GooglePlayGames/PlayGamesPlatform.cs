@@ -1,9 +1,10 @@
-// Stands in for the Google Play Games plug-in's PlayGamesPlatform: achievements log and succeed, saved games are local files.
+// Stands in for the Google Play Games plug-in's PlayGamesPlatform: achievement steps go to the Social stand-in's progress, saved games are local files.
 using System;
 using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
+using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames
 {
@@ -39,16 +40,17 @@ namespace GooglePlayGames
 			idMap[fromId] = toId;
 		}
 
+		// An incremental achievement here has 100 steps, so its steps are the progress (percent) the Social stand-in keeps.
 		public void IncrementAchievement(string id, int steps, Action<bool> callback)
 		{
 			log("IncrementAchievement " + mapped(id) + " by " + steps);
-			callback?.Invoke(true);
+			Social.ReportProgress(id, Math.Min(100, Local.Progress(id) + steps), callback);
 		}
 
 		public void SetStepsAtLeast(string id, int steps, Action<bool> callback)
 		{
 			log("SetStepsAtLeast " + mapped(id) + " to " + steps);
-			callback?.Invoke(true);
+			Social.ReportProgress(id, Math.Min(100, steps), callback);
 		}
 
 		string mapped(string id)

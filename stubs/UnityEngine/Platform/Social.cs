@@ -130,6 +130,8 @@ namespace UnityEngine.SocialPlatforms
 			callback?.Invoke(true);
 		}
 
+		internal static double Progress(string achievementID) => ReadProgress().TryGetValue(achievementID, out double v) ? v : 0;
+
 		static Dictionary<string, double> ReadProgress()
 		{
 			Dictionary<string, double> all = new Dictionary<string, double>();
