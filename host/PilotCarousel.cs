@@ -3,8 +3,8 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 // The pilot carousel's scene data: the carousels' camera and input layer, the capture on the canvas, the terrain
-// nubbins, the pilot groups; the select/info/link/buy/share buttons, the detail page, the purchase, upsell and
-// try-out panels, the share camera and its polaroid banner.
+// nubbins, the pilot groups, the doubler and pilot pack slots; the select/info/link/buy/share buttons, the info panels,
+// the detail page, the purchase, upsell and try-out panels, the share camera and its polaroid banner.
 public static class PilotCarousel
 {
 	public const int carouselLayer = 14;
@@ -31,7 +31,6 @@ public static class PilotCarousel
 		cam.farClipPlane = 20;
 		// A shown slot's geometry moves to the vending root: three levels above a slot, four above a slot in a group.
 		vending.selectionRoot.transform.SetParent(Scenes.Obj("carousel", vending.transform).transform, false);
-		MainScene.SetLayer(vending.itemPrefab, carouselLayer);
 		GameObject backdrop = vending.backdropRenderer.gameObject;
 		backdrop.transform.localPosition = new Vector3(0, 0, 4);
 		backdrop.AddComponent<BoxCollider>().size = new Vector3(40, 20, 0.1f);
@@ -76,6 +75,32 @@ public static class PilotCarousel
 		penguin.AddComponent<SpecialCharacterInformation>().unlockedInfoKey = "goodguy_penguin_info";
 		factory.prefabLists[0].prefabs.Add(penguin);
 		characters.geometryPrefabs.prefabs.Add(penguin);
+
+		// The doublers, slots of their own at the front, with their pilots' heads (the ticket doubler's gold piggy is
+		// instantiated by its slot and for its flights, pooled for the offer banners).
+		GameObject[] piggies = { Pool.head("goodguy_piggy"), Pool.head("goodguy_piggy_gold") };
+		foreach (GameObject head in piggies)
+		{
+			head.AddComponent<SpecialCharacterInformation>().secretInfoKey = head.name + "_info";
+			factory.prefabLists[0].prefabs.Add(head);
+			characters.geometryPrefabs.prefabs.Add(head);
+		}
+		characters.doublerPrefab = Carousels.Slot<CarouselCoinDoubler>("CarouselCoinDoubler").gameObject;
+		CarouselTicketDoubler ticketDoubler = Carousels.Slot<CarouselTicketDoubler>("CarouselTicketDoubler");
+		ticketDoubler.goldPiggyPrefab = characters.goldPiggyHeadPrefab = piggies[1];
+		characters.ticketDoublerPrefab = ticketDoubler.gameObject;
+
+		// The pilot pack's slot, placed by headPacks before Polar Penguin (the default pack's insert-before pilot isn't
+		// shipped, so it is placed once). Shown for information: its info panel's buy asks the store for the pack.
+		CarouselHeadPack pack = Carousels.Slot<CarouselHeadPack>("CarouselHeadPack");
+		pack.itemIdKey = "itempack_pilots_01";
+		pack.appearBeforeHead = "goodguy_penguin";
+		pack.defaultState = CarouselItemState.info;
+		// What the serializer gives the slot: a blank meta, here with the block of the pilot it stands before.
+		pack.headMeta = (CharacterMeta)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CharacterMeta));
+		pack.headMeta.characterBlock = blocks[1];
+		characters.headPackPrefab = pack.gameObject;
+		characters.headPacks = new[] { pack };
 	}
 
 	public static void Build(MenuController menu, CharacterSelectionController characters)
@@ -98,7 +123,20 @@ public static class PilotCarousel
 		characters.itemNameLabel.transform.SetParent(Ui.panels["CharacterSelectName"].transform, false);
 		characters.itemInfoLabel.transform.SetParent(Ui.panels["CharacterSelectName"].transform, false);
 		characters.creditsLabel.transform.SetParent(Ui.panels["InfoPanelBackButton"].transform, false);
+		// Opening the carousel first takes out a pilot pack whose pilots are all owned by now (the slots are lined up
+		// anew), then moves to the chosen pilot.
+		Button pilotButton = Ui.panels["FitoutPlay"].transform.Find("PilotButton").GetComponent<Button>();
+		pilotButton.onClick.RemoveAllListeners();
+		pilotButton.onClick.AddListener(characters.CheckForRedundantHeadPack);
+		pilotButton.onClick.AddListener(characters.showButtonWasPressed);
 		button("InfoPanelBackButton", "InfoBack", characters.infoActionBackButtonWasPressed);
+		// The info panels of the doublers and the pilot pack: what the slot is, and its buy (the slot's info action).
+		foreach (string[] info in new[] { new[] { "CoinDoublerInfoPanel", "goodguy_piggy_info", "BuyCoinDoubler" },
+			new[] { "TicketDoublerInfoPanel", "goodguy_piggy_gold_info", "BuyTicketDoubler" }, new[] { "NewPilotInfoPanel", "itempack_pilots_01_info", "BuyPilotPackInfo" } })
+		{
+			UiBuilder.Text(info[0] + "Text", Ui.panels[info[0]].transform).gameObject.AddComponent<LocalizedUIText>().key = info[1];
+			button(info[0], info[2], characters.infoActionButtonWasPressed);
+		}
 		button("PurchaseErrorPanel", "PurchaseErrorBack", () => {
 			GameController.instance.hidePanelWithName("PurchaseErrorPanel");
 			GameController.instance.hidePanelWithName("darkDrop");

@@ -324,19 +324,27 @@ public static class Carousels
 		// The selector picks the slot its trigger overlaps at the carousel's centre.
 		vending.inputControl.selector = input.AddComponent<CarouselSelector>();
 		input.AddComponent<BoxCollider>().size = new Vector3(0.5f, 3f, 3f);
-		vending.itemPrefab = Scenes.Prefab(name + "Slot");
-		vending.itemPrefab.AddComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 1.5f);
-		GameObject geometry = Scenes.Obj("geometry", vending.itemPrefab.transform);
-		vending.itemPrefab.AddComponent<CarouselSlot>();
-		vending.itemPrefab.AddComponent<CarouselMoveOnSelect>().geometry = geometry;
-		CarouselItemSlot slot = vending.itemPrefab.AddComponent<CarouselItemSlot>();
-		slot.geometry = geometry;
-		slot.mountPoint = Scenes.Obj("mountPoint", geometry.transform).transform;
-		Inspector.Leaves(slot, "swapper", "secondaySwapper", "goldPiggyPrefab");
+		vending.itemPrefab = Slot<CarouselItemSlot>(name + "Slot").gameObject;
 		Inspector.Leaves(vending, "geometryPrefabs");
 		vending.inputControl.carouselCamera = vending.itemSelectionCamera;
 		PilotCarousel.Rig(vending);
 		return vending;
+	}
+
+	// A slot prefab of the given kind: its collider on the carousel's layer, the geometry moved out when it is selected, the head's mount point.
+	public static T Slot<T>(string name) where T : CarouselItemSlot
+	{
+		GameObject go = Scenes.Prefab(name);
+		go.AddComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f, 1.5f);
+		GameObject geometry = Scenes.Obj("geometry", go.transform);
+		go.AddComponent<CarouselSlot>();
+		go.AddComponent<CarouselMoveOnSelect>().geometry = geometry;
+		T slot = go.AddComponent<T>();
+		slot.geometry = geometry;
+		slot.mountPoint = Scenes.Obj("mountPoint", geometry.transform).transform;
+		Inspector.Leaves(slot, "swapper", "secondaySwapper", "goldPiggyPrefab");
+		MainScene.SetLayer(go, PilotCarousel.carouselLayer);
+		return slot;
 	}
 
 	public static CharacterSelectionController Characters(Transform world, SpecialCharacterController specials)
@@ -346,7 +354,6 @@ public static class Carousels
 		characters.carouselSpacer = characters.selectionRoot.GetComponent<ObjectSpacer>();
 		characters.nubbins = Scenes.Add<TerrainNubbinController>("nubbins", characters.transform);
 		characters.nubbins.nubbinSpacer = characters.nubbins.gameObject.AddComponent<ObjectSpacer>();
-		characters.headPacks = new CarouselHeadPack[0];
 		characters.geometryPrefabs = ScriptableObject.CreateInstance<ListOfPrefabs>();
 		characters.geometryPrefabs.prefabs.AddRange(Pool.heads);
 		PilotCarousel.Pilots(characters, Object.FindObjectOfType<ObjectFactory>());

@@ -9,7 +9,9 @@ public class ConfigurationBootTests
 	{
 		GameScene.Boot();
 		SpecialCharacterController pilots = SpecialCharacterController.instance;
-		Assert.Equal(new List<string>(MainScene.pilots) { "goodguy_penguin" }, pilots.orderedCharacters.ConvertAll(c => c.characterID));
+		List<string> ordered = new List<string>(MainScene.pilots) { "goodguy_penguin" };
+		ordered.InsertRange(2, new[] { "goodguy_piggy", "goodguy_piggy_gold" });
+		Assert.Equal(ordered, pilots.orderedCharacters.ConvertAll(c => c.characterID));
 		Assert.Equal("forest_terrain_table", pilots.characterSettings["goodguy_cat"].terrainKey);
 		Assert.Contains(pilots.chooseNewPrizeCharacter(1000), new[] { "goodguy_dog", "goodguy_bear" });
 		Assert.Equal(3f, EnemyInfoController.instance.infoForEnemy("enemy_animal_cat_2").health);
