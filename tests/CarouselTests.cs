@@ -4,7 +4,7 @@ using Xunit;
 public class CarouselTests
 {
 	// A save past the tutorial, booted again: the main menu waits for the player.
-	static GameController pastTheTutorial()
+	internal static GameController pastTheTutorial()
 	{
 		GameScene.Boot();
 		EconomyController.setPlayerStringForKey("hasSeenTutorial", "YES");

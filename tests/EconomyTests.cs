@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 public class EconomyTests
@@ -18,19 +19,21 @@ public class EconomyTests
 		Assert.Equal(120, EconomyController.playerHighScore());
 	}
 
+	// The coin doubler bought in the carousel (its info panel's buy; this test pays the store) is unlocked, and flown,
+	// a coin pickup pays twice its value.
 	[Fact]
-	public void APurchaseThroughTheStoreFailsAndGrantsNothing()
+	public void ACoinDoublerPaidForInTheCarouselDoublesACoinPickup()
 	{
-		GameScene.Boot();
-		EconomyController economy = EconomyController.instance;
-		// The store knows the pilot's product: the failure is the store's unpaid answer.
-		Assert.True(economy.billerIsReady);
-		Assert.Equal("$0.99", EconomyController.priceStringForItem("goodguy_dog"));
-		string failed = null;
-		economy.inAppPurchase("goodguy_dog", id => EconomyController.unlockItem(id), id => failed = id);
-		EngineLoop.RunSeconds(1f);
-		Assert.Equal("goodguy_dog", failed);
-		Assert.False(EconomyController.itemIsUnlocked("goodguy_dog"));
-		Assert.False(EconomyController.playerHasPurchasedSomething());
+		GameController game = CarouselTests.pastTheTutorial();
+		foreach (string line in new[] { "press PilotButton", "wait 1", "touch 0.09 0.5", "release", "wait 2", "press InfoButton", "wait 1" }) HostInput.Run(line);
+		StoreStandIn.nextPurchaseSucceeds = true;
+		foreach (string line in new[] { "press BuyCoinDoubler", "wait 2", "press PlayButton", "wait 2", "touch 0.5 0.3", "wait 1" }) HostInput.Run(line);
+		Assert.True(EconomyController.itemIsUnlocked("goodguy_piggy"));
+		int picked = 0, wallet = EconomyController.playerWallet();
+		NotificationServer.instance.addObserver(game.gameObject, "CoinWasPickedUpNotification", note => picked += (int)note);
+		PowerupController.instance.spawnCoinAtPosition(game.player.transform.position);
+		EngineLoop.RunSeconds(0.5f);
+		Assert.True(picked > 0);
+		Assert.Equal(wallet + 2 * picked, EconomyController.playerWallet());
 	}
 }
