@@ -126,6 +126,13 @@ public static class Ui
 		return UiBuilder.Button(name, panels[panel].transform, onClick);
 	}
 
+	static Button decoupled(string panel, string name, string notification)
+	{
+		Button b = button(panel, name, null);
+		b.gameObject.AddComponent<DecoupledButtonClickEvent>().notification = notification;
+		return b;
+	}
+
 	// The main menu's and the carousels' buttons.
 	public static void MenuButtons(MenuController menu, CharacterSelectionController characters, SlotItemController boosts)
 	{
@@ -149,9 +156,10 @@ public static class Ui
 		MenuController menu = go.AddComponent<MenuController>();
 		menu.demoAnnounce = UiBuilder.Text("DemoAnnounce", canvas).gameObject;
 		menu.demoAnnounce.AddComponent<DemoAnnouncementController>().text = menu.demoAnnounce.AddComponent<LocalizedUIDemoText>();
-		menu.coinsToContinueButton = button("ContinueBannerCoins", "ContinueWithCoins", menu.continueWithCoins);
-		button("ContinueBannerAd", "ContinueWithAd", menu.continueWithAd);
-		button("ContinueBanner", "NoThanks", menu.doNotContinuePressed);
+		// The continue buttons post their notifications, which MenuController observes only while the offer is up.
+		menu.coinsToContinueButton = decoupled("ContinueBannerCoins", "ContinueWithCoins", "ContinueWithCoinsPressedNotification");
+		decoupled("ContinueBannerAd", "ContinueWithAd", "ContinueWithAdPressedNotification");
+		decoupled("ContinueBanner", "NoThanks", "DoNotContinuePressedNotification");
 		ContinuePanelThermometer thermometer = panels["ContinueBannerThermometer"].gameObject.AddComponent<ContinuePanelThermometer>();
 		Inspector.Leaves(thermometer);
 		button("PauseButtonPanel", "PauseButton", menu.pauseGame);

@@ -1231,6 +1231,7 @@ public class MenuController : MonoBehaviour
     public void doNotContinuePressed()
     {
         Ellavex.MDebug.Log("DO NOT CONTINUE PRESSED");
+        hideContinue();
         moveOutAllPanels();
         GameController.instance.startScoreMachine();
     }
@@ -1272,7 +1273,9 @@ public class MenuController : MonoBehaviour
 
     public void continueWithCoins()
     {
-        // The cost charged is the one showContinue offered on the banner (0 in the tutorial).
+        // The cost charged is the one showContinue offered on the banner (0 in the tutorial); a tap
+        // on the banner's greyed-out button (too few coins) takes nothing.
+        if (!coinsToContinueButton.interactable) { return; }
         int coinsAmount = continueCoinCost;
 
         EconomyController.incrementContinuesPurchasedPerSession();
