@@ -87,6 +87,7 @@ public class OfferController : MonoBehaviour
 		float slot = 1;
 		foreach (OfferPanel offer in currentOffers)
 		{
+			if (offer.currentState == OfferPanelShowState.doNotShow) { continue; }
 			menu.showOfferPanel(offer, panelInterval, slot);
 			slot--;
 			if (shown.Add(offer)) { offer.offerWasShown(); }
