@@ -121,11 +121,12 @@ public static class HostInput
 	}
 
 	// A submit on the active Button named NAME (case-insensitive, first found), as GameAutoplayer.pressButtonWithName does;
-	// the button's other click handlers (DecoupledButtonClickEvent) get the tap's pointer click.
+	// the button's other click handlers (DecoupledButtonClickEvent) get the tap's pointer click. As on a screen, a panel's
+	// buttons take presses once it has moved in.
 	public static bool press(string name)
 	{
 		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
-			if (b.name.ToLower() == name.ToLower())
+			if (b.name.ToLower() == name.ToLower() && !(b.GetComponentInParent<PanelMover>()?.isMovingIn ?? false))
 			{
 				PointerEventData tap = new PointerEventData(EventSystem.current) { position = b.transform.position };
 				foreach (IPointerClickHandler h in b.GetComponents<IPointerClickHandler>())

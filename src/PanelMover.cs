@@ -30,6 +30,12 @@ public class PanelMover : MonoBehaviour
 		get { return gameObject.activeSelf && (state == State.movingIn || state == State.moveIn); }
 	}
 
+	// Waiting for its delay or sliding in: off its place on the screen, its buttons take no presses yet.
+	public bool isMovingIn
+	{
+		get { return state == State.movingIn; }
+	}
+
 	/// <summary>
 	/// Records the on-screen position and puts the panel out, unless it is a sticky panel already up.
 	/// </summary>
