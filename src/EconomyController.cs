@@ -480,7 +480,8 @@ public class EconomyController : MonoBehaviour, IStoreListener
 		return !MathfExtensions.parseBool(playerStringForKey("HasShownVoteYesPopup"))
 			&& !MathfExtensions.parseBool(playerStringForKey("player_has_rated"))
 			&& EnvironmentController.stringForKey("ratingurl") != null
-			&& totalPlaySeconds() > EnvironmentController.floatForKey("uiRateUsDelayMinutes") * 60f;
+			&& totalPlaySeconds() > EnvironmentController.floatForKey("uiRateUsDelayMinutes") * 60f
+			&& !GameController.instance.isDemoBuild();
 	}
 
 	public static bool ifShareWithFriendsAvailable()
