@@ -70,4 +70,49 @@ public class PrizeOfferTests
 		Assert.True(EconomyController.itemIsUnlocked(challenge.unlockCharacterID));
 		Assert.True(GameController.instance.interfacePanels.panelWithName("SecretUnlockBanner").isShowing);
 	}
+
+	// A double tap on the continue button charges the offered cost once and continues once.
+	[Fact]
+	public void ADoubleTapOnContinueWithCoinsChargesOnceAndContinuesOnce()
+	{
+		bootPastTheTutorial();
+		EconomyController.incrementWallet(100);
+		int continues = 0;
+		NotificationServer.instance.addObserver(GameController.instance.gameObject, "PlayerShouldContinueNotification", () => continues++);
+		HostInput.Run("touch 0.5 0.3");
+		EngineLoop.RunSeconds(1f);
+		EconomyController.incrementCurrentScore(70);
+		GameController.instance.player.GetComponent<Health>().takeHit(100f);
+		EngineLoop.RunSeconds(2f);
+		int wallet = EconomyController.playerWallet();
+		int cost = int.Parse(GameController.instance.menuController.coinsToContinueValue.text);
+		// Both taps in one frame: no pickup of the resumed run comes between them and the wallet's check.
+		HostInput.press("ContinueWithCoins");
+		HostInput.press("ContinueWithCoins");
+		Assert.Equal(wallet - cost, EconomyController.playerWallet());
+		Assert.Equal(1, continues);
+	}
+
+	// A taken secret-pilot offer stays hidden when the unlock display's back button brings the game over's offers back.
+	[Fact]
+	public void ATakenSecretPilotOfferDoesNotComeBackAfterTheBackButton()
+	{
+		bootPastTheTutorial();
+		EconomyController.setPlayerStringForKey("SecretUnlockCharacterID", "goodguy_owl");
+		HostInput.Run("touch 0.5 0.3");
+		EngineLoop.RunSeconds(1f);
+		GameController.instance.player.GetComponent<Health>().takeHit(100f);
+		EngineLoop.RunSeconds(2f);
+		HostInput.Run("press NoThanks");
+		EngineLoop.RunSeconds(5f);
+		HostInput.Run("press SecretUnlockOfferButton");
+		EngineLoop.RunSeconds(15f);
+		HostInput.Run("press UnlockDisplayBack");
+		EngineLoop.RunSeconds(3f);
+		Assert.True(EconomyController.itemIsUnlocked("goodguy_owl"));
+		Assert.False(GameController.instance.interfacePanels.panelIsShowing("GameOverSecretUnlock"));
+		HostInput.Run("press SecretUnlockOfferButton");
+		EngineLoop.RunSeconds(15f);
+		Assert.Equal(0, EconomyController.playerIntForKey("xpgoodguy_owl", 0));
+	}
 }
