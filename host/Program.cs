@@ -121,8 +121,8 @@ public static class HostInput
 	}
 
 	// A submit on the active Button named NAME (case-insensitive, first found), as GameAutoplayer.pressButtonWithName does;
-	// the button's other click handlers (DecoupledButtonClickEvent) get the tap's pointer click. As on a screen, a panel's
-	// buttons take presses once it has moved in.
+	// the button's other click handlers (DecoupledButtonClickEvent) get the tap's pointer click unless the button is greyed
+	// out (not interactable). As on a screen, a panel's buttons take presses once it has moved in.
 	public static bool press(string name)
 	{
 		foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
@@ -130,7 +130,7 @@ public static class HostInput
 			{
 				PointerEventData tap = new PointerEventData(EventSystem.current) { position = b.transform.position };
 				foreach (IPointerClickHandler h in b.GetComponents<IPointerClickHandler>())
-					if (!(h is Selectable)) h.OnPointerClick(tap);
+					if (!(h is Selectable) && b.interactable) h.OnPointerClick(tap);
 				return ExecuteEvents.Execute(b.gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
 			}
 		Console.Error.WriteLine("press: no active button named " + name);

@@ -1273,9 +1273,7 @@ public class MenuController : MonoBehaviour
 
     public void continueWithCoins()
     {
-        // The cost charged is the one showContinue offered on the banner (0 in the tutorial); a tap
-        // on the banner's greyed-out button (too few coins) takes nothing.
-        if (!coinsToContinueButton.interactable) { return; }
+        // The cost charged is the one showContinue offered on the banner (0 in the tutorial).
         int coinsAmount = continueCoinCost;
 
         EconomyController.incrementContinuesPurchasedPerSession();
