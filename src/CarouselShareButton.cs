@@ -33,8 +33,8 @@ public class CarouselShareButton : MonoBehaviour
 
 	void selectionChanged(object note)
 	{
-		// Kept so shareStart can label the photo with the last selection; stays null until a
-		// selection change arrives.
+		// Kept so the carousel's share can label the photo with the last selection; stays null
+		// until a selection change arrives.
 		theItem = note as CarouselItemSlot;
 		
 		if(theItem.isUnlocked())
@@ -65,9 +65,8 @@ public class CarouselShareButton : MonoBehaviour
 
 		oneShot = true;
 
-		shareStart();
-
 		CharacterSelectionController theController = GameObject.FindObjectOfType<CharacterSelectionController>();
+		shareStart(theItem == null ? theController.currentSelectedID() : theItem.itemIdKey);
 		theController.playButtonWasPressed();
 	}
 
@@ -78,9 +77,8 @@ public class CarouselShareButton : MonoBehaviour
 		
 		oneShot = true;
 		
-		shareStart();
-		
 		CharacterDetailController theController = GameObject.FindObjectOfType<CharacterDetailController>();
+		shareStart(theController.currentItemID);
 		theController.playButtonWasPressed();
 	}
 	
@@ -91,32 +89,20 @@ public class CarouselShareButton : MonoBehaviour
 		
 		oneShot = true;
 		
-		shareStart();
-		
-		CharacterDetailController theController = GameObject.FindObjectOfType<CharacterDetailController>();
+		UnlockDisplayController theController = GameObject.FindObjectOfType<UnlockDisplayController>();
+		shareStart(theController.currentItemID);
 		theController.playButtonWasPressed();
 	}
 
 
-	void shareStart()
+	void shareStart(string itemID)
 	{
 		CarouselShareCameraController shareCamera  = GameObject.FindObjectOfType<CarouselShareCameraController>();
 
 		if(shareCamera == null)
 			return;
 
-		// Falls back to the controller's current selection when no selection change has been seen
-		// yet.
-		if(theItem == null)
-		{
-			CharacterSelectionController theController = GameObject.FindObjectOfType<CharacterSelectionController>();
-			
-			shareCamera.shareLabel.text = LocalizationController.stringForKey(theController.currentSelectedID());
-		}
-		else
-		{
-			shareCamera.shareLabel.text = LocalizationController.stringForKey(theItem.itemIdKey);
-		}
+		shareCamera.shareLabel.text = LocalizationController.stringForKey(itemID);
 		
 		shareCamera.shareProgressLabel.text = VendingItemController.characterCollectionProgression();
 		

@@ -4,7 +4,7 @@ using Xunit;
 public class PrizeMachineTests
 {
 	// One tap on the machine as a player makes it, then the claw's whole run; returns the wallet after it.
-	static int play(int coinsOverCost)
+	internal static int play(int coinsOverCost)
 	{
 		GameScene.Boot();
 		Assert.False(EconomyController.itemIsUnlocked("goodguy_dog") || EconomyController.itemIsUnlocked("goodguy_bear"));

@@ -25,4 +25,21 @@ public class ShareTests
 		Assert.Equal(deathCam.photoWidth, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
 		Assert.Equal("Score 120", File.ReadAllText(Path.Combine(data, "shared", "polaroid.txt")));
 	}
+
+	// A pilot won from the prize machine in a start that never opened the carousel, shared from the unlock display:
+	// the share sheet gets that pilot's photo and name, and the pilot flies.
+	[Fact]
+	public void SharingFromTheUnlockDisplayHandsOnAndFliesTheWonPilot()
+	{
+		PrizeMachineTests.play(0);
+		string data = Application.persistentDataPath;
+		string won = Object.FindObjectOfType<UnlockDisplayController>().currentItemID;
+		HostInput.press("CarouselShareFromUnlock");
+		EngineLoop.RunSeconds(5f);
+		HostInput.press("ShareCarouselPolaroid");
+
+		Assert.True(File.Exists(Path.Combine(data, "shared", "polaroid.png")));
+		Assert.Equal(LocalizationController.stringForKey(won), File.ReadAllText(Path.Combine(data, "shared", "polaroid.txt")));
+		Assert.Equal(won, GameController.instance.player.currentCharacterID);
+	}
 }
