@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 // The pilot carousel's scene data: the carousels' camera and input layer, the capture on the canvas, the terrain
 // nubbins, the pilot groups; the select/info/link/buy/share buttons, the detail page, the purchase, upsell and
-// try-out panels, the share camera and its polaroid banner.
+// try-out panels, the share camera and its polaroid banner; Sky Dog's selfie special and its polaroid banner.
 public static class PilotCarousel
 {
 	public const int carouselLayer = 14;
@@ -76,6 +76,13 @@ public static class PilotCarousel
 		penguin.AddComponent<SpecialCharacterInformation>().unlockedInfoKey = "goodguy_penguin_info";
 		factory.prefabLists[0].prefabs.Add(penguin);
 		characters.geometryPrefabs.prefabs.Add(penguin);
+
+		// Sky Dog's selfie special, started by SpecialCharacterController while the pilot is chosen: the camera in its
+		// head (off until the first selfie) photographs it in a run for MiniPolaroidBanner.
+		GameObject selfies = Scenes.Obj("SelfieSpecial", characters.specials.transform);
+		selfies.AddComponent<SpecialCharacter>().characterID = "goodguy_dog";
+		selfies.AddComponent<SelfieCatCameraController>();
+		Scenes.Obj("selfieCam", Pool.heads[1].transform).AddComponent<Camera>().gameObject.SetActive(false);
 	}
 
 	public static void Build(MenuController menu, CharacterSelectionController characters)
@@ -132,6 +139,8 @@ public static class PilotCarousel
 		shareCamera.shareProgressLabel = UiBuilder.Text("ShareProgress", banner.transform);
 		button("CareShareBanner", "ShareCarouselPolaroid", () => menu.shareThisPolaroid(care.sharePolaroid));
 		button("CareShareBanner", "CareShareBack", () => GameController.instance.hidePanelWithName("CareShareBanner"));
+		PanelMover selfieBanner = Ui.panels["MiniPolaroidBanner"];
+		selfieBanner.gameObject.AddComponent<MiniPolaroidBanner>().sharePolaroid = Inspector.Leaves(selfieBanner.gameObject.AddComponent<SharePolariod>());
 
 		// The head renderer the offer banners show a pilot with.
 		Inspector.Leaves(Scenes.Add<HeadDisplayRenderer>("HeadDisplayRenderer", characters.transform.parent), "headPrefab");
