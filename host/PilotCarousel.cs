@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 // The pilot carousel's scene data: the carousels' camera and input layer, the capture on the canvas, the terrain
 // nubbins, the pilot groups, the doubler and pilot pack slots; the select/info/link/buy/share buttons, the info panels,
-// the detail page, the purchase, upsell and try-out panels, the share camera and its polaroid banner.
+// the detail page, the purchase, upsell and try-out panels, the share camera and its polaroid banner; Sky Dog's selfie
+// special and its polaroid banner.
 public static class PilotCarousel
 {
 	public const int carouselLayer = 14;
@@ -101,6 +102,13 @@ public static class PilotCarousel
 		pack.headMeta.characterBlock = blocks[1];
 		characters.headPackPrefab = pack.gameObject;
 		characters.headPacks = new[] { pack };
+
+		// Sky Dog's selfie special, started by SpecialCharacterController while the pilot is chosen: the camera in its
+		// head (off until the first selfie) photographs it in a run for MiniPolaroidBanner.
+		GameObject selfies = Scenes.Obj("SelfieSpecial", characters.specials.transform);
+		selfies.AddComponent<SpecialCharacter>().characterID = "goodguy_dog";
+		selfies.AddComponent<SelfieCatCameraController>();
+		Scenes.Obj("selfieCam", Pool.heads.Find(h => h.name == "goodguy_dog").transform).AddComponent<Camera>().gameObject.SetActive(false);
 	}
 
 	public static void Build(MenuController menu, CharacterSelectionController characters)
@@ -170,6 +178,8 @@ public static class PilotCarousel
 		shareCamera.shareProgressLabel = UiBuilder.Text("ShareProgress", banner.transform);
 		button("CareShareBanner", "ShareCarouselPolaroid", () => menu.shareThisPolaroid(care.sharePolaroid));
 		button("CareShareBanner", "CareShareBack", () => GameController.instance.hidePanelWithName("CareShareBanner"));
+		PanelMover selfieBanner = Ui.panels["MiniPolaroidBanner"];
+		selfieBanner.gameObject.AddComponent<MiniPolaroidBanner>().sharePolaroid = Inspector.Leaves(selfieBanner.gameObject.AddComponent<SharePolariod>());
 
 		// The head renderer the offer banners show a pilot with.
 		Inspector.Leaves(Scenes.Add<HeadDisplayRenderer>("HeadDisplayRenderer", characters.transform.parent), "headPrefab");
