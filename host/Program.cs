@@ -133,7 +133,7 @@ public static class HostInput
 					if (!(h is Selectable) && b.interactable) h.OnPointerClick(tap);
 				return ExecuteEvents.Execute(b.gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
 			}
-		Console.Error.WriteLine("press: no active button named " + name);
+		Console.Error.WriteLine("press: no active button named " + name + " on a panel in place");
 		return false;
 	}
 }
