@@ -98,6 +98,7 @@ public class CarouselInputHandler : MonoBehaviour {
 		// Easily break the state if something goes wrong.
 		touchIsDown = false;
 		dragTerrain = false;
+		terrainHit = null;
 
 		CarouselUIInputCapture capture = FindObjectOfType<CarouselUIInputCapture> ();
 		if (capture != null) {

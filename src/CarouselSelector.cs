@@ -39,6 +39,11 @@ public class CarouselSelector : MonoBehaviour
              {
                  return;
              }
+             else
+             {
+                 // A slot outside any group leaves the group that was selected.
+                 selectedGroup = null;
+             }
             
             if (selected != null)
             {

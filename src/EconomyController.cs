@@ -478,7 +478,7 @@ public class EconomyController : MonoBehaviour, IStoreListener
 	public static bool showVoteYesPopup()
 	{
 		return !MathfExtensions.parseBool(playerStringForKey("HasShownVoteYesPopup"))
-			&& !MathfExtensions.parseBool(playerStringForKey("player_has_rated"))
+			&& !MathfExtensions.parseBool(playerStringForKey("player_has_rated" + ConfigurationController.majorVersion()))
 			&& EnvironmentController.stringForKey("ratingurl") != null
 			&& totalPlaySeconds() > EnvironmentController.floatForKey("uiRateUsDelayMinutes") * 60f
 			&& !GameController.instance.isDemoBuild();
@@ -487,7 +487,8 @@ public class EconomyController : MonoBehaviour, IStoreListener
 	public static bool ifShareWithFriendsAvailable()
 	{
 		return !MathfExtensions.parseBool(playerStringForKey("shared_with_friend" + ConfigurationController.majorVersion()))
-			&& aDaySince("tell your friends popup");
+			&& aDaySince("tell your friends popup")
+			&& !GameController.instance.isDemoBuild();
 	}
 
 	public static bool latestThingPopupAvailable()
@@ -495,7 +496,8 @@ public class EconomyController : MonoBehaviour, IStoreListener
 		return !MathfExtensions.parseBool(playerStringForKey("player_has_seen_questy"))
 			&& !MathfExtensions.parseBool(playerStringForKey("LatestThingStopShowing" + ConfigurationController.majorVersion()))
 			&& EnvironmentController.stringForKey("questy_url") != null
-			&& aDaySince("last latest thing popup");
+			&& aDaySince("last latest thing popup")
+			&& !GameController.instance.isDemoBuild();
 	}
 
 	public static bool playerHasPurchasedSomething()

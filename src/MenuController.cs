@@ -1611,7 +1611,7 @@ public class MenuController : MonoBehaviour
 
         Application.OpenURL(itemUrl);
         Debug.Log("HEY WE SHOULD BE RATING US");
-        EconomyController.setPlayerStringForKey("player_has_rated", "YES");
+        EconomyController.setPlayerStringForKey("player_has_rated" + ConfigurationController.majorVersion(), "YES");
     }
 
     public void latestThingOfferWasPressed(bool returnToFitout = false)

@@ -210,10 +210,10 @@ public class VendingItemController: MonoBehaviour {
 		NotificationServer.instance.postNotification("TerrainDidChangeNotification", lightRigKey);
 
 		// Moving to the item waits one frame, after the camera and selection root are enabled
-		// above.
+		// above. The input state is reset first, so the move shifts the pilots, not the nubbins.
 		AnimationHelper.playOnNextFrame(this, () => {
-			moveToItem(itemKey);
 			inputControl.reset();
+			moveToItem(itemKey);
 			inputControl.gameObject.SetActive(true);
 		});
 	}

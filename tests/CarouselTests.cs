@@ -34,6 +34,17 @@ public class CarouselTests
 		Assert.Equal("goodguy_dog", characters.currentSelectedID());
 	}
 
+	// A tap on the side pilot left of Captain Cat selects the coin doubler (a slot outside any pilot group); a tap back selects Cat again.
+	[Fact]
+	public void ATapOntoTheCoinDoublerAndBackSelectsCaptainCatAgain()
+	{
+		CharacterSelectionController characters = carousel();
+		foreach (string line in new[] { "touch 0.09 0.5", "release", "wait 2" }) HostInput.Run(line);
+		Assert.Equal("goodguy_piggy", characters.currentSelectedID());
+		foreach (string line in new[] { "touch 0.91 0.5", "release", "wait 2" }) HostInput.Run(line);
+		Assert.Equal("goodguy_cat", characters.currentSelectedID());
+	}
+
 	// A locked pilot tried from the try-out banner flies the next runs, then the pilot chosen before comes back.
 	[Fact]
 	public void ATriedPilotRevertsAfterItsCount()

@@ -41,4 +41,27 @@ public class RunContentTests
 		Assert.NotNull(spread());
 		Assert.Contains(battery.firingSequence, slot => slot.isTheSameGun(spread()));
 	}
+
+	// Ten weapon powerups fill the firing sequence with the spread gun; the next one takes the side-along gun of the
+	// auto-upgrade table into a slot, and the run goes on.
+	[Fact]
+	public void AWeaponPickupOnAFullSequenceAddsTheSideAlongGun()
+	{
+		GameScene.Boot();
+		HostInput.Run("touch 0.5 0.2");
+		EngineLoop.RunSeconds(1f);
+		GameController.instance.player.godMode = true;
+		GunBattery battery = GameController.instance.player.guns;
+		PlayerGun gun(string key) => battery.guns.Single(g => g.powerupKey == key).gun;
+		for (int i = 0; i < 11; i++)
+		{
+			ObjectFactory.instance.pooledObject("powerup_weapon").transform.position = GameController.instance.player.transform.position + Vector3.forward;
+			EngineLoop.RunSeconds(1f);
+			Assert.Equal(i < 10, gun("item_tom_cruze_missile") == null);
+		}
+		Assert.All(battery.firingSequence, slot => Assert.True(slot.isTheSameGun(gun("gun_spread"))));
+		Assert.Contains(battery.firingSequence, slot => slot.description().Contains(gun("item_tom_cruze_missile").name));
+		EngineLoop.RunSeconds(3f);
+		Assert.True(GameController.instance.isInGameMode());
+	}
 }
