@@ -374,8 +374,9 @@ public static class Carousels
 			slot.transform.SetParent(boosts.selectionRoot.transform, false);
 			slot.transform.localPosition = new Vector3(3f * i, 0, 0);
 			slot.swapper = slot.geometry.AddComponent<ModelSwapAnimation>();
-			// What the serializer gives a scene slot: a blank meta (CharacterMeta has no parameterless constructor).
+			// What the serializer gives a scene slot: a blank meta (CharacterMeta has no parameterless constructor), its strings empty.
 			slot.headMeta = (CharacterMeta)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CharacterMeta));
+			Inspector.Defaults(slot.headMeta);
 			boosts.geometryPrefabs.prefabs.Add(Scenes.Prefab(MainScene.boosts[i]));
 		}
 		return boosts;
