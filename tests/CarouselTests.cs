@@ -45,6 +45,26 @@ public class CarouselTests
 		Assert.Equal("goodguy_cat", characters.currentSelectedID());
 	}
 
+	// The boost carousel opened after the pilot carousel: a drag to the next owned boost and PlayButton keep it, and no handler throws.
+	[Fact]
+	public void ABoostChosenAfterThePilotCarouselIsKept()
+	{
+		pastTheTutorial();
+		foreach (string boost in MainScene.boosts) EconomyController.unlockItem(boost);
+		int exceptions = 0;
+		Application.LogCallback count = (message, trace, type) => { if (type == LogType.Exception) exceptions++; };
+		Application.logMessageReceived += count;
+		try
+		{
+			foreach (string line in new[] { "press PilotButton", "wait 2", "press backbutton", "wait 2", "press BoostButton", "wait 2",
+				"touch 0.65 0.45", "drag 0.6 0.45", "drag 0.55 0.45", "drag 0.5 0.45", "drag 0.45 0.45", "drag 0.4 0.45", "drag 0.35 0.45", "release", "wait 2", "press PlayButton", "wait 1" })
+				HostInput.Run(line);
+		}
+		finally { Application.logMessageReceived -= count; }
+		Assert.Equal(0, exceptions);
+		Assert.Equal("item_tom_cruze_missile", EconomyController.playerStringForKey("slot item selected"));
+	}
+
 	// A locked pilot tried from the try-out banner flies the next runs, then the pilot chosen before comes back.
 	[Fact]
 	public void ATriedPilotRevertsAfterItsCount()

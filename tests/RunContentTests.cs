@@ -25,6 +25,18 @@ public class RunContentTests
 		Assert.True(EconomyController.playerScore() >= score + 500);
 	}
 
+	// In a run a game pad's left stick steers the ship: the game switches to pad control, and the stick held right moves the ship right.
+	[Fact]
+	public void APadsStickMovesTheShipInARun()
+	{
+		GameScene.Boot();
+		foreach (string line in new[] { "touch 0.5 0.2", "wait 1", "release", "wait 0.5" }) HostInput.Run(line);
+		Transform ship = GameController.instance.player.transform;
+		float x = ship.position.x;
+		foreach (string line in new[] { "pad 1 0", "wait 1", "pad 0 0" }) HostInput.Run(line);
+		Assert.True(ship.position.x > x + 1f, $"{x} -> {ship.position.x}");
+	}
+
 	// A weapon powerup dropped in front of the ship is picked up and puts the spread gun into the firing sequence.
 	[Fact]
 	public void WeaponPickupPutsTheSpreadGunIntoTheFiringSequence()
