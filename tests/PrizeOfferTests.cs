@@ -118,4 +118,20 @@ public class PrizeOfferTests
 		EngineLoop.RunSeconds(15f);
 		Assert.Equal(0, EconomyController.playerIntForKey("xpgoodguy_owl", 0));
 	}
+
+	// A coin-machine win of a pilot already owned (every pilot the machine can pick is owned) is a duplicate: it pays the configured
+	// `xp value for duplicate` (50) to that pilot's XP in the save.
+	[Fact]
+	public void ADuplicateCoinMachineWinPaysTheConfiguredXPToItsPilot()
+	{
+		bootPastTheTutorial();
+		foreach (string id in LootDropTableController.instance.allLootEntriesInChunkedTables(SpecialCharacterController.instance.prizeMachineChunkedTable)) EconomyController.unlockItem(id);
+		Random.InitState(1);
+		EconomyController.incrementWallet(EnvironmentController.intForKey("mystery box cost"));
+		foreach (string line in new[] { "press WinAPrizeButton", "wait 1", "press PurchaseMysteryBox", "wait 15" }) HostInput.Run(line);
+
+		UnlockDisplayController display = Object.FindObjectOfType<UnlockDisplayController>();
+		Assert.True(display.currentIsDuplicate);
+		Assert.Equal(50, EconomyController.playerIntForKey("xp" + display.currentItemID, 0));
+	}
 }
