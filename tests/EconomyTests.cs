@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -67,28 +66,20 @@ public class EconomyTests
 	[Fact]
 	public void TheFirstRestartShowsAnInterstitialAndEarnCoinsPaysTheVideosReward()
 	{
-		// The ad controller lives as long as the process: a fresh one is this start's (no video seen, no interstitial counted down).
-		FieldInfo ads = typeof(AdNetworkController).GetField("sharedInstance", BindingFlags.NonPublic | BindingFlags.Static);
-		object before = ads.GetValue(null);
-		ads.SetValue(null, null);
-		try
-		{
-			GameController game = CarouselTests.pastTheTutorial();
-			HostInput.Run("touch 0.5 0.3");
-			EngineLoop.RunSeconds(1f);
-			game.player.GetComponent<Health>().takeHit(100f);
-			foreach (string line in new[] { "wait 2", "press NoThanks", "wait 10", "press Restart" }) HostInput.Run(line);
-			Assert.True(game.interfacePanels.panelIsShowing("darkDropAds"));
-			Assert.True(AdNetworkController.instance.adIsShowing());
-			EngineLoop.RunSeconds(2f);
-			Assert.False(game.interfacePanels.panelIsShowing("darkDropAds"));
-			Assert.True(game.interfacePanels.panelIsShowing("FitoutPlay"));
+		GameController game = CarouselTests.pastTheTutorial();
+		HostInput.Run("touch 0.5 0.3");
+		EngineLoop.RunSeconds(1f);
+		game.player.GetComponent<Health>().takeHit(100f);
+		foreach (string line in new[] { "wait 2", "press NoThanks", "wait 10", "press Restart" }) HostInput.Run(line);
+		Assert.True(game.interfacePanels.panelIsShowing("darkDropAds"));
+		Assert.True(AdNetworkController.instance.adIsShowing());
+		EngineLoop.RunSeconds(2f);
+		Assert.False(game.interfacePanels.panelIsShowing("darkDropAds"));
+		Assert.True(game.interfacePanels.panelIsShowing("FitoutPlay"));
 
-			int wallet = EconomyController.playerWallet();
-			foreach (string line in new[] { "press AdRemovalBack", "wait 1", "press EarnCoinsButton", "wait 4" }) HostInput.Run(line);
-			Assert.Equal(wallet + 25, EconomyController.playerWallet());
-		}
-		finally { ads.SetValue(null, before); }
+		int wallet = EconomyController.playerWallet();
+		foreach (string line in new[] { "press AdRemovalBack", "wait 1", "press EarnCoinsButton", "wait 4" }) HostInput.Run(line);
+		Assert.Equal(wallet + 25, EconomyController.playerWallet());
 	}
 
 	// The daily reward pays the day's step of the streak (50 coins); the same day, even after a new start, its panel offers no second

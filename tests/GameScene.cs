@@ -21,7 +21,7 @@ public static class GameScene
 		}
 		BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
 		typeof(GameController).GetField("isAlive", statics).SetValue(null, false);
-		foreach (Type t in new[] { typeof(GameController), typeof(CommandDispatch), typeof(NotificationServer) })
+		foreach (Type t in new[] { typeof(GameController), typeof(CommandDispatch), typeof(NotificationServer), typeof(AdNetworkController) })
 			t.GetField(t == typeof(CommandDispatch) ? "sharedDispatcher" : "sharedInstance", statics).SetValue(null, null);
 		typeof(EnvironmentController).GetField("values", statics).SetValue(null, new Dictionary<string, List<string>>());
 	}
