@@ -94,8 +94,7 @@ public class DevToolsTests
 		Program.settings["startAutoPlayerAutomatically"] = "YES";
 		try { CarouselTests.pastTheTutorial(); }
 		finally { Program.settings.Remove("startAutoPlayerAutomatically"); }
-		// The restart goes straight to the menu: no interstitial (its countdown lives in the process-wide AdNetworkController,
-		// shared with later tests) and no rate-us popup (no autoplayer handler, README).
+		// The restart goes straight to the menu: no interstitial and no rate-us popup (the autoplayer has no handler for it, README).
 		EconomyController.setPlayerStringForKey("playerHasPurchasedItem", "YES");
 		EconomyController.setPlayerStringForKey("HasShownVoteYesPopup", "YES");
 		PanelHelper panels = GameController.instance.interfacePanels;
