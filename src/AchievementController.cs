@@ -375,10 +375,8 @@ public class AchievementController : SingletonMono<AchievementController>
 				unlockAchievement (fanaticID);
 			} else 
 			{
-				int diff = wonumber - storedcount;
-				// This path sets a percentage rather than incrementing, yet it is passed only the
-				// delta, not the total.
-				ReportProgress (fanaticID, diff, 30, false);
+				// This path sets a percentage rather than incrementing, so it is passed the total.
+				ReportProgress (fanaticID, wonumber, 30, false);
 			}
 		}
 
