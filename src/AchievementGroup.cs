@@ -662,6 +662,7 @@ public class AchievementGroup {
 						AnimationHelper.playOnNextFrame( AchievementController.instance, () => {
 							if( !player.isDead ) {
 								// Not a kamikaze - count the enemy death
+								if( countedIDs.Contains( itemID ) ) return;
 								countedIDs.Add( itemID );
 								// Progress is the number of distinct IDs, so SetProgressIfHigher
 								// never lowers it.
