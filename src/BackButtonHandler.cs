@@ -57,8 +57,16 @@ public class BackButtonHandler : MonoBehaviour
             return false;
         }
         
-        ExecuteEvents.Execute(backButtons[0].gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
-        return true;
+        bool handled = ExecuteEvents.Execute(backButtons[0].gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
+        if (handled == false)
+        {
+            Button button = backButtons[0].GetComponentInChildren<Button>();
+            if (button != null)
+            {
+                handled = ExecuteEvents.Execute(button.gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
+            }
+        }
+        return handled;
         
     }
 
