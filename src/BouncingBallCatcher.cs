@@ -31,8 +31,8 @@ public class BouncingBallCatcher : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The loop exits at the first check after scoreIsIncreasing goes false. Pausing therefore ends
-	/// the coroutine for good, and unpausing only sets the flag, so no new coroutine is started.
+	/// The loop exits at the first check after scoreIsIncreasing goes false. Pausing stops
+	/// the coroutine, and unpausing starts a new one while the game runs.
 	/// </summary>
 	IEnumerator increaseScore()
 	{
@@ -53,11 +53,13 @@ public class BouncingBallCatcher : MonoBehaviour
 	void pauseGame()
 	{
 		scoreIsIncreasing = false;
+		StopAllCoroutines();
 	}
 
 	void UnpauseGame()
 	{
 		scoreIsIncreasing = true;
+		if (keepUpdatingBall) StartCoroutine(increaseScore());
 	}
 
 	/// <summary>

@@ -5,7 +5,7 @@ using Xunit;
 public class BallAndKioskTests
 {
 	// Ball mode turned on in the options: in a run the paddle under the ship returns the ball, the ball game scores a point
-	// a second, and the ship's death keeps the best ball score and posts it to the ball board.
+	// a second, and goes on scoring after a pause; the ship's death keeps the best ball score and posts it to the ball board.
 	[Fact]
 	public void ABallModeRunRecordsABallScore()
 	{
@@ -17,13 +17,13 @@ public class BallAndKioskTests
 		int bounces = 0;
 		NotificationServer.instance.addObserver(new GameObject("BounceCounter"), "BallDidBounce", () => bounces++);
 		EngineLoop.RunSeconds(3f);
-		foreach (string line in new[] { "press OptionsButton", "wait 1", "press TurnBallModeOn", "wait 1", "press OptionsBack", "wait 2", "touch 0.5 0.3", "wait 8" })
+		foreach (string line in new[] { "press OptionsButton", "wait 1", "press TurnBallModeOn", "wait 1", "press OptionsBack", "wait 2", "touch 0.5 0.3", "wait 3", "press PauseButton", "wait 1", "press ResumeButton", "wait 9" })
 			HostInput.Run(line);
 		GameController.instance.player.GetComponent<Health>().takeHit(100f);
 		EngineLoop.RunSeconds(15f);
 
 		Assert.True(bounces > 0);
-		Assert.True(EconomyController.maxBallScore() >= 3);
+		Assert.True(EconomyController.maxBallScore() >= 4);
 		Assert.Contains("BALL_LEADERBOARD_ID\t0\t" + EconomyController.maxBallScore(), File.ReadAllText(Path.Combine(data, "social-scores.txt")));
 	}
 
