@@ -15,7 +15,7 @@ public class BuildTimePrefabulator : MonoBehaviour
         {
             // Values are lowercased before storing, so every environment value set here is lower
             // case.
-            string value = buildTimeConfigPrefab.argStringForFlag(allFlags[i]).ToLower();
+            string value = buildTimeConfigPrefab.argStringForFlag(allFlags[i])?.ToLower();
             if (value != null && value.Length > 0)
             {
                 // strip '-'
