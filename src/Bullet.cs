@@ -56,8 +56,10 @@ public class Bullet : MonoBehaviourThatPools
 		isExploded = false;
 		needsCull = false;
 		// Only a copy of the position is changed here, so the bullet's local z stays as it was.
-		var b = bullet.transform.localPosition;
-		b.z = -0.1f;
+		if (bullet != null) {
+			var b = bullet.transform.localPosition;
+			b.z = -0.1f;
+		}
 		mover.restart ();
 		if (destructor != null) {
 			destructor.reset ();
