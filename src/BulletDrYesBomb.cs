@@ -12,6 +12,7 @@ public class BulletDrYesBomb : Bullet
     public GameObject[] explosionTemplates;
     public Transform targetPos;
     MonoBehaviourThatPools targetReticalPoolBehaviour;
+    Vector3 strikePosition;
 
     public override void bulletDidShoot()
     {
@@ -23,14 +24,20 @@ public class BulletDrYesBomb : Bullet
         // is pooled.
         targetReticalObject.transform.parent = null;
         targetReticalObject.transform.position = targetPos.transform.position;
+        strikePosition = targetReticalObject.transform.position;
 
         // We'll need to return the retical to the pool later so we hold on to a handle.
         targetReticalPoolBehaviour = targetReticalObject.GetComponent<MonoBehaviourThatPools>();
 
         // Cleanup the retical after it's done with its animation.
-        AnimationHelper.playAfterDelay(targetReticalPoolBehaviour,2.5f,()=>
+        var reticle = targetReticalPoolBehaviour;
+        AnimationHelper.playAfterDelay(reticle,2.5f,()=>
         {
-            targetReticalPoolBehaviour.returnSelfToPool();
+            if (targetReticalPoolBehaviour == reticle)
+            {
+                targetReticalPoolBehaviour = null;
+                reticle.returnSelfToPool();
+            }
         });
     }
 
@@ -44,7 +51,11 @@ public class BulletDrYesBomb : Bullet
     {
         yield return new WaitForSeconds(timeToLive);
         explodeMe();
-        targetReticalPoolBehaviour.returnSelfToPool();
+        if (targetReticalPoolBehaviour != null)
+        {
+            targetReticalPoolBehaviour.returnSelfToPool();
+            targetReticalPoolBehaviour = null;
+        }
         Invoke("cleanUp", 0f);
         gameObject.SetActive(false);
     }
@@ -64,7 +75,7 @@ public class BulletDrYesBomb : Bullet
         }
         explodey.transform.parent = null;
         // The blast lands at the reticle, not where the bullet ended up.
-        explodey.transform.position = targetReticalPoolBehaviour.transform.position;
+        explodey.transform.position = strikePosition;
 
         var theSystem = explodey.GetComponent<MonoBehaviourThatPools>();
 
