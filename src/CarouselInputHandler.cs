@@ -145,6 +145,8 @@ public class CarouselInputHandler : MonoBehaviour {
 
 		// A new touch halts any slew or snap and rebases the parent before dragging starts.
 		StopAllCoroutines ();
+		carouselSlewRoutine = null;
+		terrainSlewRoutine = null;
 		resetCarouselToHome (false);
 
 		lastPoint = theHit.point;
@@ -385,7 +387,7 @@ public class CarouselInputHandler : MonoBehaviour {
 
 		// The terrain slew routine is tracked only when the terrain parent is passed in
 		// explicitly.
-		bool forTerrain = parent == terrainParent;
+		bool forTerrain = parent != null && parent == terrainParent;
 
 		resetCarouselToHome (forTerrain);
 
