@@ -62,7 +62,7 @@ public class CarouselItemSlot : MonoBehaviour
     {
         // Immediate destruction, so nothing later in Awake or in other scripts sees this slot on
         // that platform.
-        if (killOnAndroid) DestroyImmediate(gameObject);
+        if (killOnAndroid && Application.platform == RuntimePlatform.Android) DestroyImmediate(gameObject);
 
         if (swapper != null && !isGoldVariant)
         {
