@@ -16,8 +16,11 @@ public class CharacterMountParticleController : MonoBehaviour
 	void Start ()
 	{
 		// isShipMount is set in Start, after OnEnable has already called reactivate once, so the
-		// first activation treats it as false.
+		// first activation treats it as false and is applied again here once it is known.
 		figureOutWhereIAm ();
+		if (isShipMount) {
+			reactivate ();
+		}
 	}
 
 	public void activateSecondaryMovement (bool shouldBeActive)
