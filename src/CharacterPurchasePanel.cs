@@ -149,10 +149,14 @@ public class CharacterPurchasePanel : MonoBehaviour
 				MDebug.Log("nope3");
 			}
 
-			// During a daily mission no random offer is made, but the move-in is not cancelled
+			// During a daily mission no random offer is made, and the move-in is cancelled
 			// here.
 			if(DailyMissionController.instance.currentDailyMission != null)
+			{
+				PanelMover mover = GetComponent<PanelMover>();
+				mover.cancelMoveIn();
 				return false;
+			}
 
 			List<CharacterMeta> theHeads = theController.allCharactersToOffer();
 			
