@@ -94,9 +94,10 @@ public class CharacterSelectionInput : MonoBehaviour
 
 		float theDistance = thisDownPosition.x - lastDownPosition.x;
 		
-		// Movements under the threshold are ignored and do not move the carousel.
+		// Movements under the threshold do not move the carousel yet; they add up until the threshold is passed.
 		if (Mathf.Abs(theDistance) < dragThreshold) 
 		{
+			thisDownPosition = lastDownPosition;
 			return;
 		}
 
