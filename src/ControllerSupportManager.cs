@@ -269,7 +269,7 @@ public class ControllerSupportManager : SingletonMono<ControllerSupportManager>
 		InputManager.OnActiveDeviceChanged += OnActiveDeviceChanged;
 		OnActiveDeviceChanged(InputManager.ActiveDevice);
 
-		StartCoroutine(UpdateCoroutine());
+		updateCoroutine = StartCoroutine(UpdateCoroutine());
 	}
 
 	void bootstrapDidComplete()
@@ -294,7 +294,11 @@ public class ControllerSupportManager : SingletonMono<ControllerSupportManager>
 
 		InputManager.OnActiveDeviceChanged -= OnActiveDeviceChanged;
 
-		StopCoroutine(UpdateCoroutine());
+		if (updateCoroutine != null)
+		{
+			StopCoroutine(updateCoroutine);
+			updateCoroutine = null;
+		}
 	}
 
 	IEnumerator UpdateCoroutine()
@@ -399,4 +403,5 @@ public class ControllerSupportManager : SingletonMono<ControllerSupportManager>
 
 	private float lastControllerCheckTime = float.NegativeInfinity;
 	private ulong prevInputTick;
+	private Coroutine updateCoroutine;
 }
