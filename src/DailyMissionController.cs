@@ -219,9 +219,9 @@ public class DailyMissionController : SingletonMono<DailyMissionController>
 		if (!Directory.Exists(path)) {
 			Directory.CreateDirectory(path);
 		}
-		// The file name uses the long time string of the mission start, so two missions started
+		// The file name uses the time of the mission start, so two missions started
 		// within the same second overwrite each other.
-		File.WriteAllLines(path+missionStartTime.ToLongTimeString()+".dmlog", logLines.ToArray());
+		File.WriteAllLines(path+missionStartTime.ToString("HH-mm-ss")+".dmlog", logLines.ToArray());
 	}
 		
 	#region PRNG management
