@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Ellavex;
 
@@ -47,11 +48,11 @@ public class DifficultyController : MonoBehaviour
         // wave increment, explosion detail; the parse calls throw on bad numbers.
         tmp.difficultyLevel = getDifficultyFromString(theCommand[1]);
         tmp.difficultyName = theCommand[2];
-        tmp.gameplaySpeed = float.Parse(theCommand[3]);
-        tmp.shotDelay = float.Parse(theCommand[4]);
-        tmp.startQuest = int.Parse(theCommand[5]);
-        tmp.experienceEarned = float.Parse(theCommand[6]);
-        tmp.waveIncrement = float.Parse(theCommand[7]);
+        tmp.gameplaySpeed = float.Parse(theCommand[3], CultureInfo.InvariantCulture);
+        tmp.shotDelay = float.Parse(theCommand[4], CultureInfo.InvariantCulture);
+        tmp.startQuest = int.Parse(theCommand[5], CultureInfo.InvariantCulture);
+        tmp.experienceEarned = float.Parse(theCommand[6], CultureInfo.InvariantCulture);
+        tmp.waveIncrement = float.Parse(theCommand[7], CultureInfo.InvariantCulture);
         tmp.explosionDetail = LODController.instance.getLODFromString(theCommand[8]);
         
         // Duplicates are appended; lookups always return the first matching row.

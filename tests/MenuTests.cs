@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -119,6 +120,22 @@ public class MenuTests
 		HostInput.Run("touch 0.5 0.3");
 		EngineLoop.RunSeconds(2f);
 		Assert.Equal(1f, GameController.instance.gamePlaySpeed);
+	}
+
+	// On a device whose locale writes decimals with a comma, the difficulty rows are still read with a decimal point (a new save's Hard: 1.3).
+	[Fact]
+	public void TheDifficultyRowsReadTheSameUnderADecimalCommaLocale()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			CarouselTests.pastTheTutorial();
+			HostInput.Run("touch 0.5 0.3");
+			EngineLoop.RunSeconds(2f);
+			Assert.Equal(1.3f, GameController.instance.gamePlaySpeed);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	// The rate-us popup (as a restart brings it): RateUs opens the configuration's rating page (the stand-in logs it) and records that the player has rated this major version.
