@@ -362,6 +362,7 @@ public class DifficultyPanel : MonoBehaviour
 			// Range with int arguments excludes the upper bound, so the index is always valid.
 			int entry = UnityEngine.Random.Range(0, listEntries.Count);
 			FocusOnEntry(listEntries[entry]);	
+			ScrollToEntry(entry);
 		}
 		
 	}
