@@ -197,10 +197,12 @@ public class EnemyController : MonoBehaviourThatPools
 		
 		// While the collider is still off (enemy not yet in the play area) firing is deferred;
 		// Update calls this again once the enemy is on screen.
-		if (!mainCollider.enabled && !gunsNeedActivation) {
+		if (!mainCollider.enabled) {
 			gunsNeedActivation = true;
 			return;
 		}
+
+		gunsNeedActivation = false;
 
 		for (int i = 0; i < guns.Length; i++) {
 			
@@ -606,12 +608,13 @@ public class EnemyController : MonoBehaviourThatPools
 		}
 
 		if (targetReticule != null) {
-			Destroy (targetReticule);
+			ObjectFactory.instance.returnPooledObject (targetReticule);
+			targetReticule = null;
 		}
 		
 		EnemyBossController boss = GetComponent<EnemyBossController> ();
 		
-		if (boss != null) {
+		if (boss != null && killed) {
 			EconomyController.instance.incrementRoundBossesKilled ();
 			boss.killBossActions (health);
 		}
