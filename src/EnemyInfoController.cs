@@ -159,14 +159,15 @@ public class EnemyInfoController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Culling may post the culled notification, which removes entries from this same list while
-	/// the loop walks it forward.
+	/// Culling may post the culled notification, which removes entries from this same list, so
+	/// the loop walks a copy of it.
 	/// </summary>
 	public void killAllActiveEnemies()
 	{
-		for (int i = 0; i < currentlyActiveEnemies.Count; i++)
+		List<EnemyController> enemiesToCull = new List<EnemyController>(currentlyActiveEnemies);
+		for (int i = 0; i < enemiesToCull.Count; i++)
 		{
-			currentlyActiveEnemies[i].cull();
+			enemiesToCull[i].cull();
 		}
 	}
 
