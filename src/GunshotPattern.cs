@@ -147,12 +147,11 @@ public class PatternGun : AutoGun
                 patternBullet = pattern[keyIndex].bulletPrefab;
             }
 
-            if (keyIndex < pattern.Count)
+            if (keyIndex + 1 < pattern.Count)
             {
-                // Here the wait is measured up to the current keyframe, not the next, so the first
-                // shot waits 0 after its time has been waited out.
-                waitTime = pattern[keyIndex].time - thisTime;
-                thisTime = pattern[keyIndex].time;
+                // The wait is the gap to the next keyframe, as in the looping pattern.
+                waitTime = pattern[keyIndex + 1].time - thisTime;
+                thisTime = pattern[keyIndex + 1].time;
             }
 
             // only shoot if were on screen, or if the player
