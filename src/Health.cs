@@ -100,10 +100,11 @@ public class Health : MonoBehaviour {
 
 		while (shield < maxShield) {
 			yield return null;
+			float previousShield = shield;
 			shield = Mathf.Min(maxShield, shield + (Time.deltaTime * shieldRegenSpeed));
 			
-			// Exact float equality, so this triggers only if a frame lands exactly on 1.
-			if (shield == 1)
+			// Triggers on the frame the shield reaches or crosses 1.
+			if (previousShield < 1 && shield >= 1)
 			{
 				shieldGenerateAnim.reset();
 			}
