@@ -247,12 +247,12 @@ public class LODController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Matches model names containing "103" or "106", as in "iPhone10_3" after the comma
+    /// Matches model names containing "10_3" or "10_6", as in "iPhone10_3" after the comma
     /// replacement in bootstrap.
     /// </summary>
     public bool IsIPhoneX()
     {
-        if (DeviceModelName.Contains("103") || DeviceModelName.Contains("106"))
+        if (DeviceModelName.Contains("10_3") || DeviceModelName.Contains("10_6"))
         {
             return true;
         }
@@ -282,8 +282,8 @@ public class LODController : MonoBehaviour {
 
     private DeviceQualityLevel getQualityLevel(string graphicsName)
     {
-        // Lowercasing and stripping spaces lets "Mali-T628 MP6" match "t6", though its digits then
-        // read as 6286.
+        // Lowercasing and stripping spaces lets "Mali-T628 MP6" match "t6"; its digits are read
+        // from the part before "mp", giving 628.
         graphicsName = graphicsName.ToLower();
 
         MDebug.Log("[LODCONTROLLER] This device is coming up as a - " + graphicsName);
@@ -319,7 +319,7 @@ public class LODController : MonoBehaviour {
         // Check for ARM
         else if (graphicsName.Contains("mali"))
         {
-            string mali = onlyDigits(graphicsName);
+            string mali = onlyDigits(graphicsName.Split(new string[] { "mp" }, StringSplitOptions.None)[0]);
             int maliInt = Int32.Parse(mali);
 
             // Family prefixes are tested before the numeric limits, so any G7 or G5 name is rated
@@ -359,7 +359,7 @@ public class LODController : MonoBehaviour {
             return DeviceQualityLevel.Medium; // Tegra 2 exclusive
         }
         // Check for Vivante
-        else if (graphicsName.Contains("vivente"))
+        else if (graphicsName.Contains("vivante"))
         {
             string vivente = onlyDigits(graphicsName);
             int viventeInt = Int32.Parse(vivente);
