@@ -276,6 +276,8 @@ public class LeaderboardPanel : SingletonMono<LeaderboardPanel>
 		if (targetEntry == 0)
 		{
 			FocusOnEntry(listEntries[0]);
+			UpdateInfo();
+			SetBannerPositions();
 		}
 		else
 		{	
