@@ -343,7 +343,10 @@ public class LocalizationController : MonoBehaviour
 			dictionary[keyList[i].ToLower()] = rawDict[keyList[i]];
 		}
 		
-		NotificationServer.instance.postNotification("LanguageDidChange");
+		if (dictionary == currentLanguageDictionary)
+		{
+			NotificationServer.instance.postNotification("LanguageDidChange");
+		}
 	}
 	
 	public void checkForPatchOnLanguage(SystemLanguage language, Dictionary<string, object> dictionary)
