@@ -68,7 +68,7 @@ public class LocalizedUIText : MonoBehaviour
 			// label for the slicing rule.
 			AnimationHelper.playAfterDelay(this, 0.1f, delegate()
 			{
-				string temp = myContent;
+				string temp = myText.text;
 
 				int prevIdx		= temp.Length;
 				StringBuilder sb	= new StringBuilder();
@@ -91,8 +91,8 @@ public class LocalizedUIText : MonoBehaviour
 			});
 		}
 
-		// Runs immediately, before the delayed reordering, which then overwrites text from
-		// myContent without the colour tags.
+		// Runs immediately, before the delayed reordering, which then reorders the text
+		// with the colour tags already applied.
 		string col = ColorUtility.ToHtmlStringRGBA(GameController.goldUIElementColor);
 
 		myText.text = myText.text.Replace("<goldopen>", "<color=#" + col + ">");
