@@ -1135,8 +1135,8 @@ public class MenuController : MonoBehaviour
     }
     public void hideDailyMissionContinue()
     {
-        hidePanelWithName("ContinueBanner");
-        hidePanelWithName("ContinueBannerNoTouch");
+        hidePanelWithName("DailyMissionsContinueBanner");
+        hidePanelWithName("DailyMissionProgressBanner");
         hidePanelWithName("ContinueBannerDailyMissionAd");
         hidePanelWithName("ContinueBannerDailyMissionsCoins");
         hidePanelWithName("DailyMissionContinueBannerThermometer");
