@@ -10,6 +10,7 @@ public class MovementTurnTowardsPlayer : Movement {
 	public float turnTime = 1f;
 
 	private bool isTurning;
+	private float waitTimeRemaining;
 	private Transform thePlayer;
 
 	public override void initializeMover ()
@@ -17,10 +18,17 @@ public class MovementTurnTowardsPlayer : Movement {
 		thePlayer = GameController.instance.playerTarget;
 	}
 
+	public override void restart ()
+	{
+		base.restart ();
+		waitTimeRemaining = waitTime;
+		isTurning = false;
+	}
+
 	public override void updateWhileAlive ()
 	{
-		waitTime -= Time.deltaTime;
-		if (waitTime < 0f && !isTurning) {
+		waitTimeRemaining -= Time.deltaTime;
+		if (waitTimeRemaining < 0f && !isTurning) {
 			turn();
 		}
 		transform.Translate(Vector3.forward * speed * Time.deltaTime * GameController.instance.GetGamePlaySpeed());
