@@ -58,7 +58,7 @@ public class ObjectiveController : SingletonMono<ObjectiveController>
 		RegisterScoreUpdateFunction(Objective.ScoringType.EscortSeconds,"EscortScoreDidIncrement");
 		RegisterScoreUpdateFunction(Objective.ScoringType.DefeatWave,   "QuestCompleted");
 
-		NotificationServer.instance.addObserver(gameObject, "BallWasDropped",		()					=> {if(currentObjective && currentObjective.scoringType == Objective.ScoringType.Bounces) FailObjective();});
+		NotificationServer.instance.addObserver(gameObject, "BallWasDropped",		()					=> {if(currentObjective && playState == ObjectivePlayState.Playing && currentObjective.scoringType == Objective.ScoringType.Bounces) FailObjective();});
 		UpdateCompletedObjectives();
 	}
 
@@ -90,6 +90,7 @@ public class ObjectiveController : SingletonMono<ObjectiveController>
 	void UpdateCompletedObjectives()
 	{
 		numObjectiveTypesCompleted = 0;
+		numObjectiveVariantsCompleted = 0;
 		List<Objective.ScoringType> completedTypes = new List<Objective.ScoringType>();
 		List<Objective> allObjectives = SingletonMono<DailyMissionController>.instance.allObjectives;
 		for(int i = 0; i < allObjectives.Count; i++)
@@ -99,7 +100,7 @@ public class ObjectiveController : SingletonMono<ObjectiveController>
 			// CompleteObjective writes "YES" for that key.
 			if( EconomyController.playerStringForKey(o.completedStateKey).parseBool() )
 			{
-				// This counter is never reset, so it grows again on every call after the first.
+				// This counter is reset at the start of each call, so each variant counts once.
 				numObjectiveVariantsCompleted++;
 				if(completedTypes.Contains(o.scoringType) == false)
 					completedTypes.Add(o.scoringType);
@@ -227,7 +228,7 @@ public class ObjectiveController : SingletonMono<ObjectiveController>
 		UpdateScoreDisplay();
 
 		// A failed objective can never complete, even if a later report reaches the goal score.
-		if(objectiveCurrentScore >= currentObjective.goalScore && playState != ObjectivePlayState.Failed)
+		if(objectiveCurrentScore >= currentObjective.goalScore && playState == ObjectivePlayState.Playing)
 			CompleteObjective();
 	}
 
