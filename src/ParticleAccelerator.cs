@@ -26,9 +26,9 @@ public class ParticleAccelerator : MonoBehaviour
 		
 		for (int i = 0; i < count; i++)
 		{
-			// This multiplies by acceleration times deltaTime, so a product below 1 slows
-			// particles and a product above 1 speeds them up.
-			particles[i].velocity *= ParticleAcceleration * Time.deltaTime;
+			// This multiplies by one plus acceleration times deltaTime, so a negative acceleration slows
+			// particles and a positive one speeds them up.
+			particles[i].velocity *= 1f + ParticleAcceleration * Time.deltaTime;
 		}
 		
 		m_particleSystem.SetParticles(particles, count);
