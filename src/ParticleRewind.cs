@@ -6,6 +6,7 @@ public class ParticleRewind : MonoBehaviour
 {
 	public float rewindTime;
 	private float playbackTime;
+	private Coroutine rewindRoutine;
 
 	public ParticleSystem myParticleSystem;
 
@@ -20,9 +21,9 @@ public class ParticleRewind : MonoBehaviour
 	}
 	private void Update ()
 	{
-		if(myParticleSystem.isPlaying)
+		if(myParticleSystem.isPlaying && rewindRoutine == null)
 		{	
-			StartCoroutine (waitToRewind ());
+			rewindRoutine = StartCoroutine (waitToRewind ());
 		}
 
 		if(myParticleSystem.isStopped)
@@ -34,7 +35,25 @@ public class ParticleRewind : MonoBehaviour
 	private IEnumerator waitToRewind ()
 	{
 		yield return new WaitForSeconds(rewindTime);
-		rewindParticleEffect ();
+		while (true)
+		{
+			rewindParticleEffect ();
+			if (playbackTime <= 0)
+			{
+				break;
+			}
+			yield return null;
+		}
+		rewindRoutine = null;
+	}
+
+	private void OnDisable ()
+	{
+		if (rewindRoutine != null)
+		{
+			StopCoroutine (rewindRoutine);
+			rewindRoutine = null;
+		}
 	}
 
 	private void rewindParticleEffect ()
