@@ -441,8 +441,8 @@ public partial class PlaylistController : MonoBehaviour {
 				// with difficulty 3 gives questCount at least 4.
 				int addFactor = difficultyQuestCount - 1;
 				questCount = Mathf.Max(questCount,modifier.difficultyInitialQuestCount + addFactor);
-				missionCount = Mathf.Max(questCount,modifier.difficultyInitialMissionCount);
-				waveCount = Mathf.Max(questCount,modifier.difficultyInitialWaveCount);
+				missionCount = Mathf.Max(missionCount,modifier.difficultyInitialMissionCount);
+				waveCount = Mathf.Max(waveCount,modifier.difficultyInitialWaveCount);
 			}
 		}
 		
@@ -747,8 +747,7 @@ public partial class PlaylistController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Falls back to a linear scan so waves added by addWave, which does not update the map, are
-	/// still found.
+	/// Falls back to a linear scan so waves missing from the map are still found.
 	/// </summary>
 	public WaveDefinition waveWithName(string waveName){
 
@@ -818,6 +817,7 @@ public partial class PlaylistController : MonoBehaviour {
 	/// place.
 	/// </summary>
 	public void addWave(WaveDefinition wave){
+		waveMap[wave.name.ToLower()] = wave;
 		for(int i=0;i<waves.Count;i++){
 			if(waves[i].name.ToLower() == wave.name.ToLower()){
 				waves.RemoveAt(i);
