@@ -782,6 +782,8 @@ public class PrizeController : MonoBehaviour
         clawAnimator.startAnimation();
         buttonAnimator.stopAnimation();
         buttonAnimator.moveToFrame(0);
+
+        reset();
     }
 
     //Called from "vended prizes" from the carousel
