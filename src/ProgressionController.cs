@@ -47,7 +47,8 @@ public class ProgressionController : MonoBehaviour
 
 	public static int getXPToNextLevel(string characterID)
 	{
-		return EconomyController.playerIntForKey("xp" + characterID);
+		int currentXP = getXP(characterID);
+		return instance.xpAtLevel(instance.levelForXP(currentXP)) - currentXP;
 	}
 
 	/// <summary>
@@ -58,8 +59,8 @@ public class ProgressionController : MonoBehaviour
 	{
 		int currentXP = getXP(characterID);
 		int currentLevel = instance.levelForXP(currentXP);
-		int lastLevelAwardedXP = instance.xpAtLevel(currentLevel);
-		int nextLevelAwardedXP = instance.xpAtLevel(currentLevel + 1);
+		int lastLevelAwardedXP = instance.xpAtLevel(currentLevel - 1);
+		int nextLevelAwardedXP = instance.xpAtLevel(currentLevel);
 
 		int xpIntoCurrentCycle = currentXP - lastLevelAwardedXP;
 		int totalXPForCurrentCycle = nextLevelAwardedXP - lastLevelAwardedXP;
