@@ -39,6 +39,7 @@ public class QuestDefinition
  	
 	PlaylistController myController;
 	int missionIndex = 0;
+	int activeMissionIndex = -1;
 	int repeatIndex = 0;
 	
 	int totalMissionCount = 0;
@@ -83,6 +84,7 @@ public class QuestDefinition
 		// repeatIndex counts down; nextMission ends the quest when it reaches 0.
 		repeatIndex = repeatCount;
 		missionIndex = 0;
+		activeMissionIndex = -1;
 		repeatMIndex = 0;
 		
 		totalMissionCount = 0;
@@ -178,8 +180,8 @@ public class QuestDefinition
     
     public int currentMissionIndex()
     {
-   		// missionIndex has already moved past the block in use, so the current one is one less.
-   		return missionIndex - 1;
+   		// missionIndex may already have moved past the block in use, so the block is recorded separately.
+   		return activeMissionIndex;
     }
     
 	/// <summary>
@@ -217,6 +219,7 @@ public class QuestDefinition
 		}
 		
 		MissionList currentList = missionLists[missionIndex];
+		activeMissionIndex = missionIndex;
 		if(currentList.isCommand)
 		{
 			missionIndex++;
