@@ -31,7 +31,7 @@ public class RandomInvader : MonoBehaviour
 			stateList.Add(coinFlip());
 		}
 		
-		int addAmount = 2;
+		int addAmount = 1 + columns % 2;
 		
 		for (int i = halfColumns; i < columns; i++)
 		{
@@ -59,7 +59,7 @@ public class RandomInvader : MonoBehaviour
 				stateList.Add(coinFlip());
 			}
 			
-			addAmount = 2;
+			addAmount = 1 + columns % 2;
 			
 			for (int i = halfColumns; i < columns; i++)
 			{
