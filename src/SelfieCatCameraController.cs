@@ -43,8 +43,7 @@ public class SelfieCatCameraController : MonoBehaviour {
 
 	public void specialShouldEnd() {
 		StopAllCoroutines();
-		// The texture was created here, so it is destroyed here; the next selfie recreates it only
-		// if selfieCam is also null.
+		// The texture was created here, so it is destroyed here; the next selfie recreates it.
 		Destroy(selfieTexture);
 		selfieTexture = null;
 	}
@@ -64,6 +63,8 @@ public class SelfieCatCameraController : MonoBehaviour {
 			}
 			selfieCam = cams[0];
 			selfieCam.gameObject.SetActive(true);
+		}
+		if (selfieTexture == null) {
 			// 16-bit depth buffer; the aspect is forced to 1 to match the square texture.
 			selfieTexture = new RenderTexture(renderTextureWidth, renderTextureHeight, 16, RenderTextureFormat.ARGB32);
 			selfieCam.targetTexture = selfieTexture;
