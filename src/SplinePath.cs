@@ -185,8 +185,10 @@ public class SplinePath : MonoBehaviour
 		// and 1. With a single point this divides by zero.
 		float animationNodeTimeDelta = 1.0f / ((float)originalPoints.Count - 1);
 		
-		foreach (Vector3 point in originalPoints)
+		for (int i = 0; i < originalPoints.Count; i++)
 		{
+			Vector3 point = transform.GetChild(i).position;
+
 			xCurve.AddKey(animationNodeTime, point.x);
 			yCurve.AddKey(animationNodeTime, point.y);
 			zCurve.AddKey(animationNodeTime, point.z);
@@ -215,7 +217,7 @@ public class SplinePath : MonoBehaviour
 
 		for (int i = 0; i < originalPoints.Count; i++)
 		{
-			Vector3 point = originalPoints[i];
+			Vector3 point = transform.GetChild(i).position;
 
 			// MoveKey indexes keys by position, so this assumes LoadCurve created one key per
 			// point in the same order.
