@@ -165,7 +165,7 @@ public static class TagUtils
             }
 
             // based on the number chosen, weight-choose a random number of agents from that pool
-            for (int i = 0; i < numberForTag && i < qualifyingObjects.Count; i++)
+            for (int i = 0; i < numberForTag && qualifyingObjects.Count > 0; i++)
             {
                 T pickedAgent = WeightedRandomElement(qualifyingObjects, random);
                 prioritizedObjects.Add(pickedAgent);
@@ -209,6 +209,11 @@ public static class TagUtils
     /// </summary>
     static bool MatchesTags(ITagged item, TagConstraints constraints)
     {
+        if (constraints.prerequisiteTags == null)
+        {
+            return true;
+        }
+
         foreach (string constraintTag in constraints.prerequisiteTags)
         {
             if (!item.Tags.Contains(constraintTag) && item.name != constraintTag)
