@@ -16,7 +16,7 @@ public class TerrainSideToSide : MonoBehaviour
 
 	void Awake ()
 	{
-		myDestination = this.transform.position;
+		myDestination = this.transform.localPosition;
 	}
 
 	void Update ()
