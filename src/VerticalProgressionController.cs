@@ -20,7 +20,7 @@ public class VerticalProgressionController : SingletonMono<VerticalProgressionCo
         float releaseCutOff = EnvironmentController.floatForKey(releaseKey);
         
         string releaseString = ConfigurationController.majorReleaseVersion();
-        float releaseFloat = float.Parse(releaseString);
+        float releaseFloat = float.Parse(releaseString, System.Globalization.CultureInfo.InvariantCulture);
 
         if (releaseFloat >= releaseCutOff)
             return true;
