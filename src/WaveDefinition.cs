@@ -770,7 +770,7 @@ public class WaveDefinition
 				else
 				{
 					MDebug.Log("CANNOT FIND DEFINITION FOR ENEMY: " + enemyKey);
-					return;
+					continue;
 				}
 			}
 		}
@@ -971,7 +971,7 @@ public class WaveDefinition
 			{
 				// Entries equal to "none", in any case, are skipped and the rest are trimmed, so
 				// "None, red" only adds "red".
-				if(splitTags[i].ToLower() == "none") continue;
+				if(splitTags[i].Trim().ToLower() == "none") continue;
 				combinedTags.Add(splitTags[i].Trim());
 			}
 		}
