@@ -44,7 +44,7 @@ public class WingmanController : MonoBehaviour
 			// The slot is cleared so Update no longer ticks this wingman.
 			this.leftWingman = null;
 		}
-		else if (this.rightWingman != null)
+		if (this.rightWingman != null)
 		{
 			this.rightWingman.moveOutToPosition(this.spawnPoint.position, true);
 			this.rightWingman.timeToLive = 0f;
