@@ -161,7 +161,7 @@ public class ZoneController : MonoBehaviour {
 		setZoneIndexes(GameZoneType.corners, 0,2,8,6);
 		setZoneIndexes(GameZoneType.backSix, 0,1,2, 3,4, 5);
 		setZoneIndexes(GameZoneType.frontSix, 6,7,8, 3,4,5);
-		setZoneIndexes(GameZoneType.rightSix, 1,2,3,5, 7,8);
+		setZoneIndexes(GameZoneType.rightSix, 1,2,4,5, 7,8);
 		setZoneIndexes(GameZoneType.leftSix, 0,1,3,4, 6,7);
 
 
