@@ -163,42 +163,42 @@ public class TerrainMachine : MonoBehaviour
 			this.setUpOcean(tableKey);
 		}
 		this.currentTable = tableKey;
-		string text = EnvironmentController.stringForKey(this.currentTable + "_tag");
-		if (text == null)
+		string terrainTag = EnvironmentController.stringForKey(this.currentTable + "_tag");
+		if (terrainTag == null)
 		{
 			this.currentTerrainTag = string.Empty;
 		}
 		else
 		{
-			this.currentTerrainTag = text;
+			this.currentTerrainTag = terrainTag;
 		}
 		MDebug.LogYellow("[TERRAIN] The current terrain has the tag : " + this.currentTerrainTag, null);
-		SpecialTerrainCrossy component = base.GetComponent<SpecialTerrainCrossy>();
+		SpecialTerrainCrossy crossyTerrain = base.GetComponent<SpecialTerrainCrossy>();
 		// Special terrain components take over the whole replacement when they claim the table,
 		// skipping the tile swap below.
-		if (component != null && component.shouldHandleTable(tableKey))
+		if (crossyTerrain != null && crossyTerrain.shouldHandleTable(tableKey))
 		{
 			this.currentTable = tableKey;
-			component.replaceTerrainFromTable(tableKey, this);
+			crossyTerrain.replaceTerrainFromTable(tableKey, this);
 			return;
 		}
-		SpecialTerrainCny component2 = base.GetComponent<SpecialTerrainCny>();
-		if (component2 != null && component2.shouldHandleTable(tableKey))
+		SpecialTerrainCny cnyTerrain = base.GetComponent<SpecialTerrainCny>();
+		if (cnyTerrain != null && cnyTerrain.shouldHandleTable(tableKey))
 		{
 			this.currentTable = tableKey;
-			component2.replaceTerrainFromTable(tableKey, this);
+			cnyTerrain.replaceTerrainFromTable(tableKey, this);
 			return;
 		}
 		this.currentTable = tableKey;
-		List<string> list = LootDropTableController.instance.allLootInTable(tableKey);
+		List<string> tileKeys = LootDropTableController.instance.allLootInTable(tableKey);
 		// An unknown table leaves the old tiles and keys in place.
-		if (list == null)
+		if (tileKeys == null)
 		{
 			MDebug.Log("No tiles found: " + tableKey, null);
 			return;
 		}
 		this.terrainKeys.Clear();
-		this.terrainKeys.AddRange(list);
+		this.terrainKeys.AddRange(tileKeys);
 		base.StartCoroutine(this.spaceOutReplaceTerrainBlock());
 	}
 
@@ -230,26 +230,26 @@ public class TerrainMachine : MonoBehaviour
 	public void setUpOcean(string tableKey)
 	{
 		this.terrainHasShadows = true;
-		SpecialTerrainOcean component = base.transform.GetComponent<SpecialTerrainOcean>();
-		component.waterOverlay.SetActive(true);
+		SpecialTerrainOcean oceanTerrain = base.transform.GetComponent<SpecialTerrainOcean>();
+		oceanTerrain.waterOverlay.SetActive(true);
 	}
 
 	public void replaceTerrainBlock(int index)
 	{
 		// The new tile takes the old block's pose before the old one returns to the pool.
-		GameObject gameObject = ObjectFactory.instance.pooledObject(this.terrainKeys.Next());
-		gameObject.transform.parent = this.terrainRoot.transform;
-		gameObject.transform.localPosition = this.terrainBlocks[index].transform.localPosition;
-		gameObject.transform.localEulerAngles = this.terrainBlocks[index].transform.localEulerAngles;
+		GameObject newTile = ObjectFactory.instance.pooledObject(this.terrainKeys.Next());
+		newTile.transform.parent = this.terrainRoot.transform;
+		newTile.transform.localPosition = this.terrainBlocks[index].transform.localPosition;
+		newTile.transform.localEulerAngles = this.terrainBlocks[index].transform.localEulerAngles;
 		if (Application.isPlaying && this.terrainBlocks[index] != null)
 		{
 			this.terrainBlocks[index].BroadcastMessage("deactitvateSecondaryTerrainFeatures", SendMessageOptions.DontRequireReceiver);
 		}
 		ObjectFactory.instance.returnPooledObject(this.terrainBlocks[index]);
-		this.terrainBlocks[index] = gameObject;
+		this.terrainBlocks[index] = newTile;
 		if (Application.isPlaying)
 		{
-			gameObject.BroadcastMessage("actitvateSecondaryTerrainFeatures", SendMessageOptions.DontRequireReceiver);
+			newTile.BroadcastMessage("actitvateSecondaryTerrainFeatures", SendMessageOptions.DontRequireReceiver);
 		}
 		if (this.disableTerrain)
 		{
@@ -298,15 +298,15 @@ public class TerrainMachine : MonoBehaviour
 
 	private void gameOverNotification(object note)
 	{
-		MovementTreadmill component = base.GetComponent<MovementTreadmill>();
+		MovementTreadmill treadmill = base.GetComponent<MovementTreadmill>();
 		// Game over slows the treadmill to a quarter rather than stopping it.
-		component.speed *= 0.25f;
+		treadmill.speed *= 0.25f;
 	}
 
 	public void haltTerrain()
 	{
-		MovementTreadmill component = base.GetComponent<MovementTreadmill>();
-		component.speed = 0f;
+		MovementTreadmill treadmill = base.GetComponent<MovementTreadmill>();
+		treadmill.speed = 0f;
 	}
 
 	/// <summary>
@@ -365,15 +365,15 @@ public class TerrainMachine : MonoBehaviour
 		{
 			return null;
 		}
-		Transform transform = this.terrainBlocks[0].transform;
+		Transform mostForward = this.terrainBlocks[0].transform;
 		for (int i = 1; i < count; i++)
 		{
-			if (transform.position.z < this.terrainBlocks[i].transform.position.z)
+			if (mostForward.position.z < this.terrainBlocks[i].transform.position.z)
 			{
-				transform = this.terrainBlocks[i].transform;
+				mostForward = this.terrainBlocks[i].transform;
 			}
 		}
-		return transform;
+		return mostForward;
 	}
 
 	/// <summary>
@@ -386,15 +386,15 @@ public class TerrainMachine : MonoBehaviour
 		{
 			return null;
 		}
-		Transform transform = this.terrainBlocks[0].transform;
+		Transform mostReverse = this.terrainBlocks[0].transform;
 		for (int i = 1; i < count; i++)
 		{
-			if (transform.position.z > this.terrainBlocks[i].transform.position.z)
+			if (mostReverse.position.z > this.terrainBlocks[i].transform.position.z)
 			{
-				transform = this.terrainBlocks[i].transform;
+				mostReverse = this.terrainBlocks[i].transform;
 			}
 		}
-		return transform;
+		return mostReverse;
 	}
 
 	public void autoAddTerrain()
@@ -405,28 +405,28 @@ public class TerrainMachine : MonoBehaviour
 		}
 		if (this.forward)
 		{
-			Transform transform = this.mostForwardTransform();
-			if (transform == null)
+			Transform mostForward = this.mostForwardTransform();
+			if (mostForward == null)
 			{
 				this.addNewTerrain();
 				return;
 			}
-			if (transform.position.z < this.spawnPosition.position.z)
+			if (mostForward.position.z < this.spawnPosition.position.z)
 			{
 				this.addNewTerrain();
 			}
 		}
 		else
 		{
-			Transform transform2 = this.mostReverseTransform();
-			if (transform2 == null)
+			Transform mostReverse = this.mostReverseTransform();
+			if (mostReverse == null)
 			{
 				this.addNewTerrain();
 				return;
 			}
 			// In reverse a row is added while the rearmost block is within one grid cell behind
 			// the spawn marker.
-			if (transform2.position.z > this.spawnPosition.position.z - this.gridSize)
+			if (mostReverse.position.z > this.spawnPosition.position.z - this.gridSize)
 			{
 				this.addNewTerrain();
 			}
@@ -439,20 +439,20 @@ public class TerrainMachine : MonoBehaviour
 	/// </summary>
 	public Vector3 addPosition()
 	{
-		Transform transform = null;
+		Transform leadingBlock = null;
 		if (this.forward)
 		{
-			transform = this.mostForwardTransform();
+			leadingBlock = this.mostForwardTransform();
 		}
 		else
 		{
-			transform = this.mostReverseTransform();
+			leadingBlock = this.mostReverseTransform();
 		}
-		if (transform == null)
+		if (leadingBlock == null)
 		{
 			return new Vector3(0f, 0f, -this.zSpacing);
 		}
-		Vector3 localPosition = transform.localPosition;
+		Vector3 localPosition = leadingBlock.localPosition;
 		if (this.forward)
 		{
 			localPosition.z += this.zSpacing;
@@ -494,16 +494,16 @@ public class TerrainMachine : MonoBehaviour
 
 	public void addNewTerrain()
 	{
-		SpecialTerrainCrossy component = base.GetComponent<SpecialTerrainCrossy>();
-		if (component != null && component.shouldHandleTable(this.currentTable))
+		SpecialTerrainCrossy crossyTerrain = base.GetComponent<SpecialTerrainCrossy>();
+		if (crossyTerrain != null && crossyTerrain.shouldHandleTable(this.currentTable))
 		{
-			component.addNewTerrain(this);
+			crossyTerrain.addNewTerrain(this);
 			return;
 		}
-		SpecialTerrainCny component2 = base.GetComponent<SpecialTerrainCny>();
-		if (component2 != null && component2.shouldHandleTable(this.currentTable))
+		SpecialTerrainCny cnyTerrain = base.GetComponent<SpecialTerrainCny>();
+		if (cnyTerrain != null && cnyTerrain.shouldHandleTable(this.currentTable))
 		{
-			component2.addNewTerrain(this);
+			cnyTerrain.addNewTerrain(this);
 			return;
 		}
 		if (this.terrainKeys.Count == 0)
@@ -528,41 +528,41 @@ public class TerrainMachine : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Lays children out as rows of three: num -1 is left, 0 center, 1 right, then z advances by
+	/// Lays children out as rows of three: lane -1 is left, 0 center, 1 right, then z advances by
 	/// gridSize. E.g. children 0..5 go to rows at z and z + gridSize.
 	/// </summary>
 	public void placeAllBlocks(Transform theParent)
 	{
 		this.terrainBlocks.Clear();
-		List<GameObject> list = new List<GameObject>();
-		foreach (Transform transform in theParent)
+		List<GameObject> blocks = new List<GameObject>();
+		foreach (Transform child in theParent)
 		{
-			list.Add(transform.gameObject);
+			blocks.Add(child.gameObject);
 		}
 		Vector3 position = this.lowerTilePosition.position;
-		int num = -1;
-		for (int i = 0; i < list.Count; i++)
+		int lane = -1;
+		for (int i = 0; i < blocks.Count; i++)
 		{
 			position.x = 0f;
-			this.terrainBlocks.Add(list[i]);
-			list[i].transform.localEulerAngles = this.oilers;
-			if (num == 0)
+			this.terrainBlocks.Add(blocks[i]);
+			blocks[i].transform.localEulerAngles = this.oilers;
+			if (lane == 0)
 			{
-				list[i].transform.localPosition = position;
-				num++;
+				blocks[i].transform.localPosition = position;
+				lane++;
 			}
-			else if (num < 0)
+			else if (lane < 0)
 			{
-				list[i].transform.localPosition = position + this.leftOffset * ((float)num * -1f);
-				num++;
+				blocks[i].transform.localPosition = position + this.leftOffset * (lane * -1f);
+				lane++;
 			}
-			else if (num > 0)
+			else if (lane > 0)
 			{
-				list[i].transform.localPosition = position + this.rightOffset * (float)num;
-				num++;
-				if (num > 1)
+				blocks[i].transform.localPosition = position + this.rightOffset * lane;
+				lane++;
+				if (lane > 1)
 				{
-					num = -1;
+					lane = -1;
 					position.z += this.gridSize;
 				}
 			}

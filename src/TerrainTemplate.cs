@@ -25,16 +25,16 @@ public class TerrainTemplate : PrefabTemplate
 		Gizmos.matrix = base.transform.localToWorldMatrix;
 		// Draws a terrainSize square outline with both diagonals in local space; e.g. size 10
 		// gives corners at ±5.
-		float num = this.terrainSize / 2f;
-		Vector3 vector = new Vector3(-num, 0f, -num);
-		Vector3 vector2 = new Vector3(-num, 0f, num);
-		Vector3 vector3 = new Vector3(num, 0f, -num);
-		Vector3 vector4 = new Vector3(num, 0f, num);
-		Gizmos.DrawLine(vector, vector2);
-		Gizmos.DrawLine(vector, vector3);
-		Gizmos.DrawLine(vector, vector4);
-		Gizmos.DrawLine(vector4, vector2);
-		Gizmos.DrawLine(vector4, vector3);
-		Gizmos.DrawLine(vector2, vector3);
+		float halfSize = this.terrainSize / 2f;
+		Vector3 nearLeft = new Vector3(-halfSize, 0f, -halfSize);
+		Vector3 farLeft = new Vector3(-halfSize, 0f, halfSize);
+		Vector3 nearRight = new Vector3(halfSize, 0f, -halfSize);
+		Vector3 farRight = new Vector3(halfSize, 0f, halfSize);
+		Gizmos.DrawLine(nearLeft, farLeft);
+		Gizmos.DrawLine(nearLeft, nearRight);
+		Gizmos.DrawLine(nearLeft, farRight);
+		Gizmos.DrawLine(farRight, farLeft);
+		Gizmos.DrawLine(farRight, nearRight);
+		Gizmos.DrawLine(farLeft, nearRight);
 	}
 }

@@ -13,9 +13,9 @@ public class TerrainTile : MonoBehaviourThatPools
 	/// </summary>
 	public bool isAtPosition(Vector3 position)
 	{
-		int num = Mathf.FloorToInt(position.x / this.gridSize);
-		int num2 = Mathf.FloorToInt(position.z / this.gridSize);
-		return num == this.xPosition && num2 == this.zPosition;
+		int xCell = Mathf.FloorToInt(position.x / this.gridSize);
+		int zCell = Mathf.FloorToInt(position.z / this.gridSize);
+		return xCell == this.xPosition && zCell == this.zPosition;
 	}
 
 	public void moveToIndex(int x, int z)
@@ -23,6 +23,6 @@ public class TerrainTile : MonoBehaviourThatPools
 		this.xPosition = x;
 		this.zPosition = z;
 		// Grid indices map to local position by multiplying by gridSize.
-		base.transform.localPosition = new Vector3((float)x * this.gridSize, 0f, (float)z * this.gridSize);
+		base.transform.localPosition = new Vector3(x * this.gridSize, 0f, z * this.gridSize);
 	}
 }
