@@ -81,13 +81,13 @@ public class UnlockDisplayController : MonoBehaviour
 			AnimationHelper.playAfterDelay(this, 1.5f, delegate
 			{
 				BonusCoinExploder bonusCoinExploder = UnityEngine.Object.FindObjectOfType<BonusCoinExploder>();
-				int num = this.xpAmountForItem(itemID);
+				int xpAmount = this.xpAmountForItem(itemID);
 				// The exploder is only visual; XP is awarded even when none is in the scene.
 				if (bonusCoinExploder != null)
 				{
-					bonusCoinExploder.explodeXP(num);
+					bonusCoinExploder.explodeXP(xpAmount);
 				}
-				ProgressionController.awardXP(itemID, num);
+				ProgressionController.awardXP(itemID, xpAmount);
 			});
 			return true;
 		}
@@ -98,11 +98,11 @@ public class UnlockDisplayController : MonoBehaviour
 
 	private void unlockSecretCharacterNotification(object note)
 	{
-		string text = note as string;
+		string itemID = note as string;
 		// isDuplicate must be set before show, which reads it to choose the delay of the button
 		// panels.
-		this.isDuplicate = this.tryUnlock(text);
-		this.show(text);
+		this.isDuplicate = this.tryUnlock(itemID);
+		this.show(itemID);
 		AnimationHelper.playAfterDelay(this, 0.3f, delegate
 		{
 			GameController.instance.menuController.showPanelWithName("SecretUnlockBanner", 0f);
@@ -111,20 +111,20 @@ public class UnlockDisplayController : MonoBehaviour
 
 	private void unlockNewCharacterNotification(object note)
 	{
-		int num = this.characterSelector.unlockedItemCount();
-		string text = this.characterMeta.chooseNewPrizeCharacter(num);
-		this.isDuplicate = this.tryUnlock(text);
-		this.show(text);
+		int unlockedCount = this.characterSelector.unlockedItemCount();
+		string itemID = this.characterMeta.chooseNewPrizeCharacter(unlockedCount);
+		this.isDuplicate = this.tryUnlock(itemID);
+		this.show(itemID);
 	}
 
 	public void unlockItem()
 	{
-		int num = this.characterSelector.unlockedItemCount();
-		string text = this.characterMeta.choosePrizeMachineCharacter(num);
-		MDebug.Log("PICKED ITEM: " + text, null);
+		int unlockedCount = this.characterSelector.unlockedItemCount();
+		string itemID = this.characterMeta.choosePrizeMachineCharacter(unlockedCount);
+		MDebug.Log("PICKED ITEM: " + itemID, null);
 		// Ownership is checked before tryUnlock because tryUnlock unlocks a new item, which would
 		// make every win play the duplicate sound.
-		if (!EconomyController.itemIsUnlocked(text))
+		if (!EconomyController.itemIsUnlocked(itemID))
 		{
 			SoundController.playSoundEvent(this.newCharacterUnlockSound);
 		}
@@ -132,8 +132,8 @@ public class UnlockDisplayController : MonoBehaviour
 		{
 			SoundController.playSoundEvent(this.sameCharacterUnlockSound);
 		}
-		this.isDuplicate = this.tryUnlock(text);
-		this.show(text);
+		this.isDuplicate = this.tryUnlock(itemID);
+		this.show(itemID);
 	}
 
 	public void hide()
@@ -154,23 +154,23 @@ public class UnlockDisplayController : MonoBehaviour
 		this.mountPoint.gameObject.SetActive(true);
 		this.unlockedCamera.enabled = true;
 		GameController.instance.logoMover.moveOut();
-		GameObject gameObject = ObjectFactory.instance.pooledObject(itemID);
-		gameObject.transform.SetParent(this.mountPoint);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localEulerAngles = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.layer = base.gameObject.layer;
+		GameObject model = ObjectFactory.instance.pooledObject(itemID);
+		model.transform.SetParent(this.mountPoint);
+		model.transform.localPosition = Vector3.zero;
+		model.transform.localEulerAngles = Vector3.zero;
+		model.transform.localScale = Vector3.one;
+		model.layer = base.gameObject.layer;
 		// The true argument includes inactive children, so the whole model is moved onto this
 		// object's layer.
-		Transform[] componentsInChildren = gameObject.GetComponentsInChildren<Transform>(true);
-		foreach (Transform transform2 in componentsInChildren)
+		Transform[] parts = model.GetComponentsInChildren<Transform>(true);
+		foreach (Transform part in parts)
 		{
-			transform2.gameObject.layer = base.gameObject.layer;
+			part.gameObject.layer = base.gameObject.layer;
 		}
-		ModelSwapAnimation component = gameObject.GetComponent<ModelSwapAnimation>();
-		if (component != null)
+		ModelSwapAnimation swapper = model.GetComponent<ModelSwapAnimation>();
+		if (swapper != null)
 		{
-			component.startAnimation();
+			swapper.startAnimation();
 		}
 		// The value passed is 2 for a duplicate and 0 otherwise. Outside play mode no panels are
 		// shown.
@@ -186,11 +186,11 @@ public class UnlockDisplayController : MonoBehaviour
 			GameController.instance.menuController.showPanelWithName("UnlockDisplayBackButton", timeScale);
 		}
 		NotificationServer.instance.postNotification("TerrainDidChangeNotification", this.characterSelector.lightRigKey);
-		int num = EnvironmentController.intForKey("mystery box cost");
-		int num2 = EconomyController.playerWallet();
+		int boxCost = EnvironmentController.intForKey("mystery box cost");
+		int wallet = EconomyController.playerWallet();
 		// The second-prize offer needs a wallet of at least the box cost (cost 100, wallet 100
 		// shows it) and some prize-machine character still locked.
-		if (num2 >= num && !SpecialCharacterController.instance.unlockedAllPrizeMachineCharacters())
+		if (wallet >= boxCost && !SpecialCharacterController.instance.unlockedAllPrizeMachineCharacters())
 		{
 			GameController.instance.menuController.showPanelWithName("AnotherPrizeButtons", timeScale);
 		}

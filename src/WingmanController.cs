@@ -96,35 +96,34 @@ public class WingmanController : MonoBehaviour
 
 	public void powerupWithID(string wingcatID)
 	{
-		AchievementController instance = AchievementController.instance;
-		instance.CountUniqueItem(wingcatID);
+		AchievementController.instance.CountUniqueItem(wingcatID);
 		NotificationServer.instance.postNotification("WingCatWithIDWasSpawned", wingcatID);
-		GameObject gameObject = ObjectFactory.instance.createObject(wingcatID, this.spawnPoint.position, Quaternion.identity, base.transform);
-		Wingman component = gameObject.GetComponent<Wingman>();
-		float num = EnvironmentController.floatForKey("wingman time to live");
+		GameObject wingcat = ObjectFactory.instance.createObject(wingcatID, this.spawnPoint.position, Quaternion.identity, base.transform);
+		Wingman wingman = wingcat.GetComponent<Wingman>();
+		float timeToLive = EnvironmentController.floatForKey("wingman time to live");
 		// A per-name key overrides the general lifetime. A non-null string marks that the key
 		// exists.
-		if (EnvironmentController.stringForKey("wingman time to live " + gameObject.name) != null)
+		if (EnvironmentController.stringForKey("wingman time to live " + wingcat.name) != null)
 		{
-			num = EnvironmentController.floatForKey("wingman time to live " + gameObject.name);
+			timeToLive = EnvironmentController.floatForKey("wingman time to live " + wingcat.name);
 		}
-		component.wingmanActive = true;
-		component.timeToLive = num;
+		wingman.wingmanActive = true;
+		wingman.timeToLive = timeToLive;
 		if (DailyMissionController.instance && DailyMissionController.instance.ModifierIsActive("BoostBosomBuddies"))
 		{
 			// The daily modifier doubles the lifetime; 10 s becomes 20 s.
-			component.timeToLive *= 2f;
+			wingman.timeToLive *= 2f;
 		}
 		// Guns are matched to the current shooting state before mounting.
 		if (this.shouldBeShooting)
 		{
-			component.activateGuns(true);
+			wingman.activateGuns(true);
 		}
 		else
 		{
-			component.activateGuns(false);
+			wingman.activateGuns(false);
 		}
-		this.mountNewWingman(component);
+		this.mountNewWingman(wingman);
 	}
 
 	private void startShooty(object note)
@@ -167,37 +166,37 @@ public class WingmanController : MonoBehaviour
 		}
 		string key = EnvironmentController.stringForKey("powerup wingcats loot table");
 		// The loot roll is indexed by the number of powerups picked up so far.
-		string text = LootDropTableController.instance.dropChunkedLoot(key, this.powerups.powerupsPickedUp, null);
+		string wingcatID = LootDropTableController.instance.dropChunkedLoot(key, this.powerups.powerupsPickedUp, null);
 		MDebug.LogBlue("[WINGCATS] Powerup collected. Total: " + this.powerups.powerupsPickedUp, null);
-		this.powerupWithID(text);
+		this.powerupWithID(wingcatID);
 		// The point doubler and timecat never get a second copy.
-		if (text == "wingcat_point_doubler")
+		if (wingcatID == "wingcat_point_doubler")
 		{
 			return;
 		}
-		if (text == "wingcat_timecat")
+		if (wingcatID == "wingcat_timecat")
 		{
 			return;
 		}
-		string text2 = LootDropTableController.instance.dropChunkedLoot("powerup_double_wingcat", this.powerups.powerupsPickedUp, null);
+		string doubleRoll = LootDropTableController.instance.dropChunkedLoot("powerup_double_wingcat", this.powerups.powerupsPickedUp, null);
 		// A second roll may spawn the same wingcat again, which fills or replaces the other slot.
-		if (MathfExtensions.parseBool(text2))
+		if (MathfExtensions.parseBool(doubleRoll))
 		{
-			this.powerupWithID(text);
+			this.powerupWithID(wingcatID);
 		}
 	}
 
 	private void Update()
 	{
 		// Life lost per frame is capped at 2 s, so a long hitch cannot take more than that.
-		float num = Mathf.Min(Time.deltaTime, 2f);
+		float lifeLost = Mathf.Min(Time.deltaTime, 2f);
 		if (this.leftWingman != null && this.leftWingman.wingmanActive)
 		{
 			this.leftWingman.mover.updateWhileAlive();
 			// The follower keeps moving while paused; only the lifetime stops.
 			if (!GameController.instance.gameIsPaused)
 			{
-				this.leftWingman.timeToLive -= num;
+				this.leftWingman.timeToLive -= lifeLost;
 			}
 			// A wingman expires once its time drops below zero, so exactly 0 survives one more
 			// frame.
@@ -212,7 +211,7 @@ public class WingmanController : MonoBehaviour
 			this.rightWingman.mover.updateWhileAlive();
 			if (!GameController.instance.gameIsPaused)
 			{
-				this.rightWingman.timeToLive -= num;
+				this.rightWingman.timeToLive -= lifeLost;
 			}
 			if (this.rightWingman.timeToLive < 0f)
 			{
