@@ -23,7 +23,7 @@ public class AchievementsButtonBlinker : MonoBehaviour
 			return;
 		}
 		this.theButtonImage.sprite = this.sprites[0];
-		int num = 0;
+		int ticketsToCollect = 0;
 		for (int i = 0; i < SingletonMono<AchievementController>.instance.achievementGroups.Count; i++)
 		{
 			AchievementGroup achievementGroup = SingletonMono<AchievementController>.instance.achievementGroups[i];
@@ -31,15 +31,15 @@ public class AchievementsButtonBlinker : MonoBehaviour
 			{
 				if (achievementGroup.LevelUnlocked(j) && !achievementGroup.GotTicketForLevel(j))
 				{
-					num++;
+					ticketsToCollect++;
 				}
 			}
 		}
-		if (num > 0)
+		if (ticketsToCollect > 0)
 		{
 			base.StartCoroutine(this.blinky());
 			this.badge.SetActive(true);
-			this.badgeCount.text = num.ToString();
+			this.badgeCount.text = ticketsToCollect.ToString();
 		}
 	}
 

@@ -31,22 +31,22 @@ public class CurrentPackTimeController : MonoBehaviour
 	/// </summary>
 	private PackName SetCurrentPack(DateTime now)
 	{
-		int num = 0;
-		int num2 = 2147483647;
+		int nearestPackIndex = 0;
+		int fewestSecondsAhead = int.MaxValue;
 		for (int i = 0; i < this.packDates.Length; i++)
 		{
 			TimeSpan timeSpan = this.packDates[i] - now;
 			// Seconds are cast to int, so a date more than about 68 years away would overflow.
-			int num3 = (int)timeSpan.TotalSeconds;
-			if (num3 >= 0)
+			int secondsUntilPack = (int)timeSpan.TotalSeconds;
+			if (secondsUntilPack >= 0)
 			{
-				if (num3 < num2)
+				if (secondsUntilPack < fewestSecondsAhead)
 				{
-					num = i;
-					num2 = (int)timeSpan.TotalSeconds;
+					nearestPackIndex = i;
+					fewestSecondsAhead = (int)timeSpan.TotalSeconds;
 				}
 			}
 		}
-		return (PackName)num;
+		return (PackName)nearestPackIndex;
 	}
 }

@@ -103,24 +103,24 @@ public class UpsellController : MonoBehaviour
 		}
 		// The counter advances before the pack-contents test, so a rejected showing still uses one
 		// of the three. Counts 1 to 3 pass and 4 stops.
-		int num = EconomyController.incrementPlayerIntForKey("UpsellCounter" + this.upsellItemKey, 1);
-		MDebug.LogLtBlue("shouldShowUpsell" + num + " UpsellCounter" + this.upsellItemKey, null);
-		if (num > 3)
+		int timesShown = EconomyController.incrementPlayerIntForKey("UpsellCounter" + this.upsellItemKey, 1);
+		MDebug.LogLtBlue("shouldShowUpsell" + timesShown + " UpsellCounter" + this.upsellItemKey, null);
+		if (timesShown > 3)
 		{
 			return false;
 		}
 		MDebug.LogPink("SHOULD SHOW UPSELL", null);
-		List<string> list = EconomyController.instance.itemsInPack(this.upsellItemKey);
-		int num2 = 0;
-		for (int i = 0; i < list.Count; i++)
+		List<string> packItems = EconomyController.instance.itemsInPack(this.upsellItemKey);
+		int ownedItemCount = 0;
+		for (int i = 0; i < packItems.Count; i++)
 		{
-			if (EconomyController.itemIsUnlocked(list[i]))
+			if (EconomyController.itemIsUnlocked(packItems[i]))
 			{
-				num2++;
+				ownedItemCount++;
 			}
 		}
 		// The offer stays available while at most 3 of the pack's items are owned.
-		return num2 <= 3;
+		return ownedItemCount <= 3;
 	}
 
 	private bool shouldShowStarter()
@@ -141,21 +141,21 @@ public class UpsellController : MonoBehaviour
 			return false;
 		}
 		// When both keys are equal, starter and upsell share this counter.
-		int num = EconomyController.incrementPlayerIntForKey("UpsellCounter" + this.starterItemKey, 1);
-		if (num > 3)
+		int timesShown = EconomyController.incrementPlayerIntForKey("UpsellCounter" + this.starterItemKey, 1);
+		if (timesShown > 3)
 		{
 			return false;
 		}
-		List<string> list = EconomyController.instance.itemsInPack(this.starterItemKey);
-		int num2 = 0;
-		for (int i = 0; i < list.Count; i++)
+		List<string> packItems = EconomyController.instance.itemsInPack(this.starterItemKey);
+		int ownedItemCount = 0;
+		for (int i = 0; i < packItems.Count; i++)
 		{
-			if (EconomyController.itemIsUnlocked(list[i]))
+			if (EconomyController.itemIsUnlocked(packItems[i]))
 			{
-				num2++;
+				ownedItemCount++;
 			}
 		}
 		// The starter offer needs at most 1 pack item already owned.
-		return num2 <= 1;
+		return ownedItemCount <= 1;
 	}
 }
