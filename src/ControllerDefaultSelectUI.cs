@@ -22,6 +22,7 @@ public class ControllerDefaultSelectUI : MonoBehaviour
 	private static readonly Color32 ButtonHightlightColorController = new Color32(255, 135, 238, 255);
 	private UnityEngine.UI.Button[] allChildButtons;
  	private int allChildButtonsCount;
+	private Coroutine updateCoroutine;
 
     /// <summary>
     /// Caches every Button under this panel, inactive ones included, once on first enable, so
@@ -43,7 +44,7 @@ public class ControllerDefaultSelectUI : MonoBehaviour
     	// Clear the selected object so we don't see the default button selected
 		EventSystem.current.SetSelectedGameObject(null);
 
-		StartCoroutine(UpdateCoroutine());
+		updateCoroutine = StartCoroutine(UpdateCoroutine());
     }
 
     private void OnDisable()
@@ -54,9 +55,11 @@ public class ControllerDefaultSelectUI : MonoBehaviour
 		{
 			ControllerSupportManager.instance.InputTypeChanged -= ChangeHighlightedColors;
 		}
-		// StopCoroutine with a fresh enumerator does not match the running one; the coroutine
-		// actually ends because disabling the MonoBehaviour stops it.
-		StopCoroutine(UpdateCoroutine());
+		if (updateCoroutine != null)
+		{
+			StopCoroutine(updateCoroutine);
+			updateCoroutine = null;
+		}
     }
 
 	private void OnApplicationQuit()
