@@ -15,10 +15,9 @@ public class DevExceptionHandler : MonoBehaviour
         {
             MDebug.Log("SETUP EXCEPTION HANDLER");
             isExceptionHandlingSetup = true;
+            // Main-thread logs only: the handler finds the MenuController, which only the main
+            // thread may do.
             Application.logMessageReceived += handleException;
-            // Also registered for threaded logs, so an exception may be reported once through each
-            // event.
-            Application.logMessageReceivedThreaded += handleException;
         }
     }
     

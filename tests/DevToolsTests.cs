@@ -27,7 +27,7 @@ public class DevToolsTests
 		Assert.Equal(wallet + 1000, EconomyController.playerWallet());
 	}
 
-	// In a development build an exception (the QA panel's justTerrain while loopThroughPilots runs) shows DevErrorPanel: "Type: message", then one trace.
+	// In a development build an exception (the QA panel's justTerrain while loopThroughPilots runs) shows DevErrorPanel once: "Type: message", then one trace.
 	[Fact]
 	public void AnExceptionShowsItsMessageAndOneTrace()
 	{
@@ -39,10 +39,16 @@ public class DevToolsTests
 		HostInput.press("DevOptions");
 		EngineLoop.RunSeconds(1f);
 		HostInput.press("loopThroughPilots");
-		HostInput.press("justTerrain");
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { HostInput.press("justTerrain"); }
+		finally { Console.SetOut(console); }
 		string text = GameController.instance.menuController.errorText.text;
 		Assert.StartsWith("NullReferenceException: ", text);
 		Assert.Single(System.Text.RegularExpressions.Regex.Matches(text, "at DebugSettings.justTerrain"));
+		// The exception is handled once, so the panel is shown once.
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(log.ToString(), "show DevErrorPanel"));
 	}
 
 	// Scene 2's CommandTester runs the shipped configuration's bootstrap script with the shared commands only.
