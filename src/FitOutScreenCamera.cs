@@ -21,14 +21,12 @@ public class FitOutScreenCamera : MonoBehaviour {
 	}
 
 	public void slewToFitOutPosition() {
-		// Runs before the state check, so a call for the current target still halts a running
-		// slew.
-		StopAllCoroutines();
-
 		if(inFitoutPosition) {
 			return;
 		}
 
+		// After the state check, so a call for the current target leaves its running slew going.
+		StopAllCoroutines();
 		GetComponent<Camera>().enabled = true;
 		inFitoutPosition = true;
 		AnimationHelper.lerpMe(this, 1.5f, slewToFit);
@@ -41,12 +39,11 @@ public class FitOutScreenCamera : MonoBehaviour {
 	}
 
 	public void slewToPlayPosition() {
-		StopAllCoroutines();
-
 		if(!inFitoutPosition) {
 			return;
 		}
 
+		StopAllCoroutines();
 		inFitoutPosition = false;
 		AnimationHelper.lerpMe(this, 1.5f, slewToPlay, finishGoingToMain);
 	}

@@ -40,8 +40,7 @@ public class MovementZoneHoming : Movement
 		isProximal = false;
 		countDown = loiterTime;
 
-		// The target may arrive later through the callback. A null target in homing mode ends
-		// homing.
+		// The target may arrive later through the callback; homing waits for it.
 		ZoneController.instance.lookingForZone(this, zoneType, newTarget => {
 			zoneTarget = newTarget;
 		});
@@ -126,8 +125,7 @@ public class MovementZoneHoming : Movement
 		{
 			if (zoneTarget == null)
 			{
-				MDebug.LogError("[MovementZoneHoming] zoneTarget is null while homingMode is true. This should never happen so something super bad has happened.", null);
-				homingMode = false;
+				// The zone has not come through the callback yet; wait for it.
 				return;
 			}
 			Vector3 intendedPosition = transform.position;
