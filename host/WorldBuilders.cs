@@ -148,6 +148,7 @@ public static class Terrain
 	{
 		GameObject go = Scenes.Obj("TerrainMachine", world);
 		go.AddComponent<MovementTreadmill>();
+		go.AddComponent<Treadmill>();
 		TerrainMachine terrain = go.AddComponent<TerrainMachine>();
 		terrain.terrainRoot = go;
 		terrain.gridSize = tileSize;

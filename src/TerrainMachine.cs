@@ -317,11 +317,12 @@ public class TerrainMachine : MonoBehaviour
 	{
 		while (true)
 		{
+			yield return new WaitForSeconds(0.25f);
+			// After the wait, so a replacement that started during it finishes before any cull.
 			while (this.replacingTerriain)
 			{
 				yield return null;
 			}
-			yield return new WaitForSeconds(0.25f);
 			this.cullList.Clear();
 			for (int i = 1; i < this.terrainBlocks.Count; i += 3)
 			{

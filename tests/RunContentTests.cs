@@ -25,6 +25,25 @@ public class RunContentTests
 		Assert.True(EconomyController.playerScore() >= score + 500);
 	}
 
+	// A pilot's terrain table replaces every tile, even when a row comes due for culling as the swap starts (the cull check comes
+	// within a quarter second, while the swap still runs).
+	[Fact]
+	public void ATerrainSwapReplacesEveryTileWhileARowIsDueForCulling()
+	{
+		GameScene.Boot();
+		HostInput.Run("touch 0.5 0.2");
+		GameController.instance.player.godMode = true;
+		TerrainMachine terrain = TerrainMachine.instance;
+		float cull = GameObject.Find("lowerTilePosition").transform.position.z - terrain.gridSize;
+		foreach (string tiles in new[] { "snow", "forest", "snow" })
+		{
+			for (int i = 0; i < 3000 && !terrain.terrainBlocks.Any(b => b.transform.position.z < cull); i++) EngineLoop.Step();
+			SpecialCharacterController.instance.setTerrain(tiles + "_terrain_table");
+			EngineLoop.RunSeconds(1f);
+			Assert.All(terrain.terrainBlocks, b => Assert.StartsWith("terrain_" + tiles, b.name));
+		}
+	}
+
 	// In a run a game pad's left stick steers the ship: the game switches to pad control, and the stick held right moves the ship right.
 	[Fact]
 	public void APadsStickMovesTheShipInARun()
