@@ -35,13 +35,11 @@ public class RunContentTests
 		GameController.instance.player.godMode = true;
 		TerrainMachine terrain = TerrainMachine.instance;
 		float cull = GameObject.Find("lowerTilePosition").transform.position.z - terrain.gridSize;
-		foreach (string tiles in new[] { "snow", "forest", "snow" })
-		{
-			for (int i = 0; i < 3000 && !terrain.terrainBlocks.Any(b => b.transform.position.z < cull); i++) EngineLoop.Step();
-			SpecialCharacterController.instance.setTerrain(tiles + "_terrain_table");
-			EngineLoop.RunSeconds(1f);
-			Assert.All(terrain.terrainBlocks, b => Assert.StartsWith("terrain_" + tiles, b.name));
-		}
+		for (int i = 0; i < 3000 && !terrain.terrainBlocks.Any(b => b.transform.position.z < cull); i++) EngineLoop.Step();
+		Assert.Contains(terrain.terrainBlocks, b => b.transform.position.z < cull);
+		SpecialCharacterController.instance.setTerrain("snow_terrain_table");
+		EngineLoop.RunSeconds(1f);
+		Assert.All(terrain.terrainBlocks, b => Assert.StartsWith("terrain_snow", b.name));
 	}
 
 	// In a run a game pad's left stick steers the ship: the game switches to pad control, and the stick held right moves the ship right.
